@@ -1,0 +1,25 @@
+using DotNetPLog;
+
+namespace DpackCollector.Controllers.Modals.Interfaces
+{
+    /// <summary>
+    /// Receives per-target connection events. A cancellation can be reported by Target or by
+    /// display name alone.
+    /// </summary>
+    public interface IConnectionProvider
+    {
+        void ConnectionToTargetStarted(Target target);
+
+        void ConnectionToTargetCancelled(Target target);
+
+        void ConnectionToTargetCancelled(string targetDisplayName);
+
+        void ConnectionToTargetComplete(Target target);
+
+        void ConnectionToTargetFailed(Target target);
+
+        void SetTargetCommunicationError(Target target, string title, string body);
+
+        void UpdateTargetConnectionProgress(Target target, string display, int progressPercent);
+    }
+}

@@ -1,0 +1,11 @@
+namespace DpackCollector.Controllers.Windows.Interfaces
+{
+    /// <summary>
+    /// Opens and closes a window.
+    /// </summary>
+    public interface IWindowController
+    {
+        void OpenWindow();
+        void CloseWindow();
+    }
+}

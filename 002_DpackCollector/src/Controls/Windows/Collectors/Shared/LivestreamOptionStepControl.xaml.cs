@@ -1,0 +1,20 @@
+using DpackCollector.Controls.Base;
+using DpackCollector.Models.ViewModels.Collectors.OpticalPrime;
+using System.Windows;
+
+namespace DpackCollector.Controls.Windows.Collectors.Shared
+{
+    /// <summary>
+    /// Interaction logic for LivestreamOptionStepControl.xaml
+    /// </summary>
+    public partial class LivestreamOptionStepControl : WizardPanelControl
+    {
+        /// <summary>
+        /// Livestream option wizard step. Its XAML defines only an empty grid.
+        /// </summary>
+        public LivestreamOptionStepControl()
+        {
+            InitializeComponent();            
+        }
+    }
+}

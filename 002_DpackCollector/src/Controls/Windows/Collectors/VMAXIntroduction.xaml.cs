@@ -1,0 +1,19 @@
+using System.Windows;
+using System.Windows.Controls;
+using DpackCollector.Controls.Base;
+using DpackCollector.Windows.PLog;
+
+namespace DpackCollector.Controls.Windows.Collectors
+{
+    
+    public partial class _VMAXIntroduction : WizardPanelControl
+    {
+        /// <summary>
+        /// Introduction page; its instructions live in the markup.
+        /// </summary>
+        public _VMAXIntroduction()
+        {
+            InitializeComponent();
+        }
+    }
+}

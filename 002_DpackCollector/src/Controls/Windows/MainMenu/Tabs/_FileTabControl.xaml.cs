@@ -1,0 +1,21 @@
+using System.Windows.Controls;
+using System.Windows;
+using DpackCollector.Models.Constants;
+using DpackCollector.GetBinaryResource;
+using DpackCollector.Dialogs;
+using DpackCollector.Logic;
+using DpackCollector.Controls.Dialogs;
+
+namespace DpackCollector.Controls.Windows.MainMenu.Tabs {
+    /// <summary>
+    /// Interaction logic for _FileTabControl.xaml
+    /// </summary>
+    public partial class _FileTabControl : UserControl {
+        /// <summary>
+        /// No code-behind logic; the tab's buttons and bindings are defined in its XAML.
+        /// </summary>
+        public _FileTabControl() {
+            InitializeComponent();
+        }
+    }
+}

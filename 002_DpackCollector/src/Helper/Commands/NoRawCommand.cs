@@ -1,0 +1,22 @@
+using DpackCollector.Utility.Attributes;
+using DpackCollector.Helper.Base;
+using DotNetPLog;
+
+namespace DpackCollector.Helper.Commands
+{
+    /// <summary>
+    /// Pass this flag to Maitreya to skip the collection of raw event logs. (Description hidden)
+    /// </summary>
+    [CommandLine("/noraw")]
+    public sealed class NoRawCommand : SwitchCommandBase<NoRawCommand>
+    {
+
+        protected override bool DoCommand()
+        {
+            // OR-ing keeps flags already set by other switches; assigning the flag alone would
+            // clear them.
+            CommandLineArgsHelper.Options = CommandLineArgsHelper.Options | CommandLineOptions.NoRaw;
+            return true;
+        }
+    }
+}

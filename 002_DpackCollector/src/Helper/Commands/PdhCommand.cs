@@ -1,0 +1,23 @@
+using DotNetPLog;
+using DpackCollector.Helper.Base;
+using DpackCollector.Utility.Attributes;
+
+namespace DpackCollector.Helper.Commands
+{
+    /// <summary>
+    /// Enables the use of slow common win32api calls to collect performance counter data.
+    /// </summary>
+    [CommandLine("/pdh")]
+    public sealed class PdhCommand : SwitchCommandBase<PdhCommand>
+    {
+        protected override bool DoCommand()
+        {
+            // This switch sets two flags at once, DisableNetworkAdapter and UsePdh, on top of any
+            // flags already set.
+            CommandLineArgsHelper.Options = CommandLineArgsHelper.Options 
+                | CommandLineOptions.DisableNetworkAdapter
+                | CommandLineOptions.UsePdh;
+            return true;
+        }
+    }
+}

@@ -1,0 +1,79 @@
+using DpackCollector.Controllers.Modals.Interfaces;
+using System;
+using System.ComponentModel;
+using System.Windows.Input;
+
+namespace DpackCollector.Models.ViewModels.Modals.Generic
+{
+    /// <summary>
+    /// Shared loading modal. ConnectingText, Progress and Status notify so they can be updated
+    /// while it is open. The cancel text and cancel command are plain properties and must be set
+    /// before the modal binds.
+    /// </summary>
+    public class GenericLoadingViewModel : INotifyPropertyChanged, IConnectionViewModelModal
+    {
+        public event PropertyChangedEventHandler PropertyChanged;
+        private void NotifyPropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyName = "")
+        {
+            if (PropertyChanged != null)
+            {
+                PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
+            }
+        }
+
+        public string CancelButtonText { get; set; }
+
+        private string _connectingText;
+
+        public string ConnectingText
+        {
+            get
+            {
+                return _connectingText;
+            }
+            set
+            {
+                _connectingText = value;
+                NotifyPropertyChanged("ConnectingText");
+            }
+        }
+
+
+        private int _progress;
+
+        /// <summary>
+        /// Assigned values are stored as given, with no range check.
+        /// </summary>
+        public int Progress
+        {
+            get
+            {
+                return _progress;
+            }
+            set
+            {
+                _progress = value;
+                NotifyPropertyChanged("Progress");
+            }
+        }
+
+
+
+        private string _status;
+        public string Status
+        {
+            get
+            {
+                return _status;
+            }
+            set
+            {
+                _status = value;
+                NotifyPropertyChanged("Status");
+            }
+
+        }
+
+        public ICommand CancelButtonAction { get; set; }
+    }
+}

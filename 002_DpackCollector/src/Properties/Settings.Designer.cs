@@ -1,0 +1,80 @@
+namespace DpackCollector.Properties {
+    
+    
+    [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Editors.SettingsDesigner.SettingsSingleFileGenerator", "12.0.0.0")]
+    [global::System.Configuration.SettingsProviderAttribute(typeof(global::DpackCollector.Utility.CollectorSettingsProvider))]
+    internal sealed class Settings : global::System.Configuration.ApplicationSettingsBase {
+        
+        private static Settings defaultInstance = ((Settings)(global::System.Configuration.ApplicationSettingsBase.Synchronized(new Settings())));
+        
+        public static Settings Default {
+            get {
+                return defaultInstance;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("False")]
+        public bool EulaAccepted {
+            get {
+                return ((bool)(this["EulaAccepted"]));
+            }
+            set {
+                this["EulaAccepted"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("False")]
+        public bool IdentityAccepted {
+            get {
+                return ((bool)(this["IdentityAccepted"]));
+            }
+            set {
+                this["IdentityAccepted"] = value;
+            }
+        }
+
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("False")]
+        public bool IgnoredPreviousConfig
+        {
+            get
+            {
+                return ((bool)(this["IgnoredPreviousConfig"]));
+            }
+            set
+            {
+                this["IgnoredPreviousConfig"] = value;
+            }
+        }
+
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("C:\\")]
+        public string PreviousFolder
+        {
+            get
+            {
+                return ((string)(this["PreviousFolder"]));
+            }
+            set
+            {
+                this["PreviousFolder"] = value;
+            }
+        }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("-1")]
+        public string GUID {
+            get {
+                return ((string)(this["GUID"]));
+            }
+        }
+    }
+}

@@ -1,0 +1,105 @@
+namespace DpackCollector.Services.Windows.MainMenu
+{
+    using DotNetPLog;
+    using DpackCollector.Controllers.Windows.MainMenu;
+    using DpackCollector.Helper;
+    using DpackCollector.Models.ViewModels.Windows.MainMenu;
+    using DpackCollector.Utility.Enums;
+    using System.Diagnostics;
+
+    /// <summary>
+    /// Builds the file tab's view model: localized texts, requested flags and the commands that
+    /// open each tool's page.
+    /// </summary>
+    public class FileTabService
+    {
+        private FileTabController _controller;
+
+        private CollectionTypeHelper CollectionTypeInstance
+        {
+            get { return SingeltonBase<CollectionTypeHelper>.Instance; }
+        }
+        public FileTabService(FileTabController controller)
+        {
+            _controller = controller;
+
+        }
+
+        public FileTabViewModel GetViewModel()
+        {
+            var viewModel = new FileTabViewModel()
+            {
+                DossierTitle = Strings.GetString(Strings.StringIndex.Dossier),
+                SqueezeTitle = Strings.GetString(Strings.StringIndex.Squeeze),
+
+                DossierStartText = Strings.GetString(Strings.StringIndex.StartDossierTool),
+                SqueezeStartText = Strings.GetString(Strings.StringIndex.StartSqueezeTool),
+                DossierText = Strings.GetString(Strings.StringIndex.TextDossier),
+                SqueezeText = Strings.GetString(Strings.StringIndex.TextSqueeze),
+                RequestedText = Strings.GetString(Strings.StringIndex.Requested)
+
+            };
+
+            viewModel.InfoMessage = Strings.GetString(Strings.StringIndex.UseAdmin);
+
+            // The requested flags are read once when the view model is built, so they do not
+            // follow later changes until a new view model is requested.
+            viewModel.IsDossierRequested = this.CollectionTypeInstance.IsRequested(CollectionType.Dossier);
+            viewModel.IsSqueezeRequested = this.CollectionTypeInstance.IsRequested(CollectionType.Squeeze);
+
+
+            viewModel.StartDossierScanProcess = new Models.Commands.RelayCommand((x) =>
+            {
+                this.GoToDossier();
+            });
+
+            viewModel.StartSqueezeScanProcess = new Models.Commands.RelayCommand((x) =>
+            {
+                this.GoToSqueeze();
+            });
+
+
+            return viewModel;
+
+        }
+
+        private void GoToDossier()
+        {
+            string url = null; 
+            var appUrl = MetaFileHelper.AppUrl;
+
+            if (appUrl.EndsWith("/"))
+            {
+                url = appUrl + "tools/dossier";
+            }
+            else
+            {
+                url = appUrl + "/tools/dossier";
+            }
+
+            // Passing a URL string to Process.Start lets the shell open it in the default browser;
+            // an address that does not resolve to a registered handler throws here, on the
+            // command's call.
+            Process.Start(url);
+        }
+        private void GoToSqueeze()
+        {
+            string url = null;
+            var appUrl = MetaFileHelper.AppUrl;
+
+            // Same slash handling as the dossier path, ending in "/tools/squeeze".
+            if (appUrl.EndsWith("/"))
+            {
+                url = appUrl + "tools/squeeze";
+            }
+            else
+            {
+                url = appUrl + "/tools/squeeze";
+            }
+
+            Process.Start(url);
+        }
+
+
+    }
+}
