@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 
-using Enumeration;
-using Packaging;
-
 namespace DotNetPLog
 {
   /// <summary>

@@ -1,6 +1,6 @@
 namespace DotNetPLog
 {
-  public class Strings
+  public partial class Strings
   {
     /// <summary>
     /// Keys for localized interface text. Each name is a resource key, so a rename must match the

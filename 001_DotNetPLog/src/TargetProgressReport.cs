@@ -1,7 +1,5 @@
 using System;
 
-using Packaging;
-
 namespace DotNetPLog
 {
   /// <summary>
