@@ -6,12 +6,7 @@ using DotNetPLog;
 
 using DpackCollector.Utility.Enums;
 using DpackCollector.Utility.Classes;
-using DpackCollector.Utility.Extensions;
 using DpackCollector.Models.DataModels;
-using DpackCollector.Models.DataModels.SeaHorse;
-using DpackCollector.Export;
-using DpackCollector.Models.DataModels.Cellecta;
-using DpackCollector.Models.DataModels.RecoverPoint;
 using DpackCollector.Controllers.Base;
 using DpackCollector.Controllers.Collectors;
 using DpackCollector.Helper;

@@ -3,11 +3,10 @@ using System.Configuration;
 using System.IO;
 using System.Xml;
 using DpackCollector.Helper;
-using DpackCollector.Utility.Classes.AppSettings;
+using static DpackCollector.Utility.Classes.AppSettings;
 using DpackCollector.Utility.Settings;
 using System.Windows.Controls;
 using System.Windows;
-using DpackCollector.Logger;
 using DpackCollector.Properties;
 
 namespace DpackCollector.Utility {

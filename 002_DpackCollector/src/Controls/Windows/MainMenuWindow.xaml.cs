@@ -1,5 +1,4 @@
 using DpackCollector.Utility.Enums;
-using DpackCollector.Utility.Extensions;
 using System.Windows;
 using System.Windows.Input;
 

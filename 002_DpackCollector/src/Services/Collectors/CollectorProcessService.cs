@@ -1,28 +1,17 @@
 using System.Windows.Media;
 using DotNetPLog;
 using static DotNetPLog.Strings;
-using DpackCollector.AssetTypes.Windows;
 using DpackCollector.Controllers.Collectors;
-using DpackCollector.Controllers.Windows.Shared;
 using DpackCollector.Controls.Windows;
 using DpackCollector.Controls.Windows.Collectors.Shared;
-using DpackCollector.Controls.Windows.Modals.ConnectToWindows;
 using DpackCollector.Helper;
-using DpackCollector.Models.Commands;
 using DpackCollector.Models.DataModels;
-using DpackCollector.Models.ViewModels.Modals.ConnectToWindowsViewModels;
 using DpackCollector.Models.ViewModels.Windows;
-using DpackCollector.Models.ViewModels.Windows.Shared;
-using DpackCollector.PowerShellDC;
 using DpackCollector.Utility.Enums;
-using DpackCollector.Utility.Loggers;
 using DpackCollector.Utility.Settings;
 using System;
-using DpackCollector.Models.ViewModels.Windows.Collector;
 using DpackCollector.Models.ViewModels.Collectors;
-using DpackCollector.Utility.Reader;
 using DpackCollector.Models.Classes;
-using DpackCollector.Stores;
 
 
 namespace DpackCollector.Services.Collectors

@@ -3,7 +3,6 @@ using DpackCollector.Controllers.Modals.ErrorControllers;
 using DpackCollector.Controllers.Windows.Collectors;
 using DpackCollector.Models.Commands;
 using DpackCollector.Models.ViewModels.Collectors;
-using DpackCollector.Services.Constant;
 using DpackCollector.Services.Modals.Base;
 using DpackCollector.Utility.Enums;
 using DpackCollector.Utility.Helper;

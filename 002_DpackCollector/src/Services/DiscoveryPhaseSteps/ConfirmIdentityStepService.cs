@@ -3,18 +3,13 @@ using DpackCollector.Models.Commands;
 using DpackCollector.Models.Entities;
 using DpackCollector.Models.ViewModels.DiscoveryPhaseSteps;
 using DpackCollector.Services.Windows.Base;
-using DpackCollector.Utility.ClientApi;
 using DpackCollector.Utility.Enums;
-using DpackCollector.Utils.Helpers;
 using DpackCollector.Utility;
 
 using DotNetPLog;
 using System;
 using DpackCollector.Models.Classes;
 using DpackCollector.Helper;
-using DpackCollector.Utility.Const;
-using DpackCollector.Utility.Extensions;
-using DpackCollector.Utils.Tools;
 using StringIndex = DotNetPLog.Strings.StringIndex;
 
 namespace DpackCollector.Services.DiscoveryPhaseSteps

@@ -3,13 +3,10 @@ using System.Text;
 using DpackCollector.Controllers.Collectors;
 using DpackCollector.Models.Commands;
 using DpackCollector.Models.Entities;
-using DpackCollector.Models.Interfaces.ApiModels.Optics;
-using DpackCollector.Models.Interfaces.ApiModels.PowerStore;
 using DpackCollector.Models.ViewModels.DiscoveryPhaseSteps;
 using DpackCollector.Services.Modals.Base;
 using DpackCollector.Utility;
 using DpackCollector.Utility.Enums;
-using DpackCollector.Utility.Logger;
 
 namespace DpackCollector.Services.DiscoveryPhaseSteps
 {

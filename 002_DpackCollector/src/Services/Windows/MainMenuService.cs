@@ -1,9 +1,6 @@
 using DpackCollector.Controls.Modals;
 using DpackCollector.Controls.Windows;
-using DpackCollector.Controls.Windows.MainMenuPages;
-using DpackCollector.Models.Commands;
 using DpackCollector.Models.ViewModels;
-using DpackCollector.Models.ViewModels.Forms;
 using DpackCollector.Models.ViewModels.Windows;
 using System.Windows;
 using System.Windows.Controls;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using DpackCollector.Controllers.Modals.DateRangeSelection;
 using DpackCollector.Helper;
-using DpackCollector.Logger;
 using DpackCollector.Properties;
 
 namespace DpackCollector.Utility.Helper

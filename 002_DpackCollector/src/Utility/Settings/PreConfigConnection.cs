@@ -8,20 +8,13 @@ using System.Security.Principal;
 using System.Security;
 using System.Windows.Forms;
 using System.Xml.Linq;
-using DpackCollector.Logger;
 using DotNetPLog;
-using DpackCollector.Collector_Models;
-using DpackCollector.Controllers.Connection_and_Resource_Review;
 using DpackCollector.Enums;
-using DpackCollector.Gui_Libraries;
 using DpackCollector.Helper;
 using DpackCollector.Models;
-using DpackCollector.Models.Association_and_Review;
 using DpackCollector.Models.DataModels;
 using DpackCollector.Properties;
-using DpackCollector.Teams_Work.TW_Manager.Teams_Manager;
 using DpackCollector.Utility.Enums;
-using DpackCollector.Validation;
 
 namespace DpackCollector.Utility.Settings
 {

@@ -1,5 +1,5 @@
 using System.IO;
-using DpackCollector.Utility.Classes.AppSettings;
+using static DpackCollector.Utility.Classes.AppSettings;
 
 namespace DpackCollector.Utility.Settings
 {

@@ -1,10 +1,7 @@
-using DpackCollector.Controls.Modals.Interfaces;
 using DpackCollector.Controllers.Modals.Interfaces;
-using DpackCollector.Controls.Modals.Base;
 using DpackCollector.Services.Modals.Base;
 using System.Windows;
 using DpackCollector.Utility;
-using DpackCollector.Controls.Windows.Base;
 using System.Windows.Controls;
 
 namespace DpackCollector.Controllers.Modals.Base

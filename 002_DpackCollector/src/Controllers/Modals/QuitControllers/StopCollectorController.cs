@@ -3,7 +3,6 @@ using DpackCollector.Controls.Modals.QuitModals;
 using DpackCollector.Services.Modals.QuitServices;
 using DpackCollector.Utility;
 using DpackCollector.Utility.Enums;
-using DpackCollector.Utility.PackCollectorUtility;
 
 namespace DpackCollector.Controllers.Modals.QuitControllers
 {

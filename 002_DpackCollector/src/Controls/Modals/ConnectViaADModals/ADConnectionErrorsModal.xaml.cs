@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Input;
 using DpackCollector.Helper;
 using DpackCollector.Models.ViewModels;
-using DpackCollector.Models.Commands;
 
 namespace DpackCollector.Controls.Modals.ConnectViaADModals
 {

@@ -1,4 +1,3 @@
-using DpackCollector.Controllers.UserPrompts;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;

@@ -1,4 +1,3 @@
-using DpackCollector.Libraries.TaskSchedulerController;
 using DpackCollector.Utility;
 using System.Windows;
 using System.Windows.Controls;

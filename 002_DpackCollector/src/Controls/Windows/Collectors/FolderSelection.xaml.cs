@@ -1,6 +1,5 @@
 using DpackCollector.Controls.Base;
 using DpackCollector.Models.ViewModels.Collectors;
-using DpackCollector.Windows.PLog;
 using System.Windows;
 using System.Runtime.CompilerServices;
 

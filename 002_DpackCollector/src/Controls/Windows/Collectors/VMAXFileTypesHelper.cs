@@ -1,6 +1,5 @@
 using DpackCollector.Models.ViewModels.Collectors;
 using DpackCollector.Utility.Enums;
-using DpackCollector.Windows.PLog;
 
 namespace DpackCollector.Controls.Windows.Collectors
 {

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using DpackCollector.Controls.Base;
 using DpackCollector.Models.ViewModels.Collectors;
-using DpackCollector.Windows.PLog;
 using System.IO;
 using DpackCollector.Models.ViewModels;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using DpackCollector.Controls.Base;
-using DpackCollector.Windows.PLog;
 
 namespace DpackCollector.Controls.Windows.Collectors
 {

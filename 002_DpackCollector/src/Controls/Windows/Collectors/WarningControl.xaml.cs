@@ -3,8 +3,6 @@ using System.Windows.Controls;
 using DpackCollector.Controls.Base;
 using DpackCollector.Models.ViewModels.Collectors;
 using DpackCollector.Models.ViewModels.Entities;
-using DpackCollector.Models.ViewModels.General.Result;
-using DpackCollector.Windows.PLog;
 
 namespace DpackCollector.Controls.Windows.Collectors
 {

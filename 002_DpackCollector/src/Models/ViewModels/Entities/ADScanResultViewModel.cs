@@ -1,13 +1,10 @@
 using System;
 using System.ComponentModel;
 
-using DpackCollector.Classes;
 using Microsoft.Win32;
 using DotNetPLog;
 using DpackCollector.Controllers.Modals.Interfaces;
 using DpackCollector.Utility.Enums;
-using DpackCollector.Controllers.CredentialRequest;
-using DpackCollector.Models.ActionResults.CredentialRequest;
 using System.Windows;
 
 namespace DpackCollector.Models.ViewModels.Entities

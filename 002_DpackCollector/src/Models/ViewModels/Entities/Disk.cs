@@ -1,10 +1,7 @@
 using System.ComponentModel;
 using DpackCollector.Controllers.Modals.Interfaces;
 using DpackCollector.Utility.Enums;
-using DpackCollector.Controllers.CredentialRequest;
-using DpackCollector.Models.ActionResults.CredentialRequest;
 using System.Windows;
-using DpackCollector.Classes;
 using Microsoft.Win32;
 using DotNetPLog;
 

@@ -1,6 +1,5 @@
 using System.ComponentModel;
 
-using DpackCollector.Classes;
 using Microsoft.Win32;
 using DotNetPLog;
 using DpackCollector.Controllers.Modals.Interfaces;

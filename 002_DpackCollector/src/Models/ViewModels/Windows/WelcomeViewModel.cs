@@ -1,6 +1,5 @@
 namespace DpackCollector.Models.ViewModels.Windows
 {
-    using DpackCollector.Models.Commands;
     using System.Collections.Generic;
     using System.Windows.Input;
     using System.Windows.Media;

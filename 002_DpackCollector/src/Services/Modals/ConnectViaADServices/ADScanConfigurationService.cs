@@ -1,5 +1,4 @@
 using DotNetPLog;
-using DpackCollector.Classes.Macros;
 using DpackCollector.Controllers.Collectors;
 using DpackCollector.Controllers.ConnectViaADControllers;
 using DpackCollector.Models.Classes;

@@ -6,7 +6,6 @@ using DpackCollector.Models.Commands;
 using DpackCollector.Models.ViewModels.Windows.MainMenu;
 using DpackCollector.Services.Modals.Base;
 using DpackCollector.Utility.Enums;
-using DpackCollector.Utility.Exceptions;
 using DpackCollector.Utility.Helper;
 using DotNetPLog;
 using System.Text;

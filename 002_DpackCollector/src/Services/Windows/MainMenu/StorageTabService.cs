@@ -1,6 +1,5 @@
 using System.Text;
 using DpackCollector.Controllers.Windows.MainMenu;
-using DpackCollector.Models.Commands;
 using DpackCollector.Models.ViewModels.Windows.MainMenu;
 using DpackCollector.Services.Modals.Base;
 using DpackCollector.Utility.Enums;

@@ -1,11 +1,9 @@
 using DpackCollector.Controls.Base;
 using DpackCollector.Models.ViewModels.Collectors;
 using DpackCollector.Utility;
-using DpackCollector.Windows.PLog;
 using System.Windows.Controls;
 using System.Security;
 using System.Windows;
-using DpackCollector.Models.ViewModels.General.Result;
 
 namespace DpackCollector.Controls.Windows.Collectors.NetApp
 {

@@ -1,5 +1,4 @@
 using DpackCollector.Controls.Base;
-using DpackCollector.Models.ViewModels.Collectors.OpticalPrime;
 using System.Windows;
 
 namespace DpackCollector.Controls.Windows.Collectors.Shared

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Controls;
 using System.Windows;
 using System.Windows.Media;
-using DpackCollector.Models.ViewModels.Tabs;
 
 namespace DpackCollector.Controls.Windows.MainMenu.Tabs {
     /// <summary>

@@ -1,9 +1,6 @@
 using System.Windows.Controls;
 using System.Windows;
 using DpackCollector.Properties;
-using DpackCollector.Dialogs;
-using DpackCollector.Logic;
-using DpackCollector.Controls.Dialogs;
 
 namespace DpackCollector.Controls.Windows.MainMenu.Tabs {
     /// <summary>

@@ -1,9 +1,5 @@
 using System.Windows.Controls;
 using System.Windows;
-using DpackCollector.Models.Constants;
-using DpackCollector.GetBinaryResource;
-using DpackCollector.Dialogs;
-using DpackCollector.Controls.Dialogs;
 
 namespace DpackCollector.Controls.Windows.MainMenu.Tabs {
     /// <summary>

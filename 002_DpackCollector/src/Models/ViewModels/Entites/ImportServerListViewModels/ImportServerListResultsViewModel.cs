@@ -3,7 +3,6 @@ using DpackCollector.Controllers.Modals.Interfaces;
 using DpackCollector.Models.Classes;
 using DpackCollector.Models.ViewModels.Entities;
 using DpackCollector.Utility.Enums;
-using DpackCollector.Views.Windows;
 using Microsoft.Win32;
 using System.ComponentModel;
 

@@ -1,4 +1,3 @@
-using DpackCollector.Models.Commands;
 using System;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;

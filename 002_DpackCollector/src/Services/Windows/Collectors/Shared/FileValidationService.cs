@@ -12,7 +12,6 @@ using DpackCollector.Services.Modals.Base;
 using DpackCollector.Utility;
 using DpackCollector.Utility.Enums;
 using DpackCollector.Utility.Helper;
-using DpackCollector.Utility.Logging;
 
 namespace DpackCollector.Services.Windows.Collectors.Shared
 {
