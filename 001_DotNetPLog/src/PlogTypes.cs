@@ -32,7 +32,13 @@ namespace DotNetPLog
     DPACK_WIN_RETRY_FAILED = 8192,
     DPACK_WIN_READ_CONFIG_FROM_STDIN = 4096,
     DPACK_WIN_ANONYMIZE = 2048,
-    DPACK_WIN_UNITY_PRE_4_2 = 1024
+    DPACK_WIN_UNITY_PRE_4_2 = 1024,
+    DPACK_WIN_DISABLE_NETWORK_ADAPTER = 512,
+    DPACK_WIN_SHOW_CONFIG = 256,
+    DPACK_WIN_TIMESTAMP_IN_LOG = 128,
+    DPACK_WIN_OVERWRITE_DATA_FOLDER = 64,
+    DPACK_WIN_NO_SMALL_PLOT = 32,
+    DPACK_WIN_SMALL_PLOT = 16
   }
 
   /// <summary>
@@ -58,6 +64,7 @@ namespace DotNetPLog
   {
     NONE = 0,
     CONTINUE = 1,
+    CONTINUE_WITH_IGNORE = 2,
     QUIT = 3,
   }
 
@@ -152,6 +159,7 @@ namespace DotNetPLog
   {
     TARGET_CONNECTED = 0,
     TARGET_ERROR = 1,
+    TARGET_COMMUNICATION_ERROR = 2,
   }
 
   public enum UploadWebApiCompleteStatus

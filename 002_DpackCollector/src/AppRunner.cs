@@ -172,7 +172,7 @@ namespace DpackCollector
 
             // Check if previous config saved for user to re-run
             Settings.SavedConfigDetected = _targetManager.ReadPreviousConfigFile (
-                CommandLineArgsHelper.Options.HasFlag (CommandLineOptions.OVERRIDE_BLOCKS)) != null;
+                CommandLineArgsHelper.Options.HasFlag (CommandLineOptions.DPACK_WIN_READ_CONFIG_FROM_STDIN)) != null;
 
             // Check for meta file existence and assign property
             MetaFileHelper.SetMetaFileDetected ();
@@ -183,13 +183,13 @@ namespace DpackCollector
             // Proceed if we don't expire
             if (exit == false)
             {
-                // If /automated flag exists, run in automated mode
-                if (CommandLineArgsHelper.Options.HasFlag (CommandLineOptions.RESERVED_FOR_FUTURE_USE)) 
+                // If the /automate flag exists, run in automated mode
+                if (CommandLineArgsHelper.Options.HasFlag (CommandLineOptions.DPACK_WIN_AUTOMATE)) 
                 {
                     // Clearing the flag first means any later pass through InitializeApplication
                     // or ProceedToMainMenu in this process does not start automated mode a second
                     // time.
-                    CommandLineArgsHelper.Options &= ~CommandLineOptions.RESERVED_FOR_FUTURE_USE;
+                    CommandLineArgsHelper.Options &= ~CommandLineOptions.DPACK_WIN_AUTOMATE;
                     // Automated mode skips the welcome and introduction windows entirely and goes
                     // straight to the main menu and the OpticalPrime collection.
                     RunInAutomatedMode ();
@@ -697,13 +697,13 @@ namespace DpackCollector
         /// <returns>The user's choice to quit or continue.</returns>
         public static MessageBoxPromptResultQuitContinue OpenQuitIfConnectionErrorDialog()
         {
-            MessageBoxPromptResultQuitContinue result = MessageBoxPromptResultQuitContinue.Continue;
+            MessageBoxPromptResultQuitContinue result = MessageBoxPromptResultQuitContinue.CONTINUE;
             
             var unhandledExceptionController = new VerifyIgnoreOrQuitController(_targetManager.SelectServersStepController);
 
             unhandledExceptionController.ShowModal(out result);
         
-            if(result == MessageBoxPromptResultQuitContinue.Quit){
+            if(result == MessageBoxPromptResultQuitContinue.QUIT){
                 ShutdownApplication(ExitCodes.APP_CLOSED);
             }
 

@@ -261,15 +261,15 @@ namespace DpackCollector
                 // Any status other than the three handled here only clears IsCollecting.
                 if (currentAssetType == null)
                 {
-                    if (status == UploadWebApiCompleteStatus.Success)
+                    if (status == UploadWebApiCompleteStatus.OK)
                     {
                         AppRunner.CollectionDone(ProgressStatus.Complete);
                     }
-                    else if (status == UploadWebApiCompleteStatus.Cancelled)
+                    else if (status == UploadWebApiCompleteStatus.CANCELLED)
                     {
                         AppRunner.CollectionDone(ProgressStatus.Cancel);
                     }
-                    else if (status == UploadWebApiCompleteStatus.Error)
+                    else if (status == UploadWebApiCompleteStatus.ERROR)
                     {
                         LogInfo("OnUploaderWebApiComplete(...) returned UploadWebApiCompleteStatus.Error");
                         AppRunner.UpdateProgressBarStatus(ProgressStatus.Error);
@@ -280,15 +280,15 @@ namespace DpackCollector
                 }
                 else
                 {
-                    if (status == UploadWebApiCompleteStatus.Success)
+                    if (status == UploadWebApiCompleteStatus.OK)
                     {
                         currentAssetType.CollectionComplete(ProgressStatus.Complete);
                     }
-                    else if (status == UploadWebApiCompleteStatus.Cancelled)
+                    else if (status == UploadWebApiCompleteStatus.CANCELLED)
                     {
                         currentAssetType.CollectionComplete(ProgressStatus.Cancel);
                     }
-                    else if (status == UploadWebApiCompleteStatus.Error)
+                    else if (status == UploadWebApiCompleteStatus.ERROR)
                     {
                         LogInfo("OnUploaderWebApiComplete(...) returned UploadWebApiCompleteStatus.Error");
                         AppRunner.UpdateProgressBarStatus(ProgressStatus.Error);
@@ -328,7 +328,7 @@ namespace DpackCollector
         {
 
             // Always answers No, so a previously installed configuration is never used.
-            return MessageBoxPromptResult.No;
+            return MessageBoxPromptResult.NO;
         }
 
         protected override void OnConnectingToTarget(Target target)
@@ -449,14 +449,14 @@ namespace DpackCollector
                 {
                     if (SelectServersStepController != null)
                     {
-                        // A target that is already being retried skips the Remote retry prompt and
+                        // A target that is already being retried skips the SSH retry prompt and
                         // falls through to the connection-type handling. This keeps a failed retry
                         // from prompting again for the same target.
                         if (_retryingTarget == null || _retryingTarget != target)
                         {
                             if (SelectServersStepController.CurrentProtocol != null)
                             {
-                                if (SelectServersStepController.CurrentProtocol.Value == TargetProtocol.Remote)
+                                if (SelectServersStepController.CurrentProtocol.Value == TargetProtocol.PLOG_ADD_TARGET_SSH)
                                 {
                                     CommunicationErrorDuringDiscoveryController model = new CommunicationErrorDuringDiscoveryController(title, body);
                                     if (model.GetRetryConnectionResponse())
@@ -553,7 +553,7 @@ namespace DpackCollector
         protected override MessageBoxPromptResultQuitContinue OnPromptToReallyQuitWhenCancelledErrantTarget()
         {
             LogInfo("OnPromptToReallyQuitWhenCancelledErrantTarget()");
-            MessageBoxPromptResultQuitContinue response = MessageBoxPromptResultQuitContinue.Continue;
+            MessageBoxPromptResultQuitContinue response = MessageBoxPromptResultQuitContinue.CONTINUE;
             AppRunner.Invoke(new Action(() =>
             {
                 response = AppRunner.OpenQuitIfConnectionErrorDialog();
@@ -563,7 +563,7 @@ namespace DpackCollector
         protected override MessageBoxPromptResultQuitContinue OnPromptToReallyQuitWhenCancelledErrantTargetInRunFromList()
         {
             LogInfo("OnPromptToReallyQuitWhenCancelledErrantTargetInRunFromList()");
-            MessageBoxPromptResultQuitContinue response = MessageBoxPromptResultQuitContinue.Continue;
+            MessageBoxPromptResultQuitContinue response = MessageBoxPromptResultQuitContinue.CONTINUE;
             AppRunner.Invoke(new Action(() =>
             {
                 response = AppRunner.OpenQuitIfConnectionErrorDialog();
@@ -593,12 +593,12 @@ namespace DpackCollector
                 // Cancelling here also ends the pending connection for this target, unlike the
                 // sudo and Active Directory prompts.
                 ConnectionInstance.ConnectionToTargetCancelled(targetDisplayName);
-                return MessageBoxPromptResult.Cancel;
+                return MessageBoxPromptResult.CANCEL;
             }
 
-            // Only the Remote protocol passes the sudo and su fields. All other protocols set just
+            // Only the SSH protocol passes the sudo and su fields. All other protocols set just
             // the user name and password.
-            if (protocol == TargetProtocol.Remote)
+            if (protocol == TargetProtocol.PLOG_ADD_TARGET_SSH)
             {
                 SetTargetCredentials(response.UserName, response.Password, response.SudoPassword, response.suUsername, response.suPassword);
             }
@@ -631,7 +631,7 @@ namespace DpackCollector
 
             if (response == null || response.Cancel)
             {
-                return MessageBoxPromptResult.Cancel;
+                return MessageBoxPromptResult.CANCEL;
             }
 
             // A null password sets the cache flag to true. Any entered password is passed with
@@ -662,7 +662,7 @@ namespace DpackCollector
 
             if (response == null || response.Cancel)
             {
-                return MessageBoxPromptResult.Cancel;
+                return MessageBoxPromptResult.CANCEL;
             }
 
             SetTargetCredentials(response.UserName, response.Password);
@@ -682,7 +682,7 @@ namespace DpackCollector
             }));
             if (response == null || response.Cancel)
             {
-                return MessageBoxPromptResult.Cancel;
+                return MessageBoxPromptResult.CANCEL;
             }
 
             SetUnityServicePassword(response.Password);
@@ -736,7 +736,7 @@ namespace DpackCollector
             LogInfo(string.Format("OnVmwareClusterSelection() tareget={0}", target.Name));
             // Stays Cancel when there is no controller. In Automatic mode, OK is returned without
             // showing the cluster list.
-            MessageBoxPromptResultOkCancel intent = MessageBoxPromptResultOkCancel.Cancel;
+            MessageBoxPromptResultOkCancel intent = MessageBoxPromptResultOkCancel.CANCEL;
 
             if (SelectServersStepController != null)
             {
@@ -801,7 +801,7 @@ namespace DpackCollector
             {
                 return MessageBoxPromptResult.OK;
             }
-            return MessageBoxPromptResult.Cancel;
+            return MessageBoxPromptResult.CANCEL;
         }
     }
 }

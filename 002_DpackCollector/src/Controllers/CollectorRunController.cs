@@ -33,7 +33,7 @@ namespace DpackCollector.Controllers
             {
                 // Set before the panel check, so the global flag follows every report even when no
                 // run view model is bound.
-                AppRunner.WebServiceConnected = report.WebServiceStatus == WebServiceStatus.Connected;
+                AppRunner.WebServiceConnected = report.WebServiceStatus == WebServiceStatus.WEBSERVICE_CONNECTED;
 
                 // Reports that arrive before LoadViewModel has bound a CollectorRunViewModel are
                 // dropped, apart from the flag above.
@@ -49,11 +49,11 @@ if (model == null) { return; }
 
                 var panelModel = (CollectorRunViewModel)_panel.DataContext;
 if (panelModel == null) { return; }
-                // Only Success and Exception are counted, so targets in any other status are in
-                // neither total. For example, 5 targets with 3 Success, 1 Exception and 1 other
+                // Only TARGET_CONNECTED and TARGET_ERROR are counted, so targets in any other status
+                // are in neither total. For example, 5 targets with 3 connected, 1 error and 1 other
                 // give OK 3 and Error 1.
-                panelModel.TargetsOK.Value = targets.Where(w => w.Status == DotNetPLog.TargetStatus.Success).Count();
-                panelModel.TargetsError.Value = targets.Where(w => w.Status == DotNetPLog.TargetStatus.Exception).Count();
+                panelModel.TargetsOK.Value = targets.Where(w => w.Status == DotNetPLog.TargetStatus.TARGET_CONNECTED).Count();
+                panelModel.TargetsError.Value = targets.Where(w => w.Status == DotNetPLog.TargetStatus.TARGET_ERROR).Count();
 
                 panelModel.Targets = targets;
 
@@ -61,7 +61,7 @@ if (panelModel == null) { return; }
                 // always show false, whatever the report says.
                 if (AppRunner.Settings.CurrentCollectionType == Utility.Enums.CollectionType.OpticalPrime)
                 {
-                    panelModel.ConnectedToWebService.Value = report.WebServiceStatus == WebServiceStatus.Connected;
+                    panelModel.ConnectedToWebService.Value = report.WebServiceStatus == WebServiceStatus.WEBSERVICE_CONNECTED;
                 }
                 else
                 {

@@ -87,11 +87,11 @@ namespace DpackCollector.Helper
 		private static void ExtraFlags()
 		{
 			// These two flags are always on, whatever the arguments.
-			Options |= CommandLineOptions.TimestampInLog;
-			Options |= CommandLineOptions.OverwriteDataFolder;
+			Options |= CommandLineOptions.DPACK_WIN_TIMESTAMP_IN_LOG;
+			Options |= CommandLineOptions.DPACK_WIN_OVERWRITE_DATA_FOLDER;
 
-			if( !Options.HasFlag( CommandLineOptions.NoSmallPlot ) )
-				Options |= CommandLineOptions.SmallPlot;
+			if( !Options.HasFlag( CommandLineOptions.DPACK_WIN_NO_SMALL_PLOT ) )
+				Options |= CommandLineOptions.DPACK_WIN_SMALL_PLOT;
 		}
 	}
 }

@@ -221,7 +221,7 @@ namespace DpackCollector.Helper
         public static void SetMetaFileDetected()
         {
             // Load override metafile from command argurment
-            if (CommandLineArgsHelper.Options.HasFlag(CommandLineOptions.SetCustomMetafile) && !string.IsNullOrWhiteSpace(CommandLineArgsHelper.MetaFileOverride))
+            if (CommandLineArgsHelper.Options.HasFlag(CommandLineOptions.DPACK_WIN_EXTERNAL_META_FILE) && !string.IsNullOrWhiteSpace(CommandLineArgsHelper.MetaFileOverride))
             {
                 // A switch-supplied file replaces the embedded metafile entirely; a blank override
                 // path falls through to the embedded one.
@@ -277,9 +277,9 @@ namespace DpackCollector.Helper
             else    // Failed to load metafile
             {
                 LoggerHelper.Log(LogSeverity.Info, $"METAFILE EXPIRATION:: No Metafile was detected.");
-                // shutdownAfterError is false because ShutdownApplication is called next with its
-                // own exit code.
-                AppRunner.DisplayErrorMessage(Strings.GetString(Strings.StringIndex.INVALID_DOWNLOAD_BODY), Strings.GetString(Strings.StringIndex.INVALID_DOWNLOAD_TITLE), shutdownAfterError: false, showRawMilButton: false);
+                // DisplayErrorMessage does not shut down; ShutdownApplication is called next with
+                // its own exit code.
+                AppRunner.DisplayErrorMessage(Strings.GetString(Strings.StringIndex.INVALID_DOWNLOAD_TITLE), Strings.GetString(Strings.StringIndex.INVALID_DOWNLOAD_BODY));
                 AppRunner.ShutdownApplication(ExitCodes.APP_CLOSED);
             }
             return false;

@@ -91,7 +91,7 @@ namespace DpackCollector.Controllers.Collectors
 
                 AppRunner.DisableNonSelectedTabs();
 
-                _targetManager.StartCapture(uploadNow: uploadNow, startLogging: true, duration: AppRunner.Settings.Duration);
+                _targetManager.StartCapture(useWebService: uploadNow, includeApps: true, collectForDuration: AppRunner.Settings.Duration);
             }
         }
 
@@ -101,9 +101,9 @@ namespace DpackCollector.Controllers.Collectors
             if (AppRunner.IsCollecting) {
                 return;
             }
-            // Output switches to SaveZip unless the web service reports connected; a null
-            // connection state also yields SaveZip.
-            AppRunner.Settings.OutputOption = AppRunner.WebServiceConnected == true ? CollectorRunOutputOptions.UploadNow : CollectorRunOutputOptions.SaveZip;
+            // Output switches to CreatePackage unless the web service reports connected; a null
+            // connection state also yields CreatePackage.
+            AppRunner.Settings.OutputOption = AppRunner.WebServiceConnected == true ? CollectorRunOutputOptions.UploadNow : CollectorRunOutputOptions.CreatePackage;
             _targetManager.CollectorRunController = _collectorRunController;
             _collectorRunController.LoadViewModel();
             // Advances through the selector held by _targetManager, which must be set before this

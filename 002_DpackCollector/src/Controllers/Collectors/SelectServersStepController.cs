@@ -148,7 +148,7 @@ namespace DpackCollector.Controllers.Collectors
         {
             AppRunner.Invoke(new Action(() =>
             {
-                _currentProtocol = TargetProtocol.LocalSystem;
+                _currentProtocol = TargetProtocol.NONE;
                 _localSystemConnectionController = new LocalSystemConnectionController();
 
                 SetConnectionType(_localSystemConnectionController);
@@ -302,7 +302,7 @@ namespace DpackCollector.Controllers.Collectors
         {
             AppRunner.Invoke(new Action(() =>
             {
-                _currentProtocol = TargetProtocol.LocalSystem;
+                _currentProtocol = TargetProtocol.NONE;
 
                 if(_adSearchResultsController != null)
                 {

@@ -87,12 +87,12 @@ namespace DpackCollector.Controllers.Windows
                 // active itself; otherwise it waits for the EULA step.
                 if (_eulaAccepted)
                 {
-                    _confirmIdentityStepController.SetChainLinks();
+                    _confirmIdentityStepController.SetChainLinks(null, null);
                     _confirmIdentityStepController.SetStepActive();
                 }
                 else
                 {
-                    _confirmIdentityStepController.SetChainLinks();
+                    _confirmIdentityStepController.SetChainLinks(null, null);
                 }
 
             }

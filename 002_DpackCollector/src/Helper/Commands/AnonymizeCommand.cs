@@ -13,7 +13,7 @@ namespace DpackCollector.Helper.Commands
 		protected override bool DoCommand()
 		{
 			// Repeating the switch has no further effect.
-			CommandLineArgsHelper.Options |= CommandLineOptions.Anonymize;
+			CommandLineArgsHelper.Options |= CommandLineOptions.DPACK_WIN_ANONYMIZE;
 
 			return true;
         }

@@ -9,8 +9,8 @@ namespace DpackCollector.Helper.Commands
 	{
 		protected override bool DoCommand()
 		{
-			// One switch turns on both autostart flags.
-			CommandLineArgsHelper.Options |= CommandLineOptions.Autostart | CommandLineOptions.AutostartToWebServer;
+			// The one flag AppRunner.InitializeApplication tests to start automated mode.
+			CommandLineArgsHelper.Options |= CommandLineOptions.DPACK_WIN_AUTOMATE;
 
 			return true;
 		}

@@ -9,8 +9,8 @@ namespace DpackCollector.Helper.Commands
 	{
 		protected override bool DoCommand()
 		{
-			// This sets only the ShowConfig flag.
-			CommandLineArgsHelper.Options |= CommandLineOptions.ShowConfig;
+			// This sets only the DPACK_WIN_SHOW_CONFIG flag.
+			CommandLineArgsHelper.Options |= CommandLineOptions.DPACK_WIN_SHOW_CONFIG;
 
 			return true;
 		}

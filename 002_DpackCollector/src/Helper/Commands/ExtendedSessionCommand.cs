@@ -10,7 +10,7 @@ namespace DpackCollector.Helper.Commands
 		protected override bool DoCommand()
 		{
 			// Repeating the switch has no further effect.
-			CommandLineArgsHelper.Options |= CommandLineOptions.ExtendedSession;
+			CommandLineArgsHelper.Options |= CommandLineOptions.DPACK_WIN_EXTENDED_SESSIONS;
 
 			return true;
 		}

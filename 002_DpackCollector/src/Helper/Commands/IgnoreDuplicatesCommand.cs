@@ -10,7 +10,7 @@ namespace DpackCollector.Helper.Commands
 		protected override bool DoCommand()
 		{
 			// Repeating the switch has no further effect.
-			CommandLineArgsHelper.Options |= CommandLineOptions.IgnoreDuplicateHosts;
+			CommandLineArgsHelper.Options |= CommandLineOptions.DPACK_WIN_IGNORE_DUPLICATES;
 
 			return true;
 		}

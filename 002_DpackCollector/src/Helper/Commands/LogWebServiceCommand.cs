@@ -10,7 +10,7 @@ namespace DpackCollector.Helper.Commands
 		protected override bool DoCommand()
 		{
 			// Repeating the switch has no further effect.
-			CommandLineArgsHelper.Options |= CommandLineOptions.LogWebService;
+			CommandLineArgsHelper.Options |= CommandLineOptions.DPACK_WIN_LOG_MESSAGES;
 
 			return true;
 		}

@@ -14,10 +14,10 @@ namespace DpackCollector.Helper.Commands
 	{
 		protected override bool DoCommand( string argValue )
 		{
-			// The path and the LoadMetaFile flag are set together. A later occurrence replaces the
-			// path.
+			// The path and the DPACK_WIN_EXTERNAL_META_FILE flag, which MetaFileHelper tests, are set
+			// together. A later occurrence replaces the path.
 			CommandLineArgsHelper.MetaFileOverride = argValue;
-			CommandLineArgsHelper.Options |= CommandLineOptions.LoadMetaFile;
+			CommandLineArgsHelper.Options |= CommandLineOptions.DPACK_WIN_EXTERNAL_META_FILE;
 
 			return true;
 		}

@@ -15,7 +15,7 @@ namespace DpackCollector.Helper.Commands
         {
             // OR-ing keeps flags already set by other switches; assigning the flag alone would
             // clear them.
-            CommandLineArgsHelper.Options = CommandLineArgsHelper.Options | CommandLineOptions.NoRaw;
+            CommandLineArgsHelper.Options = CommandLineArgsHelper.Options | CommandLineOptions.DPACK_WIN_NO_RAW;
             return true;
         }
     }

@@ -12,11 +12,11 @@ namespace DpackCollector.Helper.Commands
     {
         protected override bool DoCommand()
         {
-            // This switch sets two flags at once, DisableNetworkAdapter and UsePdh, on top of any
-            // flags already set.
+            // This switch sets two flags at once, DPACK_WIN_DISABLE_NETWORK_ADAPTER and
+            // DPACK_WIN_USE_PDH, on top of any flags already set.
             CommandLineArgsHelper.Options = CommandLineArgsHelper.Options 
-                | CommandLineOptions.DisableNetworkAdapter
-                | CommandLineOptions.UsePdh;
+                | CommandLineOptions.DPACK_WIN_DISABLE_NETWORK_ADAPTER
+                | CommandLineOptions.DPACK_WIN_USE_PDH;
             return true;
         }
     }

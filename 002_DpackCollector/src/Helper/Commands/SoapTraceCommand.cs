@@ -14,7 +14,7 @@ namespace DpackCollector.Helper.Commands
         {
             // OR-ing keeps flags already set by other switches; assigning the flag alone would
             // clear them.
-            CommandLineArgsHelper.Options = CommandLineArgsHelper.Options | CommandLineOptions.SoapTrace;
+            CommandLineArgsHelper.Options = CommandLineArgsHelper.Options | CommandLineOptions.DPACK_WIN_SOAP_TRACE;
             return true;
         }
     }

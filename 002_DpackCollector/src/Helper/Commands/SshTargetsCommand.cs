@@ -14,7 +14,7 @@ namespace DpackCollector.Helper.Commands
 		{
 			// The file path and its flag are set together.
 			CommandLineArgsHelper.SshTargetsFile = argValue;
-			CommandLineArgsHelper.Options |= CommandLineOptions.UseSshTargetsFile;
+			CommandLineArgsHelper.Options |= CommandLineOptions.DPACK_WIN_TARGET_LIST_FILE;
 
 			return true;
         }

@@ -14,7 +14,7 @@ namespace DpackCollector.Helper.Commands
         {
             // OR-ing keeps flags already set by other switches; assigning the flag alone would
             // clear them.
-            CommandLineArgsHelper.Options = CommandLineArgsHelper.Options | CommandLineOptions.UnityPre42;
+            CommandLineArgsHelper.Options = CommandLineArgsHelper.Options | CommandLineOptions.DPACK_WIN_UNITY_PRE_4_2;
             return true;
         }
     }

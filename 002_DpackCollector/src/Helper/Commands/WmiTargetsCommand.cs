@@ -12,9 +12,9 @@ namespace DpackCollector.Helper.Commands
     {
         protected override bool DoCommand(string argValue)
         {
-            // The path is stored as given, and UseWmiTargets is added to the flags already set.
+            // The path is stored as given, and DPACK_WIN_USE_WMI is added to the flags already set.
             CommandLineArgsHelper.WmiTargetsFile = argValue;
-            CommandLineArgsHelper.Options = CommandLineArgsHelper.Options | CommandLineOptions.UseWmiTargets;
+            CommandLineArgsHelper.Options = CommandLineArgsHelper.Options | CommandLineOptions.DPACK_WIN_USE_WMI;
             return true;
         }
     }

@@ -300,7 +300,7 @@ namespace DpackCollector.Services.Collectors
 						//Check for validity of Avamar file				
 						case CollectionType.Avamar:
 							string error = string.Empty;
-							AvamarValidationStatus avamarValidationStatus = TargetManager.Instance.IsAvamarFileValid(item.FilePath, ref error);
+							AvamarValidationStatus avamarValidationStatus = TargetManager.Instance.IsAvamarFileValid(item.FilePath, out error);
 							// Any status other than the enum default counts as a failure. The
 							// return also drops any files after this one in the same selection.
 							if (avamarValidationStatus != default(AvamarValidationStatus))

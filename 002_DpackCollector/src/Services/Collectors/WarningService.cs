@@ -53,11 +53,11 @@ namespace DpackCollector.Services.Collectors
             // is registered only afterwards, since registration reads CurrentTarget.Name.
             ConnectionHelper.Instance.SetCurrentConnection(new ServerConnectionProvider(_controller));
             _controller.ConnectToTarget();
-            // The target is added over SSH with the RequiresSudo option.
+            // The target is added over SSH with the USE_LEGACY_SSH_ALGORITHMS option.
             _targetManager.AddRemoteTarget(
                     ConnectionHelper.Instance.CurrentTarget.Name,
-                    TargetProtocol.Ssh,
-                    RemoteTargetOptions.RequiresSudo);
+                    TargetProtocol.PLOG_ADD_TARGET_SSH,
+                    RemoteTargetOptions.USE_LEGACY_SSH_ALGORITHMS);
         }
 
         private WarningViewModel GetNetAppViewModel()

@@ -112,8 +112,8 @@ namespace DpackCollector.Services.Windows
         }
 
         /// <summary>
-        /// Marks the matching row as CommunicationError. An unknown target leaves the list as it
-        /// was.
+        /// Marks the matching row as TARGET_COMMUNICATION_ERROR. An unknown target leaves the list
+        /// as it was.
         /// </summary>
         public System.Collections.ObjectModel.ObservableCollection<TargetViewModel> SetTargetCommunicationError(Target target, System.Collections.ObjectModel.ObservableCollection<TargetViewModel> existingTargets)
         {
@@ -125,7 +125,7 @@ namespace DpackCollector.Services.Windows
             var model = GetTargetViewModel(target, existingTargets);
             if (model != null)
             {
-                model.Status = TargetStatus.CommunicationError;
+                model.Status = TargetStatus.TARGET_COMMUNICATION_ERROR;
             }
 
             return existingTargets;

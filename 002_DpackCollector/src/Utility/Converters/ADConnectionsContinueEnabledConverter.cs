@@ -25,9 +25,9 @@ namespace DpackCollector.Utility.Converters
                 // this check.
                 var collection = (value as ObservableCollection<ActiveDirectoryScanResultConnectionViewModel>).ToList();
 
-                // Any connection still at NONE or IN_PROGRESS disables the button. An empty
+                // Any connection still at PENDING or IN_PROGRESS disables the button. An empty
                 // collection leaves it enabled.
-                enabled = (collection.FirstOrDefault(x => x.ConnectionStatusType == ConnectionStatusType.NONE
+                enabled = (collection.FirstOrDefault(x => x.ConnectionStatusType == ConnectionStatusType.PENDING
                                                     || x.ConnectionStatusType == ConnectionStatusType.IN_PROGRESS) != null) == false;
             }
 

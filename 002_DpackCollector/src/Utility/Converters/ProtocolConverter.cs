@@ -59,11 +59,11 @@ namespace DpackCollector.Utility.Converters
             // Fourth, return the string value of the type that is presented to the user
             switch (protocol)
             {
-                case TargetProtocol.Windows:
+                case TargetProtocol.PLOG_ADD_TARGET_WMI:
                     return WINDOWS;
-                case TargetProtocol.Linux:
+                case TargetProtocol.PLOG_ADD_TARGET_SSH:
                     return LINUX;
-                case TargetProtocol.VMWare:
+                case TargetProtocol.PLOG_ADD_TARGET_VMWARE:
                     return VMWARE;
                 default:
                     return String.Empty;

@@ -50,9 +50,9 @@ namespace DpackCollector.Utility.Converters
             // Fourth, return the string value of the type that is presented to the user
             switch (targetStatus)
             {
-                case TargetStatus.OK:
+                case TargetStatus.TARGET_CONNECTED:
                     return OK;
-                case TargetStatus.ERROR:
+                case TargetStatus.TARGET_ERROR:
                     return ERROR;
                 default:
                     return String.Empty;

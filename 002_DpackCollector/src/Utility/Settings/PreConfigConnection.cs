@@ -127,13 +127,13 @@ namespace DpackCollector.Utility.Settings
             if (pword == null)
             {
                 SingeltonBase<CredentialsHelper>.Instance.SetCurrentConnection(this._currentTarget.Protocol ==
-                                                                               TargetProtocol.Wmi
-                    ? CredentialTypes.Windows
-                    : CredentialTypes.Ssh, false);
+                                                                               TargetProtocol.PLOG_ADD_TARGET_WMI
+                    ? CredentialTypes.WindowsModal
+                    : CredentialTypes.LinuxModal, false);
 
                 // Saved credentials are not loaded, so the prompt is always shown with the preset
                 // user name.
-                model = SingeltonBase<CredentialsHelper>.Instance.GetCredentials(string.Empty, user: user, loadSaved: false);
+                model = SingeltonBase<CredentialsHelper>.Instance.GetCredentials(string.Empty, cachedUserName: user, passwordIsCached: false);
                 
             }
             else
@@ -481,16 +481,16 @@ namespace DpackCollector.Utility.Settings
                 {
                     case XmlTargetType.Linux:
                     case XmlTargetType.Ssh:
-                        return TargetProtocol.Ssh;
+                        return TargetProtocol.PLOG_ADD_TARGET_SSH;
                     case XmlTargetType.Vcenter:
-                        return TargetProtocol.VMware;
+                        return TargetProtocol.PLOG_ADD_TARGET_VMWARE;
                     case XmlTargetType.Local:
                     case XmlTargetType.Windows:
-                        return TargetProtocol.Wmi;
+                        return TargetProtocol.PLOG_ADD_TARGET_WMI;
                 }
             }
 
-            return TargetProtocol.Wmi;
+            return TargetProtocol.PLOG_ADD_TARGET_WMI;
         }
 
         public static ConnectionType GetConnectionType(XmlTargetType value)

@@ -82,7 +82,7 @@ namespace DpackCollector.Controllers.Windows.Collectors
 
         public override void StartConnection()
         {
-            _targetManager.AddRemoteTarget(ConnectionHelper.Instance.CurrentTarget.Name, TargetProtocol.NetAppCollector);
+            _targetManager.AddRemoteTarget(ConnectionHelper.Instance.CurrentTarget.Name, TargetProtocol.PLOG_TARGET_NETAPP);
         }
 
         public PerformanceCollectionProgressController GetPerformanceCollectionProgressController()
@@ -103,8 +103,8 @@ namespace DpackCollector.Controllers.Windows.Collectors
             // when the service is connected, otherwise to file only.
             if (AppRunner.Settings.WithPerformanceCollection)
                 AppRunner.Settings.OutputOption = AppRunner.WebServiceConnected
-                                                      ? CollectorRunOutputOptions.OnBoth
-                                                      : CollectorRunOutputOptions.FileOutputOnly;
+                                                      ? CollectorRunOutputOptions.UploadNow
+                                                      : CollectorRunOutputOptions.CreatePackage;
 
             // Reports are sent to the performance progress screen, and its view model is loaded
             // before the collecting flag is set.

@@ -72,7 +72,7 @@ namespace DpackCollector.Controllers.Windows.Collectors
         {
             // The remote target is named after the current connection target and uses the Unity
             // protocol.
-            _targetManager.AddRemoteTarget(ConnectionHelper.Instance.CurrentTarget.Name, TargetProtocol.UnityCollector);
+            _targetManager.AddRemoteTarget(ConnectionHelper.Instance.CurrentTarget.Name, TargetProtocol.PLOG_TARGET_UNITY);
         }
     }
 }

@@ -72,7 +72,7 @@ namespace DpackCollector.Controllers.Windows.Collectors
         {
             // The remote target is named after the current connection target and uses the XtremIO
             // protocol.
-            TargetManager.Instance.AddRemoteTarget(ConnectionHelper.Instance.CurrentTarget.Name, TargetProtocol.XtremIOCollector);
+            TargetManager.Instance.AddRemoteTarget(ConnectionHelper.Instance.CurrentTarget.Name, TargetProtocol.PLOG_TARGET_XTREMIO);
         }
     }
 }

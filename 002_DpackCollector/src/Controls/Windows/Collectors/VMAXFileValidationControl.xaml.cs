@@ -61,10 +61,10 @@ namespace DpackCollector.Controls.Windows.Collectors
                     foreach (var fileEntry in AppRunner.Settings.FolderList[0].FilesInFolderDirectory)
                     {
                         var symId = "";
-                        // IsVmaxTelemetryFileValid fills symId through ref, and valid files are
+                        // IsVmaxTelemetryFileValid fills symId through out, and valid files are
                         // grouped by that ID. Files that fail go into the INVALID FILES group,
                         // which cannot be selected.
-                        if (mgr.IsVmaxTelemetryFileValid(fileEntry.FilePath, ref symId))
+                        if (mgr.IsVmaxTelemetryFileValid(fileEntry.FilePath, out symId))
                         {
                             // An existing group for the same ID is reused, so each ID appears only
                             // once.

@@ -37,54 +37,62 @@ namespace DpackCollector.Models.ViewModels.Entities
 
                 switch (target.Protocol)
                 {
-                    case TargetProtocolType.Any: // Not a protocol, but map it to UNKNOWN anyway
-                    case TargetProtocolType.Unknown:
-                        Protocol = TargetProtocol.Unknown;
+                    case TargetProtocolType.TARGET_WMI:
+                        Protocol = TargetProtocol.PLOG_ADD_TARGET_WMI;
                         break;
-                    case TargetProtocolType.AFPv1:
-                        Protocol = TargetProtocol.AFPv1;
+                    case TargetProtocolType.TARGET_SSH:
+                        Protocol = TargetProtocol.PLOG_ADD_TARGET_SSH;
                         break;
-                    case TargetProtocolType.AFPv2:
-                        Protocol = TargetProtocol.AFPv2;
+                    case TargetProtocolType.TARGET_VMWARE:
+                        Protocol = TargetProtocol.PLOG_ADD_TARGET_VMWARE;
                         break;
-                    case TargetProtocolType.CIFS:
-                        Protocol = TargetProtocol.CIFS;
+                    case TargetProtocolType.TARGET_PDH:
+                        Protocol = TargetProtocol.PLOG_TARGET_PDH;
                         break;
-                    case TargetProtocolType.DFS:
-                        Protocol = TargetProtocol.DFS;
+                    case TargetProtocolType.TARGET_TEST:
+                        Protocol = TargetProtocol.PLOG_TARGET_TEST;
                         break;
-                    case TargetProtocolType.File:
-                        Protocol = TargetProtocol.File;
+                    case TargetProtocolType.TARGET_XTREMIO:
+                        Protocol = TargetProtocol.PLOG_TARGET_XTREMIO;
                         break;
-                    case TargetProtocolType.HTTP:
-                        Protocol = TargetProtocol.HTTP;
+                    case TargetProtocolType.TARGET_UNITY:
+                        Protocol = TargetProtocol.PLOG_TARGET_UNITY;
                         break;
-                    case TargetProtocolType.iSCSI:
-                        Protocol = TargetProtocol.iSCSI;
+                    case TargetProtocolType.TARGET_ISILON:
+                        Protocol = TargetProtocol.PLOG_TARGET_ISILON;
                         break;
-                    case TargetProtocolType.NFSv2:
-                        Protocol = TargetProtocol.NFSv2;
+                    case TargetProtocolType.TARGET_VNX:
+                        Protocol = TargetProtocol.PLOG_TARGET_VNX;
                         break;
-                    case TargetProtocolType.NFSv3:
-                        Protocol = TargetProtocol.NFSv3;
+                    case TargetProtocolType.TARGET_VMAX1_2:
+                        Protocol = TargetProtocol.PLOG_TARGET_VMAX1_2;
                         break;
-                    case TargetProtocolType.NFSv4:
-                        Protocol = TargetProtocol.NFSv4;
+                    case TargetProtocolType.TARGET_VMAX3:
+                        Protocol = TargetProtocol.PLOG_TARGET_VMAX3;
                         break;
-                    case TargetProtocolType.NNTP:
-                        Protocol = TargetProtocol.NNTP;
+                    case TargetProtocolType.TARGET_AVAMAR:
+                        Protocol = TargetProtocol.PLOG_TARGET_AVAMAR;
                         break;
-                    case TargetProtocolType.NPS:
-                        Protocol = TargetProtocol.NPS;
+                    case TargetProtocolType.TARGET_NETWORKER:
+                        Protocol = TargetProtocol.PLOG_TARGET_NETWORKER;
                         break;
-                    case TargetProtocolType.WiFi:
-                        Protocol = TargetProtocol.WiFi;
+                    case TargetProtocolType.TARGET_NETBACKUP:
+                        Protocol = TargetProtocol.PLOG_TARGET_NETBACKUP;
                         break;
-                    case TargetProtocolType.WWW:
-                        Protocol = TargetProtocol.WWW;
+                    case TargetProtocolType.TARGET_DATADOMAIN:
+                        Protocol = TargetProtocol.PLOG_TARGET_DATADOMAIN;
                         break;
-                    case TargetProtocolType.VMware:
-                        Protocol = TargetProtocol.VMware;
+                    case TargetProtocolType.TARGET_NETAPP:
+                        Protocol = TargetProtocol.PLOG_TARGET_NETAPP;
+                        break;
+                    case TargetProtocolType.TARGET_COMMVAULT:
+                        Protocol = TargetProtocol.PLOG_TARGET_COMMVAULT;
+                        break;
+                    case TargetProtocolType.TARGET_TSM:
+                        Protocol = TargetProtocol.PLOG_TARGET_TSM;
+                        break;
+                    case TargetProtocolType.TARGET_VEEAM:
+                        Protocol = TargetProtocol.PLOG_TARGET_VEEAM;
                         break;
 
                     // A protocol value with no case here makes the constructor throw, so each new
@@ -137,8 +145,8 @@ namespace DpackCollector.Models.ViewModels.Entities
                     return TargetType.HYPERVISOR;
 
                 return server.IsVirtual
-                  ? TargetType.VIRTUAL_MACHINE
-                  : TargetType.PHYSICAL_SERVER;
+                  ? TargetType.VIRTUAL
+                  : TargetType.PHYSICAL;
             }
         }
 

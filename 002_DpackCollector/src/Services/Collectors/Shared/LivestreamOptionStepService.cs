@@ -68,11 +68,11 @@ namespace DpackCollector.Services.Collectors.Shared
 
         public void GoNextStep(LivestreamOptionStepViewModel viewModel)
         {
-            // RunNow true maps to DirectToHomePage, and false maps to LocalFile. GoNext receives
+            // RunNow true maps to UploadNow, and false maps to CreatePackage. GoNext receives
             // true exactly when a local file was chosen.
             AppRunner.Settings.OutputOption =
-                viewModel.RunNow ? CollectorRunOutputOptions.DirectToHomePage
-                : CollectorRunOutputOptions.LocalFile;
+                viewModel.RunNow ? CollectorRunOutputOptions.UploadNow
+                : CollectorRunOutputOptions.CreatePackage;
 
             _controller.GoNext(!viewModel.RunNow);
         }

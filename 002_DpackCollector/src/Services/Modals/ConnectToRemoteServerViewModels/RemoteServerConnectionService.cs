@@ -36,7 +36,7 @@ namespace DpackCollector.Services.Modals.ConnectToRemoteServerViewModels
                 {
                     new ProtocolViewModel
                     {
-                        TargetProtocol = TargetProtocol.HTTP,
+                        TargetProtocol = TargetProtocol.PLOG_ADD_TARGET_WMI,
                         RadioButtonLabel = Strings.GetString(Strings.StringIndex.CONNECT_TO_REMOTE_TARGET_HTTP_LABEL),
                         AddressTextBoxLabel = Strings.GetString(Strings.StringIndex.CONNECT_TO_REMOTE_TARGET_ADDRESS_HTTP_LABEL),
                         TabIndex = 0,
@@ -44,14 +44,14 @@ namespace DpackCollector.Services.Modals.ConnectToRemoteServerViewModels
                     },
                     new ProtocolViewModel
                     {
-                        TargetProtocol = TargetProtocol.WSMAN,
+                        TargetProtocol = TargetProtocol.PLOG_ADD_TARGET_WMI,
                         RadioButtonLabel = Strings.GetString(Strings.StringIndex.CONNECT_TO_REMOTE_TARGET_WSMAN_LABEL),
                         AddressTextBoxLabel = Strings.GetString(Strings.StringIndex.CONNECT_TO_REMOTE_TARGET_ADDRESS_WSMAN_LABEL),
                         TabIndex = 1,
                     },
                     new ProtocolViewModel
                     {
-                        TargetProtocol = TargetProtocol.SSH,
+                        TargetProtocol = TargetProtocol.PLOG_ADD_TARGET_SSH,
                         RadioButtonLabel = Strings.GetString(Strings.StringIndex.CONNECT_TO_REMOTE_TARGET_SSH_LABEL),
                         AddressTextBoxLabel = Strings.GetString(Strings.StringIndex.CONNECT_TO_REMOTE_TARGET_ADDRESS_SSH_LABEL),
                         TabIndex = 2,
@@ -94,14 +94,14 @@ namespace DpackCollector.Services.Modals.ConnectToRemoteServerViewModels
             // SSH uses the SSH login credential type and every other protocol uses the remote
             // login type, and this is set before the target is added so the connection picks up
             // matching credentials.
-            SingeltonBase<CredentialsHelper>.Instance.SetCurrentConnection(targetProtocol == TargetProtocol.SSH ? CredentialTypes.CREDENTIAL_TYPE_SSH_LOGIN : CredentialTypes.CREDENTIAL_TYPE_REMOTE_LOGIN, false);
+            SingeltonBase<CredentialsHelper>.Instance.SetCurrentConnection(targetProtocol == TargetProtocol.PLOG_ADD_TARGET_SSH ? CredentialTypes.LinuxModal : CredentialTypes.WindowsModal, false);
 
             // Clears the previous target so a Cancel pressed before a new target is reported does
             // not cancel a stale connection.
             _target = null;
             // The parent step controller records the protocol before the connection starts.
             _parentController.CurrentProtocol = targetProtocol;
-            _targetManager.AddRemoteTarget(address, targetProtocol, RemoteTargetOptions.None);
+            _targetManager.AddRemoteTarget(address, targetProtocol, RemoteTargetOptions.NO_FLAGS);
         }
 
         public override void UpdateConnectionStatus(Target target, ConnectionStatusType connectionStatusType)

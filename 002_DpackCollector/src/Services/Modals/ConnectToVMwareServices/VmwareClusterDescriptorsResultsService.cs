@@ -75,13 +75,13 @@ namespace DpackCollector.Services.Modals.ConnectToVMwareServices
             viewModel.OK = new RelayCommand(
                     (x) =>
                     {
-                        ReturnModal(MessageBoxPromptResultOkCancel.Ok);
+                        ReturnModal(MessageBoxPromptResultOkCancel.OK);
                     });
 
             viewModel.Cancel = new RelayCommand(
                 (x) =>
                 {
-                    ReturnModal(MessageBoxPromptResultOkCancel.Cancel);
+                    ReturnModal(MessageBoxPromptResultOkCancel.CANCEL);
                 });
 
             return viewModel;

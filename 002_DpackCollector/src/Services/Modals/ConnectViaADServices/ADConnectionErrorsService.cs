@@ -188,9 +188,9 @@ namespace DpackCollector.Services.Modals.ConnectViaADServices
 
         private bool CanRetryExecute(ActiveDirectoryScanResultConnectionViewModel server, ADConnectionErrorsViewModel viewModel)
         {
-            // A row still at NOT_SET can be retried only while no other row is IN_PROGRESS; rows
+            // A row still at PENDING can be retried only while no other row is IN_PROGRESS; rows
             // in any other state can always be retried.
-            if (server.ConnectionStatusType == ConnectionStatusType.NOT_SET)
+            if (server.ConnectionStatusType == ConnectionStatusType.PENDING)
             {
                 return (viewModel.Servers.FirstOrDefault(x => x.ConnectionStatusType == ConnectionStatusType.IN_PROGRESS) == null);
             }
@@ -221,7 +221,7 @@ namespace DpackCollector.Services.Modals.ConnectViaADServices
             _modal.IsEnabled = false;
 
             // Retry the server connection
-            _targetManager.AddRemoteTarget(retryServer.Name, TargetProtocol.HTTP, RemoteTargetOptions.None);
+            _targetManager.AddRemoteTarget(retryServer.Name, TargetProtocol.PLOG_ADD_TARGET_WMI, RemoteTargetOptions.NO_FLAGS);
         }
 
         private ActiveDirectoryScanResultConnectionViewModel GetServer(string name)

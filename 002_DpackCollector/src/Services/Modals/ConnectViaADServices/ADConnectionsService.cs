@@ -113,7 +113,7 @@ namespace DpackCollector.Services.Modals.ConnectViaADServices
             
             // Complete once no row is waiting or in progress; skipped and failed rows count as
             // finished.
-            var unfinishedProcesses = _viewModel.Servers.FirstOrDefault(x => x.ConnectionStatusType == ConnectionStatusType.WAITING || x.ConnectionStatusType == ConnectionStatusType.IN_PROGRESS);
+            var unfinishedProcesses = _viewModel.Servers.FirstOrDefault(x => x.ConnectionStatusType == ConnectionStatusType.PENDING || x.ConnectionStatusType == ConnectionStatusType.IN_PROGRESS);
             _viewModel.AutoConnectComplete = unfinishedProcesses == null;
         }
 
@@ -130,7 +130,7 @@ namespace DpackCollector.Services.Modals.ConnectViaADServices
 
             connectionInfo.ConnectionStatusType = connectionStatusType;
 
-            var unfinishedProcesses = _viewModel.Servers.FirstOrDefault(x => x.ConnectionStatusType == ConnectionStatusType.WAITING || x.ConnectionStatusType == ConnectionStatusType.IN_PROGRESS);
+            var unfinishedProcesses = _viewModel.Servers.FirstOrDefault(x => x.ConnectionStatusType == ConnectionStatusType.PENDING || x.ConnectionStatusType == ConnectionStatusType.IN_PROGRESS);
             _viewModel.AutoConnectComplete = unfinishedProcesses == null;
         }
 
@@ -187,7 +187,7 @@ namespace DpackCollector.Services.Modals.ConnectViaADServices
             // raised by the cancel are ignored.
             _targetManager.CancelTargetConnection(serverConnection.Target);
 
-            var unfinishedProcesses = _viewModel.Servers.FirstOrDefault(x => x.ConnectionStatusType == ConnectionStatusType.WAITING || x.ConnectionStatusType == ConnectionStatusType.IN_PROGRESS);
+            var unfinishedProcesses = _viewModel.Servers.FirstOrDefault(x => x.ConnectionStatusType == ConnectionStatusType.PENDING || x.ConnectionStatusType == ConnectionStatusType.IN_PROGRESS);
             _viewModel.AutoConnectComplete = unfinishedProcesses == null;
         }
     }

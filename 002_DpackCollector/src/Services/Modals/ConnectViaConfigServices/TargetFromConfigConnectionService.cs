@@ -115,7 +115,7 @@ namespace DpackCollector.Services.Modals.ConnectViaConfigServices
         {
             // set current credentialsprovider
             // ValidateConnection is not used in this place because it will overwrite the current Nextconnection order
-            CredentialsInstsance.SetCurrentConnection(this, validateConnection: false);
+            CredentialsInstsance.SetCurrentConnection(this);
 
             // This provider must be registered before the next connection starts, so its
             // credential requests reach GetCredentials.

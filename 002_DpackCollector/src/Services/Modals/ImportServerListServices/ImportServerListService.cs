@@ -184,8 +184,8 @@ namespace DpackCollector.Services.Modals.ImportServerListServices
                 var target = _viewModel.ValidResults.FirstOrDefault();
                 TargetProtocol protocol;
 
-                if (target.Windows) { protocol = TargetProtocol.SSH_WIN; }
-                else { protocol = TargetProtocol.SSH_LINUX; }
+                if (target.Windows) { protocol = TargetProtocol.PLOG_ADD_TARGET_WMI; }
+                else { protocol = TargetProtocol.PLOG_ADD_TARGET_SSH; }
 
                 // The first target fixes the protocol; switching from Windows to Linux later
                 // resets IgnoreErrors so an ignore chosen for one credential type does not carry
@@ -199,7 +199,7 @@ namespace DpackCollector.Services.Modals.ImportServerListServices
                     ConnectionInstance.IgnoreErrors = false;
                 }
 
-                CredentialsInstsance.SetCurrentConnection(protocol == TargetProtocol.SSH_WIN ? CredentialTypes.Windows : CredentialTypes.Linux);
+                CredentialsInstsance.SetCurrentConnection(protocol == TargetProtocol.PLOG_ADD_TARGET_WMI ? CredentialTypes.WindowsModal : CredentialTypes.LinuxModal);
                 ConnectionInstance.SetCurrentTarget(target.ServerName);
                 // A new progress modal per target, so status from one server does not appear in
                 // the next one's dialog.
@@ -357,7 +357,7 @@ namespace DpackCollector.Services.Modals.ImportServerListServices
             //order by windows first
             viewModel.ValidResults = viewModel.Results.Where(w => w.IsSelected && (w.Windows || w.Linux)).OrderByDescending(o => o.Windows).ToList();
 
-            _serverStepController.CurrentProtocol = TargetProtocol.SSH_WIN;
+            _serverStepController.CurrentProtocol = TargetProtocol.PLOG_ADD_TARGET_WMI;
 
             // Starts the first connection before the import dialog closes; later targets follow
             // from UpdateConnectionStatus.

@@ -76,7 +76,7 @@ namespace DpackCollector.Controllers.Windows.Collectors.Storage.Isilon
         /// </summary>
         public override void StartConnection()
         {
-            _targetManager.AddRemoteTarget(ConnectionHelper.Instance.CurrentTarget.Name, TargetProtocol.IsilonCollector);
+            _targetManager.AddRemoteTarget(ConnectionHelper.Instance.CurrentTarget.Name, TargetProtocol.PLOG_TARGET_ISILON);
         }
     }
 }

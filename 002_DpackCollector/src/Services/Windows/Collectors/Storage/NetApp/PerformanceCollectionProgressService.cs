@@ -99,7 +99,7 @@ namespace DpackCollector.Services.Windows.Collectors.Storage.NetApp
 			if( target == null || existingTargets == null || existingTargets.Count < 1 )
 				return existingTargets;
 
-			return UpdateTargetViewModelStatus( target, existingTargets, TargetStatus.CommunicationError );
+			return UpdateTargetViewModelStatus( target, existingTargets, TargetStatus.TARGET_COMMUNICATION_ERROR );
 		}
 
 		/// <summary>
