@@ -36,7 +36,7 @@ namespace DpackCollector.Services.Modals.ConnectToRemoteServerViewModels
                 {
                     new ProtocolViewModel
                     {
-                        TargetProtocol = TargetProtocol.PLOG_ADD_TARGET_WMI,
+                        TargetProtocol = TargetProtocol.PLOG_ADD_TARGET_VMWARE,
                         RadioButtonLabel = Strings.GetString(Strings.StringIndex.CONNECT_TO_REMOTE_TARGET_HTTP_LABEL),
                         AddressTextBoxLabel = Strings.GetString(Strings.StringIndex.CONNECT_TO_REMOTE_TARGET_ADDRESS_HTTP_LABEL),
                         TabIndex = 0,
