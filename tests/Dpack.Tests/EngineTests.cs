@@ -1,0 +1,316 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Net;
+using System.Runtime.InteropServices;
+using System.Text;
+using System.Threading;
+using DotNetPLog;
+using Xunit;
+
+namespace Dpack.Tests
+{
+    /// <summary>
+    /// A DotNetPLog that records the engine's callbacks (TargetManager's own need WPF). The engine
+    /// is process-global, so one instance serves all engine tests, which run in one collection.
+    /// </summary>
+    public class EngineDouble : DotNetPLog.DotNetPLog, IDisposable
+    {
+        public readonly string Folder = Directory.CreateTempSubdirectory("engine").FullName;
+        private readonly List<KeyValuePair<string, object>> _events = new List<KeyValuePair<string, object>>();
+        private readonly List<object> _previousCallbacks = new List<object>();
+
+        public EngineDouble()
+        {
+            SetTheWorkingDirectory(Folder);
+            InitializeTargetManager(CommandLineOptions.NONE, null, null);
+        }
+
+        /// <summary>
+        /// The copy keeps the previous callbacks alive: the engine may still be returning from one.
+        /// </summary>
+        public void Reinitialize(CommandLineOptions flags)
+        {
+            _previousCallbacks.Add(MemberwiseClone());
+            InitializeTargetManager(flags, null, null);
+        }
+
+        public void Reset()
+        {
+            lock (_events) { _events.Clear(); }
+            ResetTargetsForNewLiveOpticsAssetSelection();
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(Folder, true);
+        }
+
+        /// <summary>
+        /// Takes the first recorded callback of that kind that matches, waiting for it if needed.
+        /// </summary>
+        public T Take<T>(string kind, Func<T, bool> match = null)
+        {
+            DateTime deadline = DateTime.UtcNow.AddSeconds(30);
+            lock (_events)
+            {
+                while (true)
+                {
+                    int i = _events.FindIndex(e => e.Key == kind && (match == null || match((T)e.Value)));
+                    if (i >= 0)
+                    {
+                        T found = (T)_events[i].Value;
+                        _events.RemoveAt(i);
+                        return found;
+                    }
+                    TimeSpan left = deadline - DateTime.UtcNow;
+                    if (left <= TimeSpan.Zero) { throw new TimeoutException("no " + kind); }
+                    Monitor.Wait(_events, left);
+                }
+            }
+        }
+
+        private void Add(string kind, object data)
+        {
+            lock (_events)
+            {
+                _events.Add(new KeyValuePair<string, object>(kind, data));
+                Monitor.PulseAll(_events);
+            }
+        }
+
+        protected override void OnUnhandledException() { Add("unhandled", null); }
+        protected override void OnDisksDiscovered(Disk[] disks) { Add("disks", disks); }
+        protected override void OnTargetProgressReport(TargetProgressReport report) { Add("report", report); }
+        protected override void OnTargetManagerFatalError(TargetManagerErrorType errorType, string title, string body) { Add("fatal", body); }
+        protected override MessageBoxPromptResult OnRunFromPreviouslyInstalledConfig() { return MessageBoxPromptResult.NO; }
+        protected override MessageBoxPromptResultQuitContinue OnPromptToReallyQuitWhenCancelledErrantTargetInRunFromList() { return MessageBoxPromptResultQuitContinue.CONTINUE; }
+        protected override MessageBoxPromptResultQuitContinue OnPromptToReallyQuitWhenCancelledErrantTarget() { return MessageBoxPromptResultQuitContinue.CONTINUE; }
+        protected override void OnConnectingToTarget(Target target) { }
+        protected override void OnConnectingToTargetComplete(Target target, bool isError) { Add("complete", Tuple.Create(target, isError)); }
+        protected override void OnConnectingToTargetCancelled(Target target) { Add("cancelled", target); }
+        protected override void OnConnectingToTargetProgressUpdate(Target target, string display, int stage, int total) { }
+        protected override MessageBoxPromptResult OnPromptUserForSudoPassword(string targetDisplayName, bool isSudoPasswordCached) { return MessageBoxPromptResult.CANCEL; }
+        protected override void OnCommunicationErrorDuringCollectorRun(Target target) { }
+        protected override bool OnVmwareTargetRequiresClientSslCertificate(Target target) { return false; }
+        protected override MessageBoxPromptResultOkCancel OnVmwareClusterSelection(Target target, VmwareClusterDescriptor[] clusters) { return MessageBoxPromptResultOkCancel.CANCEL; }
+        protected override string OnNeedToPickNewTempFolder(NewTempFolderReason reason, string title, string body) { return null; }
+        protected override void OnIokitFileCreatedButWebServiceFailed(string title, string body) { }
+        protected override MessageBoxPromptResult OnPromptUserForActiveDirectoryCredentials(string cachedUsername, bool passwordIsCached) { return MessageBoxPromptResult.CANCEL; }
+        protected override void OnDisplayActiveDirectorySearchFatalError(string title, string body) { Add("ad error", body); }
+        protected override void OnActiveDirectoryScanComplete(ActiveDirectoryScanResults scanResults) { Add("ad scan", scanResults); }
+        protected override void OnActiveDirectoryAutoConnectComplete(ActiveDirectoryScanResults scanResults) { Add("ad connect", scanResults); }
+        protected override void OnCollectorRunStarted(bool willConnectToWebService, TimeSpan duration) { Add("run started", duration); }
+        protected override void OnCollectorRunCompleted(int status, string filename) { Add("run completed", filename); }
+
+        protected override MessageBoxPromptResult OnPromptUserForCredentials(string targetDisplayName, TargetProtocol protocol, string cachedUsername, bool isPasswordCached)
+        {
+            SetTargetCredentials("tester", null);
+            return MessageBoxPromptResult.OK;
+        }
+
+        /// <summary>
+        /// Like TargetManager in a multi-target flow, lets the engine's target loop go on.
+        /// </summary>
+        protected override void OnCommunicationErrorDuringDiscovery(Target target, string title, string body, int code)
+        {
+            Add("discovery error", target);
+            ResumeTargetLoop();
+        }
+    }
+
+    [CollectionDefinition("engine", DisableParallelization = true)]
+    public class EngineCollection : ICollectionFixture<EngineDouble>
+    {
+    }
+
+    [Collection("engine")]
+    public class EngineTests
+    {
+        private readonly EngineDouble _engine;
+
+        public EngineTests(EngineDouble engine)
+        {
+            _engine = engine;
+            _engine.Reset();
+        }
+
+        [DllImport("libc")]
+        private static extern int setenv(string name, string value, int overwrite);
+        [DllImport("libc")]
+        private static extern int unsetenv(string name);
+
+        private Tuple<Target, bool> Completed(Func<Target, bool> match)
+        {
+            return _engine.Take<Tuple<Target, bool>>("complete", c => match(c.Item1));
+        }
+
+        [Fact]
+        public void LocalSystemGivesItsDisksOnOneServerWithCapacityFromBlocks()
+        {
+            _engine.AddLocalSystemAsTarget();
+
+            Disk[] disks = _engine.Take<Disk[]>("disks");
+            Tuple<Target, bool> local = Completed(t => t.IsLocalTarget);
+
+            Assert.False(local.Item2);
+            Assert.Equal(Dns.GetHostName(), local.Item1.Name);
+            Assert.Equal(1, _engine.GetLocalTargetCount());
+            Assert.NotEmpty(disks);
+            Server server = disks[0].Server;
+            Assert.Equal(local.Item1.Name, server.Name);
+            Assert.Equal(disks, server.Disks);
+            foreach (Disk disk in disks)
+            {
+                Assert.Same(server, disk.Server);
+                ulong sectors = ulong.Parse(File.ReadAllText("/sys/block/" + disk.Name + "/size"));
+                Assert.Equal(sectors * 512, disk.CapacityBytes);
+            }
+        }
+
+        [Fact]
+        public void AddRemoteTargetRefusesTheFileBasedProtocols()
+        {
+            TargetProtocol[] fileBased =
+            {
+                TargetProtocol.PLOG_TARGET_AVAMAR, TargetProtocol.PLOG_TARGET_DATADOMAIN, TargetProtocol.PLOG_TARGET_NETBACKUP,
+                TargetProtocol.PLOG_TARGET_NETWORKER, TargetProtocol.PLOG_TARGET_TSM, TargetProtocol.PLOG_TARGET_VMAX1_2,
+                TargetProtocol.PLOG_TARGET_VMAX3, TargetProtocol.PLOG_TARGET_COMMVAULT, TargetProtocol.PLOG_TARGET_VEEAM,
+                TargetProtocol.PLOG_TARGET_VNX,
+            };
+
+            foreach (TargetProtocol protocol in fileBased)
+            {
+                Assert.Throws<InvalidOperationException>(() => _engine.AddRemoteTarget("array01", protocol));
+            }
+            Assert.Empty(_engine.GetTargets());
+        }
+
+        private ConfigFile CaptureAndReadBack(TimeSpan duration)
+        {
+            _engine.StartCapture(false, true, duration);
+            _engine.Take<TimeSpan>("run started");
+            _engine.CancelCollectorRun();
+            _engine.Take<string>("run completed");
+            return _engine.ReadPreviousConfigFile(false);
+        }
+
+        [Fact]
+        public void SavedConfigurationReadsBackWithItsDurationRules()
+        {
+            _engine.ToggleConfigFile(true);
+            _engine.AddLocalSystemAsTarget();
+            string host = Completed(t => t.IsLocalTarget).Item1.Name;
+
+            ConfigFile noDuration = CaptureAndReadBack(TimeSpan.Zero);
+            ConfigFile inventoryScan;
+            _engine.Reinitialize(CommandLineOptions.DPACK_WIN_SMOKE_TEST);
+            try
+            {
+                inventoryScan = CaptureAndReadBack(TimeSpan.FromHours(30));
+            }
+            finally
+            {
+                _engine.Reinitialize(CommandLineOptions.NONE);
+            }
+
+            Assert.False(noDuration.IsInventoryScan);
+            Assert.Equal(TimeSpan.FromDays(1), noDuration.Duration);
+            Assert.True(noDuration.IncludeInstalledApps);
+            ConfigFile.TargetConfiguration saved = Assert.Single(noDuration.Targets);
+            Assert.Equal(ConfigFile.TargetConfiguration.TargetProtocol.LOCAL, saved.Protocol);
+            Assert.Equal(host, saved.Address);
+            Assert.True(inventoryScan.IsInventoryScan);
+            Assert.Equal(TimeSpan.FromMinutes(10), inventoryScan.Duration);
+        }
+
+        [Fact]
+        public void ActiveDirectoryScanListsTheServersAndConnectsTheSelectedOne()
+        {
+            string directory = Path.Combine(_engine.Folder, "directory.txt");
+            File.WriteAllLines(directory, new[]
+            {
+                "web01, Windows Server 2019 Standard, localhost",
+                "pc07, Windows 10 Pro, localhost",
+                "db02, Windows Server 2016 Datacenter, localhost",
+            });
+            setenv("PLOG_AD_DIRECTORY", directory, 1);
+            try
+            {
+                _engine.ScanActiveDirectory("test.local", null, false, true);
+                ActiveDirectoryScanResults scan = _engine.Take<ActiveDirectoryScanResults>("ad scan");
+                Assert.Equal(new[] { "web01", "db02" }, scan.Servers.Select(s => s.Name));
+                Assert.Equal("localhost", scan.Servers[1].Hostname);
+
+                scan.Servers[1].TryToAutoConnectThisServer = true;
+                _engine.StartAutoConnectToActiveDirectorySystems(scan);
+                ActiveDirectoryScanResults connected = _engine.Take<ActiveDirectoryScanResults>("ad connect");
+                Assert.False(connected.Servers[0].WasConnectionAttempted);
+                Assert.True(connected.Servers[1].WasConnectionAttempted);
+                Assert.False(connected.Servers[1].DidConnectionFail);
+                Assert.Equal("db02", connected.Servers[1].ConnectedTarget.Name);
+
+                // A new scan invalidates the earlier result.
+                _engine.ScanActiveDirectory("test.local", null, false, true);
+                Assert.Throws<InvalidOperationException>(() => _engine.StartAutoConnectToActiveDirectorySystems(scan));
+                _engine.Take<ActiveDirectoryScanResults>("ad scan");
+            }
+            finally
+            {
+                unsetenv("PLOG_AD_DIRECTORY");
+            }
+        }
+
+        [Fact]
+        public void PollReportsMapTheTargetStatus()
+        {
+            _engine.AddCommvaultTarget(Path.Combine(_engine.Folder, "missing.dmp"));
+            _engine.AddLocalSystemAsTarget();
+            Tuple<Target, bool> failed = Completed(t => t.Name == "missing.dmp");
+            Target local = Completed(t => t.IsLocalTarget).Item1;
+
+            _engine.StartCapture(false, false, TimeSpan.FromHours(1));
+            TargetProgressReport failedReport = _engine.Take<TargetProgressReport>("report", r => r.Target == failed.Item1);
+            TargetProgressReport localReport = _engine.Take<TargetProgressReport>("report", r => r.Target == local);
+            _engine.CancelCollectorRun();
+            _engine.Take<string>("run completed");
+
+            Assert.True(failed.Item2);
+            Assert.Equal(TargetStatus.TARGET_ERROR, failedReport.TargetStatus);
+            Assert.Equal(TargetStatus.TARGET_CONNECTED, localReport.TargetStatus);
+            Assert.Equal(WebServiceStatus.WEBSERVICE_NOT_USED, localReport.WebServiceStatus);
+        }
+
+        private string MakeFile(string name, string text, bool gzip)
+        {
+            string path = Path.Combine(_engine.Folder, name);
+            using (Stream file = File.Create(path))
+            using (Stream stream = gzip ? new GZipStream(file, CompressionLevel.Optimal) : file)
+            {
+                byte[] bytes = Encoding.UTF8.GetBytes(text);
+                stream.Write(bytes, 0, bytes.Length);
+            }
+            return path;
+        }
+
+        [Fact]
+        public void AvamarValidatorJudgesTheFileItIsGiven()
+        {
+            string message;
+
+            Assert.Throws<FileNotFoundException>(() => _engine.IsAvamarFileValid(Path.Combine(_engine.Folder, "none.sql.gz"), out message));
+            Assert.Equal(EngineDouble.AvamarValidationStatus.PLOG_AVAMAR_FILE_NOT_GZ,
+                _engine.IsAvamarFileValid(MakeFile("plain.sql", "CREATE TABLE activities (id int);", false), out message));
+            Assert.False(string.IsNullOrEmpty(message));
+            Assert.Equal(EngineDouble.AvamarValidationStatus.PLOG_AVAMAR_FILE_NOT_SQL,
+                _engine.IsAvamarFileValid(MakeFile("text.sql.gz", "hello", true), out message));
+            Assert.Equal(EngineDouble.AvamarValidationStatus.PLOG_AVAMAR_FILE_MISSING_ACTIVITIES,
+                _engine.IsAvamarFileValid(MakeFile("clients.sql.gz", "CREATE TABLE clients (id int);", true), out message));
+            Assert.Equal(EngineDouble.AvamarValidationStatus.PLOG_AVAMAR_FILE_VALID,
+                _engine.IsAvamarFileValid(MakeFile("mcs.sql.gz", "CREATE TABLE activities (id int);\nINSERT INTO activities VALUES (1);", true), out message));
+            Assert.Null(message);
+        }
+    }
+}
