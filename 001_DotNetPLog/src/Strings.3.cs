@@ -68,11 +68,14 @@ namespace DotNetPLog
       CancelCollection_HeaderOpticalPrimeStopCollector,
       CancelCollection_HeaderStopPackaging,
       CancelCollection_HeaderStopUploading,
+      CheckingForActiveDirectoryConnectivity,
+      Cluster,
       ClusterSelection_AddressLabel,
       ClusterSelection_Isilon_ParagraphOne,
       ClusterSelection_ParagraphOne,
       ClusterSelection_ParagraphThree,
       ClusterSelection_ParagraphTwo,
+      COLLECTION_RUN_NAME,
       CollectorRunProgress_HeaderCreatePackage,
       CollectorRunProgress_HeaderCreatePackageError,
       CollectorRunProgress_HeaderPaused,
@@ -123,6 +126,7 @@ namespace DotNetPLog
       DemoCollectorTermsStepViewModel_NavigationText,
       DemoCollectorTermsStepViewModel_Notes,
       DemoCollectorTermsStepViewModel_StepTitle,
+      DmxFolderSelectionOne,
       /// <summary>
       /// Singular and plural are not split here, so one key has to serve every count.
       /// </summary>
@@ -158,6 +162,8 @@ namespace DotNetPLog
       FileTab_DownloadDossier,
       FileTab_DownloadSqueeze,
       FileTab_InfoMessage,
+      FolderNotFoundLabel,
+      FolderNotFoundMessage,
       FolderSelection_AddPath,
       FolderSelection_Avamar_InvalidFile,
       FolderSelection_FileCountClariionVNX,
@@ -183,6 +189,7 @@ namespace DotNetPLog
       FolderSelection_SelectFolder,
       FolderSelection_SubdirectoriesErrorHeader,
       FolderSelection_SubdirectoriesErrorMessage,
+      Generic_BrowseText,
       /// <summary>
       /// The name carries no scan type, so this one key is shared by several screens.
       /// </summary>
@@ -208,6 +215,7 @@ namespace DotNetPLog
       GenericText_Preview,
       GenericTextBoxLabel_Password,
       GenericTextBoxLabel_Username,
+      GO_TO_MAIN_MENU_BUTTON_TEXT,
       Header_About,
       Header_Help,
       Header_Scans,
@@ -227,8 +235,11 @@ namespace DotNetPLog
       ImportServerListViewModel_ServerNameColumnHeader,
       ImportServerListViewModel_Title,
       ImportServerListViewModel_WindowsColumnHeader,
+      Input_Window_DefaultConstraint,
       Isilon_ParagraphOne_LimitedPreviewMessage,
       Isilon_ParagraphTwo_LimitedPreviewMessage,
+      LABEL_CONNECTING,
+      LABEL_START,
       /// <summary>
       /// One key per interface language. Adding a language needs a key here and a matching resource
       /// entry.
@@ -265,6 +276,7 @@ namespace DotNetPLog
       NetApp_LimitedPreviewMessage,
       PleaseWaitViewModel_Message,
       PleaseWaitViewModel_Title,
+      ProjectedEndTime,
       ProjectName_Header,
       ProjectName_InputHint,
       /// <summary>
@@ -301,6 +313,7 @@ namespace DotNetPLog
       ScanType_Avamar,
       ScanType_ClariionVNX,
       ScanType_Commvault,
+      ScanType_DataDomain,
       ScanType_Dossier,
       ScanType_Isilon,
       ScanType_NetApp,
@@ -313,6 +326,8 @@ namespace DotNetPLog
       ScanType_Veeam,
       ScanType_VMAX,
       ScanType_Xtremio,
+      SCRIPT_END_TIME_PROJECTION,
+      SCRIPT_START_TIME,
       SelectServersStepViewModel_AddLocalSystemButtonText,
       SelectServersStepViewModel_AddRemoteServerButtonText,
       SelectServersStepViewModel_ClusterDisks,
@@ -338,6 +353,9 @@ namespace DotNetPLog
       SelectServersStepViewModel_Title,
       SelectServersStepViewModel_VirtualMachines,
       ServerAndVirtTab_OpticalPrimeDescription,
+      StartTime,
+      Status,
+      Stop,
       StopCollectorViewModel_Instructions,
       StopCollectorViewModel_LessThanFourHours,
       StopCollectorViewModel_Message,
@@ -358,11 +376,13 @@ namespace DotNetPLog
       SuccessWindowViewModel_SuccessWithLivestreamErrorMessage,
       SudoPasswordViewModel_Notes,
       SudoPasswordViewModel_Title,
+      TARGET_CONNECTING,
       /// <summary>
       /// Pairs with the two values of TargetStatus: OK for connected, Error for error.
       /// </summary>
       TargetStatusLabel_Error,
       TargetStatusLabel_OK,
+      TimeRemaining,
       UnhandledException_IgnoreErrors,
       UnityService_Header,
       UploadSelectSiokit_Header,

@@ -1149,8 +1149,8 @@ namespace DpackCollector
             // text for CreatePackage and the collection error text otherwise.
             DisplayErrorMessage (
                 Strings.GetString (Settings.OutputOption == CollectorRunOutputOptions.CreatePackage
-                    ? Strings.StringIndex.PackageError
-                    : Strings.StringIndex.CollectionError), 
+                    ? Strings.StringIndex.Error_Packaging
+                    : Strings.StringIndex.Error_Uploading), 
                 CollectionError, 
                 Settings.OutputOption == CollectorRunOutputOptions.UploadKit 
                 || Settings.OutputOption == CollectorRunOutputOptions.UploadNow);

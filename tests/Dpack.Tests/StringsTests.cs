@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using DotNetPLog;
 using Xunit;
 
@@ -23,6 +24,33 @@ namespace Dpack.Tests
                 Assert.Equal("Loslegen", german);
                 Assert.Throws<InvalidOperationException>(() => Strings.Override("EN"));
                 Assert.Throws<InvalidOperationException>(() => Strings.Override("en-US"));
+            }
+            finally
+            {
+                Strings.Override("en");
+            }
+        }
+
+        [Fact]
+        public void EveryLanguageTableHasOneEntryPerKey()
+        {
+            int keys = Enum.GetValues(typeof(Strings.StringIndex)).Length;
+            foreach (string lang in new[] { "en", "jp", "br", "de", "es", "fr", "it", "zh", "ko" })
+            {
+                FieldInfo table = typeof(Strings).GetField("LANG_" + lang, BindingFlags.NonPublic | BindingFlags.Static);
+                Assert.Equal(keys, ((string[])table.GetValue(null)).Length);
+            }
+        }
+
+        [Fact]
+        public void AnAddedKeyGivesItsOwnLanguagesText()
+        {
+            try
+            {
+                Strings.Override("de");
+                Assert.Equal("Ordner nicht gefunden", Strings.GetString(Strings.StringIndex.FolderNotFoundLabel));
+                Strings.Override("jp");
+                Assert.Equal("フォルダが見つかりません", Strings.GetString(Strings.StringIndex.FolderNotFoundLabel));
             }
             finally
             {

@@ -279,7 +279,7 @@ namespace DpackCollector.Helper
                 LoggerHelper.Log(LogSeverity.Info, $"METAFILE EXPIRATION:: No Metafile was detected.");
                 // shutdownAfterError is false because ShutdownApplication is called next with its
                 // own exit code.
-                AppRunner.DisplayErrorMessage(Strings.GetString(Strings.StringIndex.INVALID_DOWNLOAD_BODY), Strings.GetString(Strings.StringIndex.INVALID_DOWNLOAD_TITLE), shutdownAfterError: false, showRawMilButton: false);
+                AppRunner.DisplayErrorMessage(Strings.GetString(Strings.StringIndex.Error_NoMetaFile_Body), Strings.GetString(Strings.StringIndex.Error_NoMetaFile_Title), shutdownAfterError: false, showRawMilButton: false);
                 AppRunner.ShutdownApplication(ExitCodes.APP_CLOSED);
             }
             return false;

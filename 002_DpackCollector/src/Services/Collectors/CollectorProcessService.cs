@@ -71,7 +71,7 @@ namespace DpackCollector.Services.Collectors
             // stays empty.
             if (!string.IsNullOrEmpty(supportSite))
             {
-                supportText = string.Format(Strings.GetString(StringIndex.PARAGRAPH_COLLECTOR_SUPPORT), supportSite, title);
+                supportText = string.Format(Strings.GetString(StringIndex.BaseLayout_SupportLink), supportSite, title);
             }
 
             CollectorProcessViewModel viewModel = new CollectorProcessViewModel

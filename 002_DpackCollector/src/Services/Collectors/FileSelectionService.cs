@@ -75,9 +75,9 @@ namespace DpackCollector.Services.Collectors
 
 			// Shared buttons are set after the switch so that every branch, including the empty
 			// ones, gets them.
-			viewModel.BrowseForFileButtonText = Strings.GetString(StringIndex.Browse_Account);
-			viewModel.CancelButtonText = Strings.GetString(StringIndex.Cancel_Btn);
-			viewModel.NextButtonText = Strings.GetString(StringIndex.Next_Btn);
+			viewModel.BrowseForFileButtonText = Strings.GetString(StringIndex.FileSelection_BrowseForFile);
+			viewModel.CancelButtonText = Strings.GetString(StringIndex.GenericButtonText_Cancel);
+			viewModel.NextButtonText = Strings.GetString(StringIndex.GenericButtonText_Next);
 			// Always starts with an empty list, so Next stays disabled until a file is picked.
 			viewModel.FileAttribs = new ObservableCollection<FileAttribs>();
 
@@ -97,9 +97,9 @@ namespace DpackCollector.Services.Collectors
 		{
 			FileSelectionViewModel viewModel = new FileSelectionViewModel
 			{
-				HeaderText = Strings.GetString(StringIndex.Upload_File),
-				ParagraphOneText = Strings.GetString(StringIndex.Clariion_VNX_File),
-				BackButtonText = Strings.GetString(StringIndex.Back_Btn)
+				HeaderText = Strings.GetString(StringIndex.FileSelection_HeaderGeneral),
+				ParagraphOneText = Strings.GetString(StringIndex.FileSelection_DescriptionClariionVNX),
+				BackButtonText = Strings.GetString(StringIndex.GenericButtonText_Back)
 			};
 
 			return viewModel;
@@ -111,8 +111,8 @@ namespace DpackCollector.Services.Collectors
 		{
 			FileSelectionViewModel viewModel = new FileSelectionViewModel
 			{
-				HeaderText = Strings.GetString(StringIndex.Upload_File),
-				ParagraphOneText = Strings.GetString(StringIndex.Avamar_File),
+				HeaderText = Strings.GetString(StringIndex.FileSelection_HeaderGeneral),
+				ParagraphOneText = Strings.GetString(StringIndex.FileSelection_DescriptionAvamar),
 			};
 
 			return viewModel;
@@ -132,9 +132,9 @@ namespace DpackCollector.Services.Collectors
 		{
 			FileSelectionViewModel viewModel = new FileSelectionViewModel
 			{
-				HeaderText = Strings.GetString(StringIndex.Upload_File),
-				ParagraphOneText = string.Format(Strings.GetString(StringIndex.VMAX_File_Legacy), "https://support.example/hc/en-us/articles/115012592148"),
-				BackButtonText = Strings.GetString(StringIndex.Back_Btn)
+				HeaderText = Strings.GetString(StringIndex.FileSelection_HeaderGeneral),
+				ParagraphOneText = string.Format(Strings.GetString(StringIndex.FileSelection_DescriptionVMAX), "https://support.example/hc/en-us/articles/115012592148"),
+				BackButtonText = Strings.GetString(StringIndex.GenericButtonText_Back)
 			};
 
 			return viewModel;
@@ -143,9 +143,9 @@ namespace DpackCollector.Services.Collectors
 		{
 			FileSelectionViewModel viewModel = new FileSelectionViewModel
 			{
-				HeaderText = Strings.GetString(StringIndex.Upload_File),
-				ParagraphOneText = string.Format(Strings.GetString(StringIndex.VMAX_File_Legacy), "https://support.example/hc/en-us/articles/115012592148"),
-				BackButtonText = Strings.GetString(StringIndex.Back_Btn)
+				HeaderText = Strings.GetString(StringIndex.FileSelection_HeaderGeneral),
+				ParagraphOneText = string.Format(Strings.GetString(StringIndex.FileSelection_DescriptionVMAX), "https://support.example/hc/en-us/articles/115012592148"),
+				BackButtonText = Strings.GetString(StringIndex.GenericButtonText_Back)
 			};
 
 			return viewModel;
@@ -154,8 +154,8 @@ namespace DpackCollector.Services.Collectors
 		{
 			FileSelectionViewModel viewModel = new FileSelectionViewModel
 			{
-				HeaderText = Strings.GetString(StringIndex.Upload_Files),
-				ParagraphOneText = Strings.GetString(StringIndex.Commvault_File),
+				HeaderText = Strings.GetString(StringIndex.FileSelection_HeaderSelectFile),
+				ParagraphOneText = Strings.GetString(StringIndex.FileSelection_DescriptionCommvault),
 			};
 
 			return viewModel;
@@ -164,9 +164,9 @@ namespace DpackCollector.Services.Collectors
 		{
 			FileSelectionViewModel viewModel = new FileSelectionViewModel
 			{
-				HeaderText = Strings.GetString(StringIndex.Upload_File),
-				ParagraphOneText = Strings.GetString(StringIndex.Netbackup_Files),
-				BackButtonText = Strings.GetString(StringIndex.Back_Btn)
+				HeaderText = Strings.GetString(StringIndex.FileSelection_HeaderGeneral),
+				ParagraphOneText = Strings.GetString(StringIndex.FileSelection_HeaderTarFile),
+				BackButtonText = Strings.GetString(StringIndex.GenericButtonText_Back)
 			};
 
 			return viewModel;
@@ -175,9 +175,9 @@ namespace DpackCollector.Services.Collectors
 		{
 			FileSelectionViewModel viewModel = new FileSelectionViewModel
 			{
-				HeaderText = Strings.GetString(StringIndex.Upload_File),
-				ParagraphOneText = Strings.GetString(StringIndex.Netbackup_Files),
-				BackButtonText = Strings.GetString(StringIndex.Back_Btn)
+				HeaderText = Strings.GetString(StringIndex.FileSelection_HeaderGeneral),
+				ParagraphOneText = Strings.GetString(StringIndex.FileSelection_HeaderTarFile),
+				BackButtonText = Strings.GetString(StringIndex.GenericButtonText_Back)
 			};
 
 			return viewModel;
@@ -186,9 +186,9 @@ namespace DpackCollector.Services.Collectors
 		{
 			FileSelectionViewModel viewModel = new FileSelectionViewModel
 			{
-				HeaderText = Strings.GetString(StringIndex.Upload_File),
-				ParagraphOneText = Strings.GetString(StringIndex.Netbackup_Files),
-				BackButtonText = Strings.GetString(StringIndex.Back_Btn)
+				HeaderText = Strings.GetString(StringIndex.FileSelection_HeaderGeneral),
+				ParagraphOneText = Strings.GetString(StringIndex.FileSelection_HeaderTarFile),
+				BackButtonText = Strings.GetString(StringIndex.GenericButtonText_Back)
 			};
 
 			return viewModel;
@@ -197,9 +197,9 @@ namespace DpackCollector.Services.Collectors
 		{
 			FileSelectionViewModel viewModel = new FileSelectionViewModel
 			{
-				HeaderText = Strings.GetString(StringIndex.Upload_File),
-				ParagraphOneText = Strings.GetString(StringIndex.Upload_Files),
-				BackButtonText = Strings.GetString(StringIndex.Back_Btn)
+				HeaderText = Strings.GetString(StringIndex.FileSelection_HeaderGeneral),
+				ParagraphOneText = Strings.GetString(StringIndex.FileSelection_HeaderSelectFile),
+				BackButtonText = Strings.GetString(StringIndex.GenericButtonText_Back)
 			};
 
 			return viewModel;
@@ -292,7 +292,7 @@ namespace DpackCollector.Services.Collectors
 					FileAttribs item = new FileAttribs();
 					item.FilePath = filePath;
 					item.FileName = Path.GetFileName(filePath);
-					item.RemoveButtonText = Strings.GetString(StringIndex.Remove_This_File);
+					item.RemoveButtonText = Strings.GetString(StringIndex.GenericButtonText_Remove);
 					item.RemoveButtonAction = new RelayCommand(param => RemoveSelectedFile(param));
 
 					switch (AppRunner.Settings.CurrentCollectionType)
@@ -305,7 +305,7 @@ namespace DpackCollector.Services.Collectors
 							// return also drops any files after this one in the same selection.
 							if (avamarValidationStatus != default(AvamarValidationStatus))
 							{
-								AppRunner.DisplayErrorMessage(Strings.GetString(StringIndex.Unknown_Exception), error, false);
+								AppRunner.DisplayErrorMessage(Strings.GetString(StringIndex.FolderSelection_Avamar_InvalidFile), error, false);
 								return;
 							}
 
@@ -376,7 +376,7 @@ namespace DpackCollector.Services.Collectors
 				if (result == false)
 				{
 					// The step is blocked here, and the user stays on this screen.
-					AppRunner.DisplayErrorMessage(Strings.GetString(StringIndex.Skip_VMAX_Error), Strings.GetString(StringIndex.VMAX_Required), false);
+					AppRunner.DisplayErrorMessage(Strings.GetString(StringIndex.FileSelection_InvalidSymapiFileHeader), Strings.GetString(StringIndex.FileSelection_InvalidSymapiFileBody), false);
 					return;
 				}
 			}

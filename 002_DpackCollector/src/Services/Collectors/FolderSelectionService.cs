@@ -61,10 +61,10 @@ namespace DpackCollector.Services.Collectors
                     break;
             }
             // These are needed for all types
-            viewModel.SelectFolderButtonText = Strings.GetString(Strings.StringIndex.FolderSelectionSelectFolder);
-            viewModel.ApplyFolderButtonText = Strings.GetString(Strings.StringIndex.FileArchiverDragAndDropButton);
-            viewModel.CancelButtonText = Strings.GetString(Strings.StringIndex.FolderSelectionCancel);
-            viewModel.NextButtonText = Strings.GetString(Strings.StringIndex.FolderSelectionNext);
+            viewModel.SelectFolderButtonText = Strings.GetString(Strings.StringIndex.FolderSelection_SelectFolder);
+            viewModel.ApplyFolderButtonText = Strings.GetString(Strings.StringIndex.FolderSelection_AddPath);
+            viewModel.CancelButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_Cancel);
+            viewModel.NextButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_Next);
             viewModel.FolderAttribs = new ObservableCollection<FolderAttribs>();
             viewModel.CurrentFolderPath = "";
             // Evaluated once here and captured by the command predicates below.
@@ -100,10 +100,10 @@ namespace DpackCollector.Services.Collectors
         {
             return new FolderSelectionViewModel()
             {
-                HeaderText = Strings.GetString(Strings.StringIndex.ClariionFolderSelectionHeader),
-                ParagraphOneText = Strings.GetString(Strings.StringIndex.ClariionFolderSelectionOne),
-                ParagraphTwoAText = Strings.GetString(Strings.StringIndex.ClariionFolderSelectionTwo),
-                ParagraphThreeText = string.Format(Strings.GetString(Strings.StringIndex.ClariionFolderSelectionThree),
+                HeaderText = Strings.GetString(Strings.StringIndex.FolderSelection_HeaderGeneral),
+                ParagraphOneText = Strings.GetString(Strings.StringIndex.FolderSelection_Instructions1ClariionVNX),
+                ParagraphTwoAText = Strings.GetString(Strings.StringIndex.FolderSelection_Instructions2ClariionVNX),
+                ParagraphThreeText = string.Format(Strings.GetString(Strings.StringIndex.FolderSelection_Instructions3ClariionVNX),
                   @"https://support.collector.example/hc/en-us/articles/115012592208"),
                 CurrentType = CollectionType.ClariionVNX,
                 MultiFileTypes = true,
@@ -126,12 +126,12 @@ namespace DpackCollector.Services.Collectors
 
             FolderSelectionViewModel vm = new FolderSelectionViewModel()
             {
-                HeaderText = Strings.GetString(Strings.StringIndex.DmxFolderSelectionHeader),
+                HeaderText = Strings.GetString(Strings.StringIndex.FolderSelection_HeaderVMAXLegacy),
                 ParagraphOneText = string.Format(Strings.GetString(Strings.StringIndex.DmxFolderSelectionOne),
                      @"https://support.collector.example/hc/en-us/articles/115012592148"),
-                ParagraphTwoAText = Strings.GetString(Strings.StringIndex.DmxFolderSelectionTwo),
-                ParagraphTwoBText = Strings.GetString(Strings.StringIndex.DmxFolderSelectionThree),
-                BackButtonText = Strings.GetString(Strings.StringIndex.FolderSelectionBack),
+                ParagraphTwoAText = Strings.GetString(Strings.StringIndex.FolderSelection_Instructions1VMAXLegacy),
+                ParagraphTwoBText = Strings.GetString(Strings.StringIndex.FolderSelection_Instructions2VMAXLegacy),
+                BackButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_Back),
                 CurrentType = CollectionType.VMAX,
                 IsLegacy = true
             };
@@ -142,12 +142,12 @@ namespace DpackCollector.Services.Collectors
         {
             FolderSelectionViewModel vm = new FolderSelectionViewModel()
             {
-                HeaderText = Strings.GetString(Strings.StringIndex.Dmax3FolderSelectionHeader),
+                HeaderText = Strings.GetString(Strings.StringIndex.FolderSelection_HeaderVMAX3),
                 ParagraphOneText = string.Format(Strings.GetString(Strings.StringIndex.DmxFolderSelectionOne),
                      @"https://support.collector.example/hc/en-us/articles/115012592148"),
-                ParagraphTwoAText = Strings.GetString(Strings.StringIndex.Dmax3FolderSelectionTwo),
-                ParagraphTwoBText = Strings.GetString(Strings.StringIndex.Dmax3FolderSelectionThree),
-                BackButtonText = Strings.GetString(Strings.StringIndex.FolderSelectionBack),
+                ParagraphTwoAText = Strings.GetString(Strings.StringIndex.FolderSelection_Instructions1VMAX3),
+                ParagraphTwoBText = Strings.GetString(Strings.StringIndex.FolderSelection_Instructions2VMAX3),
+                BackButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_Back),
                 CurrentType = CollectionType.VMAX,
                 IsLegacy = false
             };
@@ -157,11 +157,11 @@ namespace DpackCollector.Services.Collectors
         {
             FolderSelectionViewModel vm = new FolderSelectionViewModel()
             {
-                HeaderText = Strings.GetString(Strings.StringIndex.ClariionFolderSelectionHeader),
-                ParagraphOneText = Strings.GetString(Strings.StringIndex.NetworkerFolderSelectionOne),
-                ParagraphTwoAText = string.Format(Strings.GetString(Strings.StringIndex.NetworkerFolderSelectionTwo),
+                HeaderText = Strings.GetString(Strings.StringIndex.FolderSelection_HeaderGeneral),
+                ParagraphOneText = Strings.GetString(Strings.StringIndex.FolderSelection_InstructionsGeneral),
+                ParagraphTwoAText = string.Format(Strings.GetString(Strings.StringIndex.FolderSelection_InstructionsNetworker),
                     @"https://support.collector.example/hc/en-us/articles/115012592228"),
-                BackButtonText = Strings.GetString(Strings.StringIndex.FolderSelectionBack),
+                BackButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_Back),
                 CurrentType = CollectionType.Networker
             };
             return vm;
@@ -170,11 +170,11 @@ namespace DpackCollector.Services.Collectors
         {
             FolderSelectionViewModel vm = new FolderSelectionViewModel()
             {
-                HeaderText = Strings.GetString(Strings.StringIndex.ClariionFolderSelectionHeader),
-                ParagraphOneText = Strings.GetString(Strings.StringIndex.NetworkerFolderSelectionOne),
-                ParagraphTwoAText = string.Format(Strings.GetString(Strings.StringIndex.NetBackupFolderSelectionTwo),
+                HeaderText = Strings.GetString(Strings.StringIndex.FolderSelection_HeaderGeneral),
+                ParagraphOneText = Strings.GetString(Strings.StringIndex.FolderSelection_InstructionsGeneral),
+                ParagraphTwoAText = string.Format(Strings.GetString(Strings.StringIndex.FolderSelection_InstructionsNetbackup),
                     @"https://support.collector.example/hc/en-us/articles/360004137374"),
-                BackButtonText = Strings.GetString(Strings.StringIndex.FolderSelectionBack),
+                BackButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_Back),
                 CurrentType = CollectionType.Netbackup
             };
             return vm;
@@ -184,11 +184,11 @@ namespace DpackCollector.Services.Collectors
         {
             FolderSelectionViewModel vm = new FolderSelectionViewModel()
             {
-                HeaderText = Strings.GetString(Strings.StringIndex.ClariionFolderSelectionHeader),
-                ParagraphOneText = Strings.GetString(Strings.StringIndex.NetworkerFolderSelectionOne),
-                ParagraphTwoAText = string.Format(Strings.GetString(Strings.StringIndex.TSMFolderSelectionTwo),
+                HeaderText = Strings.GetString(Strings.StringIndex.FolderSelection_HeaderGeneral),
+                ParagraphOneText = Strings.GetString(Strings.StringIndex.FolderSelection_InstructionsGeneral),
+                ParagraphTwoAText = string.Format(Strings.GetString(Strings.StringIndex.FolderSelection_InstructionsTsm),
                     @"https://support.collector.example/hc/en-us/articles/360006447893"),
-                BackButtonText = Strings.GetString(Strings.StringIndex.FolderSelectionBack),
+                BackButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_Back),
                 CurrentType = CollectionType.TSM
             };
             return vm;
@@ -348,8 +348,8 @@ namespace DpackCollector.Services.Collectors
             if (!isDirectory)
             {
                 UnhandledExceptionController unhandledException = new UnhandledExceptionController(
-                Strings.GetString(Strings.StringIndex.InvalidPathCaption),
-                Strings.GetString(Strings.StringIndex.InvalidPathMessage), false, false);
+                Strings.GetString(Strings.StringIndex.FolderSelection_FolderPathErrorHeader),
+                Strings.GetString(Strings.StringIndex.FolderSelection_FolderPathErrorMessage), false, false);
                 unhandledException.OpenModal();
                 return;
             }
@@ -373,8 +373,8 @@ namespace DpackCollector.Services.Collectors
                 if (Directory.GetDirectories(path).Count() > 0)
                 {
                     UnhandledExceptionController unhandledException = new UnhandledExceptionController(
-                       Strings.GetString(Strings.StringIndex.RemoteControllerProcessExecFailTitle),
-                       Strings.GetString(Strings.StringIndex.SubdirectoriesDetectedMessage), false, false);
+                       Strings.GetString(Strings.StringIndex.FolderSelection_SubdirectoriesErrorHeader),
+                       Strings.GetString(Strings.StringIndex.FolderSelection_SubdirectoriesErrorMessage), false, false);
                     unhandledException.OpenModal();
                     return;
                 }
@@ -424,7 +424,7 @@ namespace DpackCollector.Services.Collectors
         /// <param name="folder"></param>
         private void UpdateSelectedFolder(FolderAttribs folder)
         {
-            folder.RemoveButtonText = Strings.GetString(Strings.StringIndex.FolderSelectionRemoveFolder);
+            folder.RemoveButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_Remove);
             folder.RemoveButtonAction = new RelayCommand(param => RemoveSelectedFolder(param));
             if (_viewModel.FileTypeOne != null)
             {
@@ -449,7 +449,7 @@ namespace DpackCollector.Services.Collectors
                     {
                         if (folder.IsFileTypeOneChecked)
                         {
-                            folder.FileCountString = string.Format(Strings.GetString(Strings.StringIndex.FolderSelectionSelectedCounter), folder.TotalFileCount);
+                            folder.FileCountString = string.Format(Strings.GetString(Strings.StringIndex.FolderSelection_FileCountClariionVNX), folder.TotalFileCount);
                         }
                         else
                         {
@@ -463,18 +463,18 @@ namespace DpackCollector.Services.Collectors
                     FolderProcess(folder);
                     if (_viewModel.IsLegacy)
                     {
-                        folder.FileCountString = string.Format(Strings.GetString(Strings.StringIndex.DmxFolderSelectionSelectedCounter), folder.TotalFileCount);
+                        folder.FileCountString = string.Format(Strings.GetString(Strings.StringIndex.FolderSelection_FileCountVMAXLegacy), folder.TotalFileCount);
                     }
                     else
                     {
-                        folder.FileCountString = string.Format(Strings.GetString(Strings.StringIndex.Dmax3FolderSelectionSelectedCounter), folder.TotalFileCount);
+                        folder.FileCountString = string.Format(Strings.GetString(Strings.StringIndex.FolderSelection_FileCountVMAX3), folder.TotalFileCount);
                     }
                     break;
                 case CollectionType.Networker:
                 case CollectionType.Netbackup:
                 case CollectionType.TSM:
                     FolderProcess(folder);
-                    folder.FileCountString = string.Format(Strings.GetString(Strings.StringIndex.NetworkerFolderSelectionSelectedCounter), folder.TotalFileCount);
+                    folder.FileCountString = string.Format(Strings.GetString(Strings.StringIndex.FolderSelection_FileCountGeneral), folder.TotalFileCount);
                     break;
             }
         }

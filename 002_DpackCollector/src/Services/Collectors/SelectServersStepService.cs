@@ -38,56 +38,56 @@ namespace DpackCollector.Services.Collectors
         {
             SelectServersStepViewModel viewModel = new SelectServersStepViewModel()
             {
-                Title = Strings.GetString(Strings.StringIndex.select_server_step_title),
+                Title = Strings.GetString(Strings.StringIndex.SelectServersStepViewModel_Title),
                 AddRemoteServerButtonText =
-                    Strings.GetString(Strings.StringIndex.select_server_step_add_remote_system_button_text),
+                    Strings.GetString(Strings.StringIndex.SelectServersStepViewModel_AddRemoteServerButtonText),
                 AddLocalSystemButtonText =
-                    Strings.GetString(Strings.StringIndex.select_server_step_add_local_system_button_text),
+                    Strings.GetString(Strings.StringIndex.SelectServersStepViewModel_AddLocalSystemButtonText),
                 SearchADButtonText =
-                    Strings.GetString(Strings.StringIndex.select_server_step_search_ad_button_text),
+                    Strings.GetString(Strings.StringIndex.SelectServersStepViewModel_SearchADButtonText),
                 ImportServerListText =
-                    Strings.GetString(Strings.StringIndex.select_server_step_import_server_list_text),
+                    Strings.GetString(Strings.StringIndex.SelectServersStepViewModel_ImportServerListButtonText),
                 ServerDiskColumnHeader =
-                    Strings.GetString(Strings.StringIndex.select_server_step_server_disk_header),
+                    Strings.GetString(Strings.StringIndex.SelectServersStepViewModel_ServerDiskColumnHeader),
                 ServerTypeColumnHeader =
-                    Strings.GetString(Strings.StringIndex.select_server_step_server_type_header),
+                    Strings.GetString(Strings.StringIndex.SelectServersStepViewModel_ServerTypeColumnHeader),
                 OperatingSystemColumnHeader =
-                    Strings.GetString(Strings.StringIndex.select_server_step_server_operatingsystem_header),
+                    Strings.GetString(Strings.StringIndex.SelectServersStepViewModel_OperatingSystemColumnHeader),
                 CpuCountColumnHeader =
-                    Strings.GetString(Strings.StringIndex.select_server_step_server_cpus_header),
+                    Strings.GetString(Strings.StringIndex.SelectServersStepViewModel_CpuCountColumnHeader),
                 LocalDiskGroupText =
-                    Strings.GetString(Strings.StringIndex.select_server_step_shared_disk_group_text),
+                    Strings.GetString(Strings.StringIndex.SelectServersStepViewModel_LocalDiskGroupText),
                 SharedDiskGroupText =
-                    Strings.GetString(Strings.StringIndex.select_server_step_cluster_disk_group_text),
+                    Strings.GetString(Strings.StringIndex.SelectServersStepViewModel_SharedDiskGroupText),
                 NoTargetsText =
-                    Strings.GetString(Strings.StringIndex.select_server_step_no_targets_text),
+                    Strings.GetString(Strings.StringIndex.SelectServersStepViewModel_NoTargetsText),
                 RemoveButtonText =
-                    Strings.GetString(Strings.StringIndex.select_server_step_remove_button_text),
+                    Strings.GetString(Strings.StringIndex.SelectServersStepViewModel_RemoveButtonText),
                 BackButtonText =
-                    Strings.GetString(Strings.StringIndex.go_back),
+                    Strings.GetString(Strings.StringIndex.GenericButtonText_Back),
                 DurationDropDownLabel =
-                    Strings.GetString(Strings.StringIndex.select_server_step_duration_dropdown),
+                    Strings.GetString(Strings.StringIndex.SelectServersStepViewModel_DurationDropdown_Label),
                 StartCaptureButtonText =
-                    Strings.GetString(Strings.StringIndex.select_server_step_start_capture_button),
+                    Strings.GetString(Strings.StringIndex.SelectServersStepViewModel_StartCaptureButtonText),
                 ShowTargetList = true,
                 PhysicalMachinesText =
-                    Strings.GetString(Strings.StringIndex.select_server_step_physical_machines_text),
+                    Strings.GetString(Strings.StringIndex.SelectServersStepViewModel_PhysicalMachines),
                 PhysicalMachinesCount = 0,
-                HypervisorsText = Strings.GetString(Strings.StringIndex.select_server_step_hypervisors_text),
+                HypervisorsText = Strings.GetString(Strings.StringIndex.SelectServersStepViewModel_Hypervisors),
                 HypervisorsCount = 0,
                 VirtualMachinesText =
-                    Strings.GetString(Strings.StringIndex.select_server_step_virtual_machines_text),
+                    Strings.GetString(Strings.StringIndex.SelectServersStepViewModel_VirtualMachines),
                 VirtualMachinesCount = 0,
                 GuestVMText =
-                    Strings.GetString(Strings.StringIndex.select_server_step_guest_virtual_machines_text),
+                    Strings.GetString(Strings.StringIndex.SelectServersStepViewModel_GuestVM),
                 GuestVMCount = 0,
-                DiskText = Strings.GetString(Strings.StringIndex.select_server_step_disks_text),
+                DiskText = Strings.GetString(Strings.StringIndex.SelectServersStepViewModel_Disks),
                 DiskCount = 0,
                 ClusterDiskText =
-                    Strings.GetString(Strings.StringIndex.select_server_step_cluster_disks_text),
+                    Strings.GetString(Strings.StringIndex.SelectServersStepViewModel_ClusterDisks),
                 ClusterDiskCount = 0,
                 TargetCountSelected =
-                    Strings.GetString(Strings.StringIndex.select_server_step_target_counts_selected)
+                    Strings.GetString(Strings.StringIndex.SelectServersStepViewModel_CompactTargetAmountDisplay)
             };
 
             viewModel.AddLocalSystem = new RelayCommand(
@@ -287,13 +287,13 @@ namespace DpackCollector.Services.Collectors
 
             List<KeyValuePair<TimeSpan, string>> DurationOptions = new List<KeyValuePair<TimeSpan, string>>();
 
-            string shortTimeDisplayValue = Strings.GetString(Strings.StringIndex.select_server_step_time_limit_option);
+            string shortTimeDisplayValue = Strings.GetString(Strings.StringIndex.DurationLabel_Minutes);
             // Ten minutes is the only option under an hour; the display string is formatted with
             // 10.
             DurationOptions.Add(new KeyValuePair<TimeSpan, string>(new TimeSpan(0, 10, 0),
                 string.Format(shortTimeDisplayValue, 10)));
 
-            string hourDisplayValue = Strings.GetString(Strings.StringIndex.select_server_step_time_option);
+            string hourDisplayValue = Strings.GetString(Strings.StringIndex.DurationLabel_Hours);
             // Hour-based options of 4, 8, 12 and 24 hours; the 24-hour entry is the default that
             // selectedMinutes falls back to.
             foreach (int hourOption in new int[] { 4, 8, 12, 24 })
@@ -306,7 +306,7 @@ namespace DpackCollector.Services.Collectors
             // if the setting indicates upload now, then build out 7 days of 24 hour slots.
             if (AppRunner.Settings.OutputOption == CollectorRunOutputOptions.UploadNow)
             {
-                string daysDisplayValue = Strings.GetString(Strings.StringIndex.select_server_step_upload_option);
+                string daysDisplayValue = Strings.GetString(Strings.StringIndex.DurationLabel_Days);
 
                 // Adds options of 2 to 7 days; for example, i = 3 gives a 72-hour TimeSpan
                 // labelled from the upload format string with 3.

@@ -25,15 +25,15 @@ namespace DpackCollector.Services.Collectors
         {
             VMAXIntroductionViewModel viewModel = new VMAXIntroductionViewModel
             {
-                ParagraphOneText = Strings.GetString(Strings.StringIndex.VMAX1_2UseSMC),
-                PerformanceText = Strings.GetString(Strings.StringIndex.VMAX1_2Performance),
-                ConfigurationText = Strings.GetString(Strings.StringIndex.VMAX1_2Configuration),
-                HeaderText = Strings.GetString(Strings.StringIndex.VMAXDocumentsTitle),
+                ParagraphOneText = Strings.GetString(Strings.StringIndex.VMAXIntroduction_Description),
+                PerformanceText = Strings.GetString(Strings.StringIndex.VMAXIntroduction_Performance),
+                ConfigurationText = Strings.GetString(Strings.StringIndex.VMAXIntroduction_Configuration),
+                HeaderText = Strings.GetString(Strings.StringIndex.VMAXIntroduction_Header),
                 InstructionsParagraphText = string.Format(
-                        Strings.GetString(Strings.StringIndex.VMAXFileLocationDescription),
+                        Strings.GetString(Strings.StringIndex.VMAXIntroduction_Instructions),
                         "https://support.example/hc/en-us/articles/115012592148"),
-                CancelButtonText = Strings.GetString(Strings.StringIndex.Cancel),
-                NextButtonText = Strings.GetString(Strings.StringIndex.VMAXNext),
+                CancelButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_Cancel),
+                NextButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_Next),
             };
 
             viewModel.CancelButtonAction = new RelayCommand(x => AppRunner.ResetCollectorProcess(CollectorRunOutputOptions.None));

@@ -39,9 +39,9 @@ namespace DpackCollector.Services.Collectors
                     viewModel = new WarningViewModel();
                     break;
             }
-            viewModel.ContinueText = Strings.GetString(Strings.StringIndex.FolderSelectionContinue);
-            viewModel.CancelText = Strings.GetString(Strings.StringIndex.FolderSelectionCancel);
-            viewModel.BackText = Strings.GetString(Strings.StringIndex.FolderSelectionBack);
+            viewModel.ContinueText = Strings.GetString(Strings.StringIndex.GenericButtonText_Continue);
+            viewModel.CancelText = Strings.GetString(Strings.StringIndex.GenericButtonText_Cancel);
+            viewModel.BackText = Strings.GetString(Strings.StringIndex.GenericButtonText_Back);
             viewModel.ContinueAction = new RelayCommand(x => ConnectToTarget());
             viewModel.CancelAction = new RelayCommand(x => AppRunner.ResetCollectorProcess());
             viewModel.BackAction = new RelayCommand(x => _controller.GoBack());
@@ -64,9 +64,9 @@ namespace DpackCollector.Services.Collectors
         {
             return new WarningViewModel()
             {
-                WarningIconText = Strings.GetString(Strings.StringIndex.NetAppWarning),
-                ParagraphOne = Strings.GetString(Strings.StringIndex.NetAppWarningOne),
-                ParagraphTwo = Strings.GetString(Strings.StringIndex.NetAppWarningTwo)
+                WarningIconText = Strings.GetString(Strings.StringIndex.Warning_InsecureSSH_HeaderText),
+                ParagraphOne = Strings.GetString(Strings.StringIndex.Warning_InsecureSSH_ParagraphOne),
+                ParagraphTwo = Strings.GetString(Strings.StringIndex.Warning_InsecureSSH_ParagraphTwo)
             };
         }
     }

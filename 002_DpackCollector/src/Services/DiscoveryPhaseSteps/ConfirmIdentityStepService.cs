@@ -36,9 +36,9 @@ namespace DpackCollector.Services.DiscoveryPhaseSteps
             {
                 endUser = new Person()
                 {
-                    FirstName = new StringField() { Label = Strings.GetString(StringIndex.FirstNameLabel), Value = MetaFileHelper.OwnerFirstName },
-                    LastName = new StringField() { Label = Strings.GetString(StringIndex.LastNameLabel), Value = MetaFileHelper.OwnerLastName },
-                    CompanyName = new StringField() { Label = Strings.GetString(StringIndex.CompanyNameLabel), Value = MetaFileHelper.OwnerCompanyName }
+                    FirstName = new StringField() { Label = Strings.GetString(StringIndex.ConfirmIdentityStepViewModel_FirstName_Label), Value = MetaFileHelper.OwnerFirstName },
+                    LastName = new StringField() { Label = Strings.GetString(StringIndex.ConfirmIdentityStepViewModel_LastName_Label), Value = MetaFileHelper.OwnerLastName },
+                    CompanyName = new StringField() { Label = Strings.GetString(StringIndex.ConfirmIdentityStepViewModel_CompanyName_Label), Value = MetaFileHelper.OwnerCompanyName }
                 };
                 // The consultant section is built only when a requester first name is present. The
                 // other requester fields are not checked and may be empty.
@@ -46,25 +46,25 @@ namespace DpackCollector.Services.DiscoveryPhaseSteps
                 {
                     consultant = new Person()
                     {
-                        FirstName = new StringField() { Label = Strings.GetString(StringIndex.FirstNameLabel), Value = MetaFileHelper.RequesterFirstName },
-                        LastName = new StringField() { Label = Strings.GetString(StringIndex.LastNameLabel), Value = MetaFileHelper.RequesterLastName },
-                        CompanyName = new StringField() { Label = Strings.GetString(StringIndex.CompanyNameLabel), Value = MetaFileHelper.RequesterCompany },
-                        Email = new StringField() { Label = Strings.GetString(StringIndex.EmailAddressLabel), Value = MetaFileHelper.RequesterEmail }
+                        FirstName = new StringField() { Label = Strings.GetString(StringIndex.ConfirmIdentityStepViewModel_FirstName_Label), Value = MetaFileHelper.RequesterFirstName },
+                        LastName = new StringField() { Label = Strings.GetString(StringIndex.ConfirmIdentityStepViewModel_LastName_Label), Value = MetaFileHelper.RequesterLastName },
+                        CompanyName = new StringField() { Label = Strings.GetString(StringIndex.ConfirmIdentityStepViewModel_CompanyName_Label), Value = MetaFileHelper.RequesterCompany },
+                        Email = new StringField() { Label = Strings.GetString(StringIndex.ConfirmIdentityStepViewModel_Email_Label), Value = MetaFileHelper.RequesterEmail }
                     };
                 }
             }
 
             ConfirmIdentityStepViewModel viewModel = new ConfirmIdentityStepViewModel()
             {
-                Title = Strings.GetString(StringIndex.IdentityConfirmationTitle),
-                InstructionsText = String.Format(Strings.GetString(StringIndex.IdentityConfirmationInstructions), _targetManager.GetMetaFileAppUrl()),
+                Title = Strings.GetString(StringIndex.ConfirmIdentityStepViewModel_EndUserHeader),
+                InstructionsText = String.Format(Strings.GetString(StringIndex.ConfirmIdentityStepViewModel_Instructions), _targetManager.GetMetaFileAppUrl()),
                 EndUser = endUser,
-                ConsultantSectionTitle = Strings.GetString(StringIndex.ConsultantInformationBoxLabel),
-                ConsultantSectionText = Strings.GetString(StringIndex.CollectionOrVendorRecommendationFormatString),
+                ConsultantSectionTitle = Strings.GetString(StringIndex.ConfirmIdentityStepViewModel_ConsultantHeader),
+                ConsultantSectionText = Strings.GetString(StringIndex.ConfirmIdentityStepViewModel_ConsultantNotes),
                 Consultant = consultant,
-                BackButtonText = Strings.GetString(StringIndex.BackButtonLabel),
-                CancelButtonText = Strings.GetString(StringIndex.IdentityConfirmationCancelButtonLabel),
-                ConfirmButtonText = Strings.GetString(StringIndex.YesConfirmLabel),
+                BackButtonText = Strings.GetString(StringIndex.GenericButtonText_Back),
+                CancelButtonText = Strings.GetString(StringIndex.ConfirmIdentityStepViewModel_CancelButtonText),
+                ConfirmButtonText = Strings.GetString(StringIndex.ConfirmIdentityStepViewModel_ConfirmButtonText),
                 GoBack = new RelayCommand((x) => !AppRunner.EulaAccepted, (x) => GoToBack()),
                 ConfirmIdentity = new RelayCommand((x) => IdentityConfirmed()),
                 RefuteIdentity = new RelayCommand((x) => AppRunner.ShutdownApplication(ExitCodes.IDENTITY_NOT_CONFIRMED)),

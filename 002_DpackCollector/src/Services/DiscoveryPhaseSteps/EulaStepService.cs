@@ -19,10 +19,10 @@ namespace DpackCollector.Services.DiscoveryPhaseSteps
         {
             EulaStepViewModel viewModel = new EulaStepViewModel()
             {
-                Title = Strings.GetString(StringIndex.EulaStepTitle),
-                Terms = Strings.GetString(StringIndex.EulaTerms),
-                CancelButtonText = Strings.GetString(StringIndex.EulaCancelButtonLabel),
-                ConfirmButtonText = Strings.GetString(StringIndex.AgreeButtonLabel),
+                Title = Strings.GetString(StringIndex.EulaStepViewModel_StepTitle),
+                Terms = Strings.GetString(StringIndex.EulaStepViewModel_Terms),
+                CancelButtonText = Strings.GetString(StringIndex.EulaStepViewModel_CancelButtonText),
+                ConfirmButtonText = Strings.GetString(StringIndex.EulaStepViewModel_AgreeButtonText),
             };
             // Agreeing persists acceptance and then routes to the identity step or the main menu.
             viewModel.AgreeWithTerms = new RelayCommand((x) =>

@@ -26,12 +26,12 @@ namespace DpackCollector.Services.DiscoveryPhaseSteps
         {
             var viewModel = new SavedConfigurationStepViewModel()
             {
-                Title = DotNetPLog.Strings.GetString(DotNetPLog.Strings.StringIndex.ApplySavedConfig),
-                Instructions = DotNetPLog.Strings.GetString(DotNetPLog.Strings.StringIndex.DoYouWantToApplySavedConfigLabel),
-                CancelButtonText = DotNetPLog.Strings.GetString(DotNetPLog.Strings.StringIndex.CancelButtonLabel),
-                NoButtonText = DotNetPLog.Strings.GetString(DotNetPLog.Strings.StringIndex.NoButtonLabel),
-                ConfirmButtonText = DotNetPLog.Strings.GetString(DotNetPLog.Strings.StringIndex.YesRunConfigurationButtonLabel),
-                DontShowAgainCheckboxText = DotNetPLog.Strings.GetString(DotNetPLog.Strings.StringIndex.AutomaticallyApplyLabel),
+                Title = DotNetPLog.Strings.GetString(DotNetPLog.Strings.StringIndex.SaveConfigOptionStepViewModel_StepTitle),
+                Instructions = DotNetPLog.Strings.GetString(DotNetPLog.Strings.StringIndex.SaveConfigOptionStepViewModel_Instructions),
+                CancelButtonText = DotNetPLog.Strings.GetString(DotNetPLog.Strings.StringIndex.GenericButtonText_Cancel),
+                NoButtonText = DotNetPLog.Strings.GetString(DotNetPLog.Strings.StringIndex.GenericButtonText_No),
+                ConfirmButtonText = DotNetPLog.Strings.GetString(DotNetPLog.Strings.StringIndex.GenericButtonText_Yes),
+                DontShowAgainCheckboxText = DotNetPLog.Strings.GetString(DotNetPLog.Strings.StringIndex.SaveConfigOption_DontShowAgain),
                 Cancel = new RelayCommand(x => AppRunner.ResetCollectorProcess(CollectorRunOutputOptions.None)),
                 UseSavedConfig = new RelayCommand(x => this.RunFromSavedConfig()),
                 DoNotUseSavedConfig = new RelayCommand(x => this._controller.GoNext()),

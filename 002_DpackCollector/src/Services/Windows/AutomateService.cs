@@ -40,7 +40,7 @@ namespace DpackCollector.Services.Windows
         {
             GenericLoadingViewModel viewModel = new GenericLoadingViewModel()
             {
-                CancelButtonText = Strings.GetString(StringIndex.BUTTON_CANCEL)
+                CancelButtonText = Strings.GetString(StringIndex.GenericButtonText_Cancel)
             };
 
             viewModel.CancelButtonAction = new RelayCommand(x => this.Cancel());

@@ -61,24 +61,24 @@ namespace DpackCollector.Services.Windows
             // 10:00 start with a 2-hour duration shows 12:00.
             CollectorRunViewModel viewModel = new CollectorRunViewModel
             {
-                CollectorRunName = new StringField { Label = Strings.GetString(Strings.Progress_Window_CollectorRunNameLabel), Value = _targetManager.GetCRName() },
-                StartTime = new Field<DateTime> { Label = Strings.GetString(Strings.Progress_Window_StartTimeLabel), Value = AppRunner.StartTime },
-                ProjectedEndTime = new Field<DateTime> { Label = Strings.GetString(Strings.Progress_Window_ProjectedEndDateLabel), Value = AppRunner.StartTime + AppRunner.Settings.Duration },
-                TimeRemaining = new Field<TimeSpan> { Label = Strings.GetString(Strings.Progress_Window_TimeRemainingLabel) },
-                RemoteAndLocalConnections = new Field<Int32> { Label = Strings.GetString(Strings.Progress_Window_TargetsLabel), Value = _targetManager.GetRemoteTargetCount() + _targetManager.GetLocalTargetCount() },
-                ServerCount = new Field<Int32> { Label = Strings.GetString(Strings.Progress_Window_ServerCountLabel), Value = 0 },
-                DiskNodes = new Field<Int32> { Label = Strings.GetString(Strings.Progress_Window_DiskCountLabel), Value = 0 },
-                ConnectedToWebService = new Field<Boolean> { Label = Strings.GetString(Strings.Progress_Window_WebServiceLabel), Value = AppRunner.WebServiceConnected },
-                TargetsOK = new Field<Int32> { Label = Strings.GetString(Strings.Progress_Window_TargetOkLabel), Value = 0 },
-                TargetsError = new Field<Int32> { Label = Strings.GetString(Strings.Progress_Window_TargetNotOkLabel), Value = 0 },
-                TargetColumnHeader = Strings.GetString(Strings.Progress_Window_TargetColumn),
-                StatusColumnHeader = Strings.GetString(Strings.Progress_Window_CollectionStatusColumn),
-                ServerCountColumnHeader = Strings.GetString(Strings.Progress_Window_ServerCountColumn),
-                DiskNodeCountColumnHeder = Strings.GetString(Strings.Progress_Window_NodeCountColumn),
-                Hint = string.Format(Strings.GetString(Strings.DataCollection_Window_HintFormat), _targetManager.GetMetaFileAppUrl()),
-                StopButtonText = Strings.GetString(Strings.Progress_Window_CancelCollectionLabel),
+                CollectorRunName = new StringField { Label = Strings.GetString(Strings.StringIndex.CollectorRunViewModel_CollectorRunName_Label), Value = _targetManager.GetCRName() },
+                StartTime = new Field<DateTime> { Label = Strings.GetString(Strings.StringIndex.CollectorRunViewModel_StartTime_Label), Value = AppRunner.StartTime },
+                ProjectedEndTime = new Field<DateTime> { Label = Strings.GetString(Strings.StringIndex.CollectorRunViewModel_ProjectedEndTime_Label), Value = AppRunner.StartTime + AppRunner.Settings.Duration },
+                TimeRemaining = new Field<TimeSpan> { Label = Strings.GetString(Strings.StringIndex.CollectorRunViewModel_TimeRemaining_Label) },
+                RemoteAndLocalConnections = new Field<Int32> { Label = Strings.GetString(Strings.StringIndex.CollectorRunViewModel_RemoteAndLocalConnections_Label), Value = _targetManager.GetRemoteTargetCount() + _targetManager.GetLocalTargetCount() },
+                ServerCount = new Field<Int32> { Label = Strings.GetString(Strings.StringIndex.CollectorRunViewModel_ServerCount_Label), Value = 0 },
+                DiskNodes = new Field<Int32> { Label = Strings.GetString(Strings.StringIndex.CollectorRunViewModel_DiskNodes_Label), Value = 0 },
+                ConnectedToWebService = new Field<Boolean> { Label = Strings.GetString(Strings.StringIndex.CollectorRunViewModel_ConnectedToWebService_Label), Value = AppRunner.WebServiceConnected },
+                TargetsOK = new Field<Int32> { Label = Strings.GetString(Strings.StringIndex.CollectorRunViewModel_TargetsOK), Value = 0 },
+                TargetsError = new Field<Int32> { Label = Strings.GetString(Strings.StringIndex.CollectorRunViewModel_TargetsError), Value = 0 },
+                TargetColumnHeader = Strings.GetString(Strings.StringIndex.CollectorRunViewModel_TargetColumnHeader),
+                StatusColumnHeader = Strings.GetString(Strings.StringIndex.CollectorRunViewModel_StatusColumnHeader),
+                ServerCountColumnHeader = Strings.GetString(Strings.StringIndex.CollectorRunViewModel_ServerCountColumnHeader),
+                DiskNodeCountColumnHeder = Strings.GetString(Strings.StringIndex.CollectorRunViewModel_DiskNodesCountColumnHeader),
+                Hint = string.Format(Strings.GetString(Strings.StringIndex.CollectorRunViewModel_Hint), _targetManager.GetMetaFileAppUrl()),
+                StopButtonText = Strings.GetString(Strings.StringIndex.CollectorRunViewModel_StopButtonText),
                 Targets = new System.Collections.ObjectModel.ObservableCollection<TargetViewModel>(targets),
-                TargetCountSelected = Strings.GetString(Strings.Header_Window_TargetsSelectedLabel)
+                TargetCountSelected = Strings.GetString(Strings.StringIndex.CollectorRunViewModel_CompactTargetAmountDiplay)
             };
 
             //wire up the command

@@ -30,23 +30,23 @@ namespace DpackCollector.Services.Windows
                 StartTime = new Field<DateTime>() { Label = Strings.GetString(Strings.StringIndex.SCRIPT_START_TIME), Value = AppRunner.StartTime },
                 ProjectedEndTime = new Field<DateTime>() { Label = Strings.GetString(Strings.StringIndex.SCRIPT_END_TIME_PROJECTION), Value = AppRunner.StartTime + AppRunner.Settings.Duration },
                 CollectorRunName = new StringField() { Label = Strings.GetString(Strings.StringIndex.COLLECTION_RUN_NAME), Value = AppRunner.GetCollectorRunName() },
-                Duration = new Field<TimeSpan>() { Label = Strings.GetString(Strings.StringIndex.COLLECTION_DURATION), Value = AppRunner.Settings.Duration },
+                Duration = new Field<TimeSpan>() { Label = Strings.GetString(Strings.StringIndex.SuccessWindowViewModel_Duration_Label), Value = AppRunner.Settings.Duration },
                 GoToMainMenuButtonText = Strings.GetString(Strings.StringIndex.GO_TO_MAIN_MENU_BUTTON_TEXT),
-                QuitButtonText = Strings.GetString(Strings.StringIndex.QUIT_BUTTON_TEXT)
+                QuitButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_Quit)
             };
 
             // There are three messages: uploaded, upload chosen but the web service failed, and no
             // upload chosen. Each localized text receives the app URL as {0}.
             if (AppRunner.Settings.OutputOption == CollectorRunOutputOptions.UploadNow && !AppRunner.WebServiceFailed)
             {
-                viewModel.Message = string.Format(Strings.GetString(Strings.StringIndex.COLLECTOR_SUCCESS_MESSAGE), DpackCollector.Helper.MetaFileHelper.AppUrl);
+                viewModel.Message = string.Format(Strings.GetString(Strings.StringIndex.SuccessWindowViewModel_SuccessMessage), DpackCollector.Helper.MetaFileHelper.AppUrl);
             } else if (AppRunner.Settings.OutputOption == CollectorRunOutputOptions.UploadNow && AppRunner.WebServiceFailed)
             {
-                viewModel.Message = string.Format(Strings.GetString(Strings.StringIndex.COLLECTOR_SUCCESS_MESSAGE_WITH_FAILED_UPLOAD), DpackCollector.Helper.MetaFileHelper.AppUrl);
+                viewModel.Message = string.Format(Strings.GetString(Strings.StringIndex.SuccessWindowViewModel_SuccessWithLivestreamErrorMessage), DpackCollector.Helper.MetaFileHelper.AppUrl);
             }
             else
             {
-                viewModel.Message = string.Format(Strings.GetString(Strings.StringIndex.COLLECTOR_SUCCESS_MESSAGE_NO_UPLOAD), DpackCollector.Helper.MetaFileHelper.AppUrl);
+                viewModel.Message = string.Format(Strings.GetString(Strings.StringIndex.SuccessWindowViewModel_SuccessMustUploadIokitFileMessage), DpackCollector.Helper.MetaFileHelper.AppUrl);
             }
 
             // Going back to the main menu resets the process with output option None. Quitting

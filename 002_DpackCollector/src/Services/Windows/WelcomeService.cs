@@ -29,13 +29,13 @@ namespace DpackCollector.Services.Windows
         {
             WelcomeViewModel viewModel = new WelcomeViewModel()
             {
-                WindowTitle = Strings.GetString(Strings.StringIndex.WELCOME_WINDOW_HEADER),
-                ApplicationTitle = Strings.GetString(Strings.StringIndex.WELCOME_TEXT),
-                VersionText = string.Format(Strings.GetString(Strings.StringIndex.SOFTWARE_VERSION), MetaFileHelper.VersionNumber),
+                WindowTitle = Strings.GetString(Strings.StringIndex.WelcomeViewModel_WindowTitle),
+                ApplicationTitle = Strings.GetString(Strings.StringIndex.WelcomeViewModel_ApplicationTitle),
+                VersionText = string.Format(Strings.GetString(Strings.StringIndex.WelcomeViewModel_Version), MetaFileHelper.VersionNumber),
                 Languages = LanguageHelper.GetLanguages(),
-                GetStartedButtonText = Strings.GetString(Strings.StringIndex.GET_STARTED_BUTTON_TEXT),
+                GetStartedButtonText = Strings.GetString(Strings.StringIndex.WelcomeViewModel_GetStartedButtonText),
                 SelectedLanguage = _languageCode,
-                PoweredByText = string.Format(Strings.GetString(Strings.StringIndex.POWERED_BY)),
+                PoweredByText = string.Format(Strings.GetString(Strings.StringIndex.WelcomeViewModel_PoweredByText)),
             };
 
             MetaFileHelper.GetLogo(out ImageSource logo);

@@ -14,11 +14,11 @@ namespace DpackCollector.Utility.Converters
     {
         #region Read-only Properties
 
-        private static string WINDOWS { get { return Strings.GetString(Strings.StringIndex.HEADING_WINDOWS); } }
+        private static string WINDOWS { get { return Strings.GetString(Strings.StringIndex.ProtocolTargetLabel_Windows); } }
 
-        private static string LINUX { get { return Strings.GetString(Strings.StringIndex.HEADING_LINUX); } }
+        private static string LINUX { get { return Strings.GetString(Strings.StringIndex.ProtocolTargetLabel_Linux); } }
 
-        private static string VMWARE { get { return Strings.GetString(Strings.StringIndex.HEADING_VMWARE); } }
+        private static string VMWARE { get { return Strings.GetString(Strings.StringIndex.ProtocolTargetLabel_VMware); } }
 
         #endregion
 

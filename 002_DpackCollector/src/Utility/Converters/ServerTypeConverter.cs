@@ -43,15 +43,15 @@ namespace DpackCollector.Utility.Converters
                 // A hypervisor that is itself virtual is reported as a hypervisor.
                 if (rowServer.HostsVMs)
                 {
-                    return Strings.GetString(Strings.StringIndex.TOOLTIP_GENERIC_SERVER_HYPERVISOR);
+                    return Strings.GetString(Strings.StringIndex.HostTypeLabel_Hypervisor);
                 }
                 else if (rowServer.IsVirtual)
                 {
-                    return Strings.GetString(Strings.StringIndex.TOOLTIP_GENERIC_SERVER_VM_GUEST);
+                    return Strings.GetString(Strings.StringIndex.HostTypeLabel_Virtual);
                 }
                 else
                 {
-                    return Strings.GetString(Strings.StringIndex.TOOLTIP_GENERIC_SERVER_PHYSICAL);
+                    return Strings.GetString(Strings.StringIndex.HostTypeLabel_Physical);
                 }
             }
         }

@@ -13,9 +13,9 @@ namespace DpackCollector.Utility.Converters
     {
         #region Read-only Properties
 
-        private static string OK { get { return Strings.GetString(Strings.StringIndex.STATUS_OK); } }
+        private static string OK { get { return Strings.GetString(Strings.StringIndex.TargetStatusLabel_OK); } }
 
-        private static string ERROR { get { return Strings.GetString(Strings.StringIndex.STATUS_ERROR); } }
+        private static string ERROR { get { return Strings.GetString(Strings.StringIndex.TargetStatusLabel_Error); } }
 
         #endregion
 

@@ -13,13 +13,13 @@ namespace DpackCollector.Utility.Converters
     {
         #region Read-only Properties
 
-        private static string FAILED { get { return Strings.GetString(Strings.StringIndex.STATUS_FAILED); } }
+        private static string FAILED { get { return Strings.GetString(Strings.StringIndex.ConnectionStatusType_FAILED); } }
 
-        private static string SKIPPED { get { return Strings.GetString(Strings.StringIndex.STATUS_SKIPPED); } }
+        private static string SKIPPED { get { return Strings.GetString(Strings.StringIndex.ConnectionStatusType_SKIPPED); } }
 
-        private static string SUCCESS { get { return Strings.GetString(Strings.StringIndex.STATUS_SUCCESS); } }
+        private static string SUCCESS { get { return Strings.GetString(Strings.StringIndex.ConnectionStatusType_SUCCESS); } }
 
-        private static string PENDING { get { return Strings.GetString(Strings.StringIndex.STATUS_PENDING); } }
+        private static string PENDING { get { return Strings.GetString(Strings.StringIndex.ConnectionStatusType_PENDING); } }
 
         #endregion
 

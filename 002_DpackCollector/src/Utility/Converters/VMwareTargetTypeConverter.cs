@@ -18,9 +18,9 @@ namespace DpackCollector.Utility.Converters
         /// Looked up on every access, so a change of UI language is picked up on the next
         /// conversion.
         /// </summary>
-        private static string CLUSTER { get { return Strings.GetString(Strings.StringIndex.HEADING_CLUSTER); } }
+        private static string CLUSTER { get { return Strings.GetString(Strings.StringIndex.VMwareTargetTypeLabel_Cluster); } }
 
-        private static string DATACENTER { get { return Strings.GetString(Strings.StringIndex.HEADING_DATACENTER); } }
+        private static string DATACENTER { get { return Strings.GetString(Strings.StringIndex.VMwareTargetTypeLabel_Datacenter); } }
 
         #endregion
 

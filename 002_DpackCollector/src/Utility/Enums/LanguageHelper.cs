@@ -65,15 +65,15 @@ namespace DpackCollector.Utility.Enums
         public static Dictionary<string, string> GetLanguages()
         {
             Dictionary<string, string> langDict = new Dictionary<string, string>();
-            langDict.Add(Languages.en.ToString(), Strings.GetString(Strings.StringIndex.LANGUAGE_ENGLISH));
-            langDict.Add(Languages.jp.ToString(), Strings.GetString(Strings.StringIndex.LANGUAGE_JAPANESE));
-            langDict.Add(Languages.br.ToString(), Strings.GetString(Strings.StringIndex.LANGUAGE_BRAZILIAN));
-            langDict.Add(Languages.de.ToString(), Strings.GetString(Strings.StringIndex.LANGUAGE_GERMAN));
-            langDict.Add(Languages.es.ToString(), Strings.GetString(Strings.StringIndex.LANGUAGE_SPANISH));
-            langDict.Add(Languages.fr.ToString(), Strings.GetString(Strings.StringIndex.LANGUAGE_FRENCH));
-            langDict.Add(Languages.it.ToString(), Strings.GetString(Strings.StringIndex.LANGUAGE_ITALIAN));
-            langDict.Add(Languages.zh.ToString(), Strings.GetString(Strings.StringIndex.LANGUAGE_CHINESE));
-            langDict.Add(Languages.ko.ToString(), Strings.GetString(Strings.StringIndex.LANGUAGE_KOREAN));
+            langDict.Add(Languages.en.ToString(), Strings.GetString(Strings.StringIndex.Language_English));
+            langDict.Add(Languages.jp.ToString(), Strings.GetString(Strings.StringIndex.Language_Japanese));
+            langDict.Add(Languages.br.ToString(), Strings.GetString(Strings.StringIndex.Language_PortuguesBrazil));
+            langDict.Add(Languages.de.ToString(), Strings.GetString(Strings.StringIndex.Language_German));
+            langDict.Add(Languages.es.ToString(), Strings.GetString(Strings.StringIndex.Language_Spanish));
+            langDict.Add(Languages.fr.ToString(), Strings.GetString(Strings.StringIndex.Language_French));
+            langDict.Add(Languages.it.ToString(), Strings.GetString(Strings.StringIndex.Language_Italian));
+            langDict.Add(Languages.zh.ToString(), Strings.GetString(Strings.StringIndex.Language_Chinese));
+            langDict.Add(Languages.ko.ToString(), Strings.GetString(Strings.StringIndex.Language_Korean));
 
             // The returned dictionary is langDict, in insertion order, not the sorted sequence
             // built here.

@@ -196,7 +196,7 @@ namespace DpackCollector.Utility.Enums
                     display.Name = "NOT FOUND";
                 }
                 
-                display.RequestedText = Strings.GetString(StringIndex.COMPOSITION_VIEW_REQUESTED_SETTING_LABEL);
+                display.RequestedText = Strings.GetString(StringIndex.ScanTab_Requested);
                 display.IsEnabled = IsEnabled(collectionType);
                 display.IsRequested = IsRequested(collectionType);
 
@@ -281,10 +281,10 @@ namespace DpackCollector.Utility.Enums
         {
             if(InPreview(value))
             {
-                return $"{Strings.GetString(nameIndex)} ({Strings.GetString(StringIndex.COLLECTION_SELECT_WIDE_MARKED_PREVIEW)})";
+                return $"{Strings.GetString(nameIndex)} ({Strings.GetString(StringIndex.GenericText_Preview)})";
             } else if (InLimitedPreview(value))
             {
-                return $"{Strings.GetString(nameIndex)} ({Strings.GetString(StringIndex.COLLECTION_SELECT_WIDE_MARKED_LIMITED_PREVIEW)})";
+                return $"{Strings.GetString(nameIndex)} ({Strings.GetString(StringIndex.GenericText_LimitedPreview)})";
             } else
             {
                 return Strings.GetString(nameIndex);

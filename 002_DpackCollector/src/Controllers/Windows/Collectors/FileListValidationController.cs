@@ -64,7 +64,7 @@ namespace DpackCollector.Controllers.Windows.Collectors
             }
             if (model.InvalidFileList.Count <= 0)
                 return false;
-            model.ValidFileCountFormatted = string.Format(Strings.GetString(Strings.StringIndex.FilesNotValidPerformanceModuleReport), model.InvalidFileList.Count, oldFilesCount);
+            model.ValidFileCountFormatted = string.Format(Strings.GetString(Strings.StringIndex.FileListValidation_InvalidFilesDisplay), model.InvalidFileList.Count, oldFilesCount);
 
             return true;
         }

@@ -373,7 +373,7 @@ namespace DpackCollector.Models.ViewModels.DiscoveryPhaseSteps
                 }
             }
 
-            string summary = Strings.GetString(Strings.StringIndex.TARGET_COUNT_SUMMARY);
+            string summary = Strings.GetString(Strings.StringIndex.SelectServersStepViewModel_ServerAndDiskCountSummary);
 
             // At 100 or more distinct servers the list is switched off, which also turns compact
             // view on. Nothing here switches it back on when the count drops.

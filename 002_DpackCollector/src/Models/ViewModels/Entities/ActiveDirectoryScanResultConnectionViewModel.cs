@@ -30,7 +30,7 @@ namespace DpackCollector.Models.ViewModels.Entities
         public ActiveDirectoryScanResultConnectionViewModel()
         {
             ConnectionStatusType = ConnectionStatusType.PENDING;
-            Status = Strings.GetString(Strings.StringIndex.BulkUpload_Pending);
+            Status = Strings.GetString(Strings.StringIndex.ConnectionStatusType_PENDING);
         }
 
 
@@ -111,7 +111,7 @@ namespace DpackCollector.Models.ViewModels.Entities
                         return $"{(double) Progress / 100:P0}";
 
                     case ConnectionStatusType.FAILED:
-                        return Strings.GetString(Strings.StringIndex.BulkUpload_Failed);
+                        return Strings.GetString(Strings.StringIndex.ConnectionStatusType_FAILED);
 
                     case ConnectionStatusType.PENDING:
                     default:
@@ -164,11 +164,11 @@ namespace DpackCollector.Models.ViewModels.Entities
                 {
                     case ConnectionStatusType.CANCELLED:
                     case ConnectionStatusType.SKIPPED:
-                        Status = Strings.GetString(Strings.StringIndex.BulkUpload_Skipped);
+                        Status = Strings.GetString(Strings.StringIndex.ConnectionStatusType_SKIPPED);
                         break;
 
                     case ConnectionStatusType.SUCCESS:
-                        Status = Strings.GetString(Strings.StringIndex.BulkUpload_Success);
+                        Status = Strings.GetString(Strings.StringIndex.ConnectionStatusType_SUCCESS);
                         break;
                 }
 

@@ -36,26 +36,26 @@ namespace DpackCollector.Services.Collectors.Shared
         {
             AddArrayViewModel viewModel = new AddArrayViewModel()
             {
-                ParagraphOneText = Strings.GetString(StringIndex.PARAGRAPH_ARRAY_INSTRUCTIONS),
-                InputHeaderText = Strings.GetString(StringIndex.HEADER_ARRAY_INPUT),
-                AddArrayButtonText = Strings.GetString(StringIndex.BUTTON_ADD),
-                ArrayListHeaderText = Strings.GetString(StringIndex.HEADER_ARRAY_LIST),
-                EmptyArrayListText = Strings.GetString(StringIndex.PARAGRAPH_ARRAY_LIST_NONE),
-                CancelButtonText = Strings.GetString(StringIndex.BUTTON_CANCEL),
-                NextButtonText = Strings.GetString(StringIndex.BUTTON_NEXT),
+                ParagraphOneText = Strings.GetString(StringIndex.AddArray_Instructions),
+                InputHeaderText = Strings.GetString(StringIndex.AddArray_InputHeader),
+                AddArrayButtonText = Strings.GetString(StringIndex.AddArray_ButtonAddArray),
+                ArrayListHeaderText = Strings.GetString(StringIndex.AddArray_ArrayListHeader),
+                EmptyArrayListText = Strings.GetString(StringIndex.AddArray_EmptyArrayList),
+                CancelButtonText = Strings.GetString(StringIndex.GenericButtonText_Cancel),
+                NextButtonText = Strings.GetString(StringIndex.GenericButtonText_Next),
                 Address = new Models.Classes.StringField()
                 {
-                    Label = Strings.GetString(StringIndex.LABEL_HOSTNAME_IP),
+                    Label = Strings.GetString(StringIndex.AddArray_AddressFieldLabel),
                     Value = ""
                 },
                 UserName = new Models.Classes.StringField()
                 {
-                    Label = Strings.GetString(StringIndex.LABEL_USERNAME),
+                    Label = Strings.GetString(StringIndex.GenericTextBoxLabel_Username),
                     Value = ""
                 },
                 Password = new Models.Classes.SecureStringField()
                 {
-                    Label = Strings.GetString(StringIndex.LABEL_PASSWORD),
+                    Label = Strings.GetString(StringIndex.GenericTextBoxLabel_Password),
                     Value = null
                 }
             };

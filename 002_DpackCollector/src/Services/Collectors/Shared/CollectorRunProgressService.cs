@@ -29,7 +29,7 @@ namespace DpackCollector.Services.Collectors.Shared
         public CollectorRunProgressViewModel GetUploadNowViewModel()
         {
             var viewModel = GetViewModel();
-            viewModel.ProgressBarHeader = Strings.GetString(Strings.StringIndex.ConfirmRunLabel);
+            viewModel.ProgressBarHeader = Strings.GetString(Strings.StringIndex.CollectorRunProgress_HeaderUploadNow);
             viewModel.IsLiveRun = true;
             _viewModel = viewModel;
             return viewModel;
@@ -38,7 +38,7 @@ namespace DpackCollector.Services.Collectors.Shared
         public CollectorRunProgressViewModel GetPackageViewModel()
         {
             var viewModel = GetViewModel();
-            viewModel.ProgressBarHeader = Strings.GetString(Strings.StringIndex.PreparingPackagesLabel);
+            viewModel.ProgressBarHeader = Strings.GetString(Strings.StringIndex.CollectorRunProgress_HeaderCreatePackage);
             viewModel.IsLiveRun = false;
             _viewModel = viewModel;
             return viewModel;
@@ -70,19 +70,19 @@ namespace DpackCollector.Services.Collectors.Shared
                     switch (status)
                     {
                         case ProgressStatus.Running:
-                            _viewModel.ProgressBarHeader = isLiveRun ? Strings.GetString(Strings.StringIndex.ConfirmRunLabel) : Strings.GetString(Strings.StringIndex.PreparingPackagesLabel);
+                            _viewModel.ProgressBarHeader = isLiveRun ? Strings.GetString(Strings.StringIndex.CollectorRunProgress_HeaderUploadNow) : Strings.GetString(Strings.StringIndex.CollectorRunProgress_HeaderCreatePackage);
                             break;
                         case ProgressStatus.Pause:
-                            _viewModel.ProgressBarHeader = Strings.GetString(Strings.StringIndex.PauseUploadLabel);
+                            _viewModel.ProgressBarHeader = Strings.GetString(Strings.StringIndex.CollectorRunProgress_HeaderPaused);
                             break;
                         case ProgressStatus.Reconnecting:
-                            _viewModel.ProgressBarHeader = Strings.GetString(Strings.StringIndex.ReconnectingLabel);
+                            _viewModel.ProgressBarHeader = Strings.GetString(Strings.StringIndex.CollectorRunProgress_HeaderReconnecting);
                             break;
                         case ProgressStatus.Error:
-                            _viewModel.ProgressBarHeader = isLiveRun ? Strings.GetString(Strings.StringIndex.UploadErrorLabel) : Strings.GetString(Strings.StringIndex.PackageErrorLabel);
+                            _viewModel.ProgressBarHeader = isLiveRun ? Strings.GetString(Strings.StringIndex.CollectorRunProgress_HeaderUploaderNowError) : Strings.GetString(Strings.StringIndex.CollectorRunProgress_HeaderCreatePackageError);
                             break;
                         case ProgressStatus.PreparingUpload:
-                            _viewModel.ProgressBarHeader = Strings.GetString(Strings.StringIndex.PreparingUploadLabel);
+                            _viewModel.ProgressBarHeader = Strings.GetString(Strings.StringIndex.CollectorRunProgress_HeaderProcessing);
                             break;
                     }
                     // Statuses without a case, such as Complete, keep the old header but still
@@ -97,7 +97,7 @@ namespace DpackCollector.Services.Collectors.Shared
         private CollectorRunProgressViewModel GetViewModel()
         {
             // Each view model starts at 0 progress and not paused.
-            var viewModel = new CollectorRunProgressViewModel() { ProgressBarProgress = 0d, PauseButtonText = Strings.GetString(Strings.StringIndex.PauseButtonText), CancelButtonText = Strings.GetString(Strings.StringIndex.CancelButtonText), IsPaused = false };
+            var viewModel = new CollectorRunProgressViewModel() { ProgressBarProgress = 0d, PauseButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_Pause), CancelButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_Cancel), IsPaused = false };
             Action<object> onPause = x =>
             {
                 // The lambda captures this view model, so pause acts on it even after _viewModel
@@ -129,7 +129,7 @@ namespace DpackCollector.Services.Collectors.Shared
                     AppRunner.PauseUploader();
                 }
                 // Button text follows the new state: Resume while paused, Pause otherwise.
-                viewModel.PauseButtonText = viewModel.IsPaused ? Strings.GetString(Strings.StringIndex.ResumeButtonText) : Strings.GetString(Strings.StringIndex.PauseButtonText);
+                viewModel.PauseButtonText = viewModel.IsPaused ? Strings.GetString(Strings.StringIndex.GenericButtonText_Resume) : Strings.GetString(Strings.StringIndex.GenericButtonText_Pause);
             }
         }
         #endregion

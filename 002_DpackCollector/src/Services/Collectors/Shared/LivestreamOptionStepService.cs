@@ -46,9 +46,9 @@ namespace DpackCollector.Services.Collectors.Shared
                 viewModel = GetUploadOnlyViewModel();
             }
 
-            viewModel.BackButtonText = Strings.GetString(StringIndex.BackButtonLabel);
-            viewModel.CancelButtonText = Strings.GetString(StringIndex.CancelButtonLabel);
-            viewModel.NextButtonText = Strings.GetString(StringIndex.NextButtonLabel);
+            viewModel.BackButtonText = Strings.GetString(StringIndex.GenericButtonText_Back);
+            viewModel.CancelButtonText = Strings.GetString(StringIndex.GenericButtonText_Cancel);
+            viewModel.NextButtonText = Strings.GetString(StringIndex.GenericButtonText_Next);
             // Direct sending is preselected.
             viewModel.RunNow = true;
             // The lambda captures this view model, so RunNow is read when Next is clicked, not
@@ -81,11 +81,11 @@ namespace DpackCollector.Services.Collectors.Shared
         private LivestreamOptionStepViewModel GetLivestreamViewModel()
         {
             var viewModel = new LivestreamOptionStepViewModel() {
-                HeaderText = Strings.GetString(StringIndex.OptionsForCollectionLabel),
-                UseWebServiceLabel = Strings.GetString(StringIndex.UseWebServiceLabelLivestream),
-                UseWebServiceNotes = Strings.GetString(StringIndex.UseWebServiceNotesLivestream),
-                UploadLabel = Strings.GetString(StringIndex.UploadLabelLivestream),
-                UploadNotes = Strings.GetString(StringIndex.UploadNotesLivestream)
+                HeaderText = Strings.GetString(StringIndex.LivestreamOptionStepViewModel_Instructions),
+                UseWebServiceLabel = Strings.GetString(StringIndex.LivestreamOptionStepViewModel_UseWebService_Label),
+                UseWebServiceNotes = Strings.GetString(StringIndex.LivestreamOptionStepViewModel_UseWebService_Notes),
+                UploadLabel = Strings.GetString(StringIndex.LivestreamOptionStepViewModel_DoNotUseWebService_Label),
+                UploadNotes = Strings.GetString(StringIndex.LivestreamOptionStepViewModel_DoNotUseWebService_Notes)
             };
 
             return viewModel;
@@ -94,11 +94,11 @@ namespace DpackCollector.Services.Collectors.Shared
         private LivestreamOptionStepViewModel GetUploadOnlyViewModel()
         {
             var viewModel = new LivestreamOptionStepViewModel() {
-                HeaderText = Strings.GetString(StringIndex.OptionsForCollectionLabel),
-                UseWebServiceLabel = Strings.GetString(StringIndex.UseWebServiceLabel),
-                UseWebServiceNotes = Strings.GetString(StringIndex.UseWebServiceNotes),
-                UploadLabel = Strings.GetString(StringIndex.UploadLabel),
-                UploadNotes = Strings.GetString(StringIndex.UploadNotes)
+                HeaderText = Strings.GetString(StringIndex.LivestreamOptionStepViewModel_Instructions),
+                UseWebServiceLabel = Strings.GetString(StringIndex.LivestreamOptionStep_UploadNowLabel),
+                UseWebServiceNotes = Strings.GetString(StringIndex.LivestreamOptionStep_UploadNowNote),
+                UploadLabel = Strings.GetString(StringIndex.LivestreamOptionStep_CreatePackageLabel),
+                UploadNotes = Strings.GetString(StringIndex.LivestreamOptionStep_CreatePackageNote)
             };
 
             return viewModel;

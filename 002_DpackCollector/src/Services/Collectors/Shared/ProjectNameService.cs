@@ -24,10 +24,10 @@ namespace DpackCollector.Services.Collectors.Shared
         {
             var viewModel = new ProjectNameViewModel
                          {
-                            HeaderText = Strings.GetString(Strings.StringIndex.PROJECT_NAME_HEADER) 
-                            ,HintText   = Strings.GetString(Strings.StringIndex.PROJECT_NAME_HINT)
-                            ,BackButtonText = Strings.GetString(Strings.StringIndex.BACK) 
-                            ,NextButtonText = Strings.GetString(Strings.StringIndex.CONTINUE) 
+                            HeaderText = Strings.GetString(Strings.StringIndex.ProjectName_Header) 
+                            ,HintText   = Strings.GetString(Strings.StringIndex.ProjectName_InputHint)
+                            ,BackButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_Back) 
+                            ,NextButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_Continue) 
                          };
             
             viewModel.BackButtonAction   = new RelayCommand(x => _controller.GoBack());

@@ -29,9 +29,9 @@ namespace DpackCollector.Services.Collectors.Shared
         {
             SuccessViewModel viewModel = GetViewModel(output);
 
-            viewModel.HeaderText = Strings.GetString(StringIndex.Congrats);
-            viewModel.ParagraphOneText = string.Format(Strings.GetString(StringIndex.File_Uploaded), MetaFileHelper.AppUrl);
-            viewModel.GoToWebPortalButtonText = Strings.GetString(StringIndex.Go_To_Webportal);
+            viewModel.HeaderText = Strings.GetString(StringIndex.Success_HeaderRunNow);
+            viewModel.ParagraphOneText = string.Format(Strings.GetString(StringIndex.Success_MessageRunNow), MetaFileHelper.AppUrl);
+            viewModel.GoToWebPortalButtonText = Strings.GetString(StringIndex.Success_OpenWebPortal);
 
             // Must be set before the screen is shown, because the main menu command reads the run
             // type from the stored view model, not from the local one.
@@ -43,8 +43,8 @@ namespace DpackCollector.Services.Collectors.Shared
         {
             SuccessViewModel viewModel = GetViewModel(CollectorRunOutputOptions.CreatePackage);
 
-            viewModel.HeaderText = Strings.GetString(StringIndex.Kit_Creation_Success);
-            viewModel.ParagraphOneText = Strings.GetString(StringIndex.Kit_Offline_Description);
+            viewModel.HeaderText = Strings.GetString(StringIndex.Success_HeaderCreatePackage);
+            viewModel.ParagraphOneText = Strings.GetString(StringIndex.Success_MessageCreatePackage);
             viewModel.FilePathAction = new RelayCommand(x => { OpenFileLocation(); });
 
             _viewModel = viewModel;
@@ -55,8 +55,8 @@ namespace DpackCollector.Services.Collectors.Shared
         {
             SuccessViewModel viewModel = GetViewModel(CollectorRunOutputOptions.Backup);
 
-            viewModel.HeaderText = Strings.GetString(StringIndex.Backup_Success);
-            viewModel.ParagraphOneText = Strings.GetString(StringIndex.Backup_Description);
+            viewModel.HeaderText = Strings.GetString(StringIndex.Success_HeaderCreateBackup);
+            viewModel.ParagraphOneText = Strings.GetString(StringIndex.Success_MessageCreateBackup);
             // Shares OpenFileLocation with the package screen, which reads FilePath from the
             // stored view model. FilePath must be set before the button is used.
             viewModel.FilePathAction = new RelayCommand(x => { OpenFileLocation(); });
@@ -68,17 +68,17 @@ namespace DpackCollector.Services.Collectors.Shared
         private SuccessViewModel GetViewModel(CollectorRunOutputOptions output)
         {
             SuccessViewModel viewModel = new SuccessViewModel();
-            viewModel.QuitButtonText = Strings.GetString(StringIndex.Quit_Btn);
-            viewModel.FilePathText = Strings.GetString(StringIndex.File_Path);
+            viewModel.QuitButtonText = Strings.GetString(StringIndex.GenericButtonText_Quit);
+            viewModel.FilePathText = Strings.GetString(StringIndex.Success_OpenFileLocation);
             viewModel.RunType = output;
 
             if (viewModel.RunType == CollectorRunOutputOptions.UploadKit)
             {
-                viewModel.GoToMainMenuButtonText = Strings.GetString(StringIndex.Collect_Another_Kit);
+                viewModel.GoToMainMenuButtonText = Strings.GetString(StringIndex.Success_UploadAnotherSiokit);
             }
             else
             {
-                viewModel.GoToMainMenuButtonText = Strings.GetString(StringIndex.Main_Menu_Btn);
+                viewModel.GoToMainMenuButtonText = Strings.GetString(StringIndex.Success_RunAnotherCollector);
             }
 
             // The portal button is only enabled for the two upload run types. Package and backup

@@ -17,8 +17,8 @@ namespace DpackCollector.Services.Modals.ConnectToArrayServices
         {
             ConnectToArrayViewModel viewModel = new ConnectToArrayViewModel()
             {
-                CancelButtonText = Strings.GetString(Strings.StringIndex.Cancel),
-                ConnectingText = Strings.GetString(Strings.StringIndex.ConnectingTo)
+                CancelButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_Cancel),
+                ConnectingText = Strings.GetString(Strings.StringIndex.ConnectToArray_ConnetingText)
             };
 
             viewModel.CancelButtonAction = new RelayCommand(x => Cancel());

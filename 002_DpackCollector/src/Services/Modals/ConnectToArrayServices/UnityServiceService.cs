@@ -28,9 +28,9 @@ namespace DpackCollector.Services.Modals.ConnectToArrayServices
         {
             UnityServiceViewModel viewModel = new UnityServiceViewModel()
             {
-                ContinueButtonText = Strings.GetString(StringIndex.BUTTON_CONTINUE),
-                CancelButtonText = Strings.GetString(StringIndex.BUTTON_CANCEL),
-                HeaderText = Strings.GetString(StringIndex.HEADER_UNITY_PASSWORD),
+                ContinueButtonText = Strings.GetString(StringIndex.GenericButtonText_Continue),
+                CancelButtonText = Strings.GetString(StringIndex.GenericButtonText_Cancel),
+                HeaderText = Strings.GetString(StringIndex.UnityService_Header),
                 Password = null
             };
 

@@ -18,7 +18,7 @@ namespace DpackCollector.Services.Modals.ConnectToLocalSystemServices
         {
             LocalSystemConnectionViewModel viewModel = new LocalSystemConnectionViewModel
             {
-                CancelButtonText = Strings.GetString(Strings.StringIndex.BUTTON_TEXT_CANCEL),
+                CancelButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_Cancel),
                 Cancel = new RelayCommand((x) => Cancel()),
             };
 

@@ -20,7 +20,7 @@ namespace DpackCollector.Services.Modals.ConnectToRemoteServerServices
         {
             ConnectToServerListViewModel viewModel = new ConnectToServerListViewModel()
             {
-                CancelButtonText = Strings.GetString(StringIndex.BUTTON_CANCEL),
+                CancelButtonText = Strings.GetString(StringIndex.GenericButtonText_Cancel),
                 ConnectingText = Strings.GetString(StringIndex.LABEL_CONNECTING)
             };
 

@@ -30,36 +30,36 @@ namespace DpackCollector.Services.Modals.ConnectToRemoteServerViewModels
         {
             RemoteServerConnectionViewModel viewModel = new RemoteServerConnectionViewModel
             {
-                Title = Strings.GetString(Strings.StringIndex.CONNECT_TO_REMOTE_TARGET_HEADER),
-                ProtocolSelectionLabel = Strings.GetString(Strings.StringIndex.CONNECT_TO_REMOTE_TARGET_PROTOCOL_SELECTION_LABEL),
+                Title = Strings.GetString(Strings.StringIndex.RemoteServerConnectionViewModel_Title),
+                ProtocolSelectionLabel = Strings.GetString(Strings.StringIndex.RemoteServerConnectionViewModel_ProtocolSelectionLabel),
                 Protocols = new ObservableCollection<ProtocolViewModel>
                 {
                     new ProtocolViewModel
                     {
                         TargetProtocol = TargetProtocol.HTTP,
-                        RadioButtonLabel = Strings.GetString(Strings.StringIndex.CONNECT_TO_REMOTE_TARGET_HTTP_LABEL),
-                        AddressTextBoxLabel = Strings.GetString(Strings.StringIndex.CONNECT_TO_REMOTE_TARGET_ADDRESS_HTTP_LABEL),
+                        RadioButtonLabel = Strings.GetString(Strings.StringIndex.RemoteServerConnectionViewModel_VmwareRadioButtonLabel),
+                        AddressTextBoxLabel = Strings.GetString(Strings.StringIndex.RemoteServerConnectionViewModel_VmwareAddressTexBoxLabel),
                         TabIndex = 0,
                         IsSelected = true
                     },
                     new ProtocolViewModel
                     {
                         TargetProtocol = TargetProtocol.WSMAN,
-                        RadioButtonLabel = Strings.GetString(Strings.StringIndex.CONNECT_TO_REMOTE_TARGET_WSMAN_LABEL),
-                        AddressTextBoxLabel = Strings.GetString(Strings.StringIndex.CONNECT_TO_REMOTE_TARGET_ADDRESS_WSMAN_LABEL),
+                        RadioButtonLabel = Strings.GetString(Strings.StringIndex.RemoteServerConnectionViewModel_WmiRadioButtonLabel),
+                        AddressTextBoxLabel = Strings.GetString(Strings.StringIndex.RemoteServerConnectionViewModel_WmiAddressTexBoxLabel),
                         TabIndex = 1,
                     },
                     new ProtocolViewModel
                     {
                         TargetProtocol = TargetProtocol.SSH,
-                        RadioButtonLabel = Strings.GetString(Strings.StringIndex.CONNECT_TO_REMOTE_TARGET_SSH_LABEL),
-                        AddressTextBoxLabel = Strings.GetString(Strings.StringIndex.CONNECT_TO_REMOTE_TARGET_ADDRESS_SSH_LABEL),
+                        RadioButtonLabel = Strings.GetString(Strings.StringIndex.RemoteServerConnectionViewModel_LinuxRadioButtonLabel),
+                        AddressTextBoxLabel = Strings.GetString(Strings.StringIndex.RemoteServerConnectionViewModel_LinuxAddressTexBoxLabel),
                         TabIndex = 2,
                     },
                 },
-                NoteText = Strings.GetString(Strings.StringIndex.CONNECT_TO_REMOTE_TARGET_HOSTNAME_NOTE_SSH),
-                CancelButtonText = Strings.GetString(Strings.StringIndex.COMMON_CLOSE_LABEL),
-                ConnectButtonText = Strings.GetString(Strings.StringIndex.CONNECT_TO_REMOTE_TARGET_CONNECT_BUTTON)
+                NoteText = Strings.GetString(Strings.StringIndex.RemoteServerConnectionViewModel_NoteText),
+                CancelButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_Close),
+                ConnectButtonText = Strings.GetString(Strings.StringIndex.RemoteServerConnectionViewModel_ConnectText)
             };
 
             // HTTP is the only protocol built with IsSelected set, so the address label starts as

@@ -35,12 +35,12 @@ namespace DpackCollector.Services.Modals.ConnectToVMwareServices
         {
             VmwareClusterDescriptorSelectionViewModel viewModel = new VmwareClusterDescriptorSelectionViewModel()
             {
-                Title = Strings.GetString(Strings.StringIndex.vmware_results_modal_title),
-                Notes = Strings.GetString(Strings.StringIndex.vmware_results_modal_notes),
-                NameColumnHeader = Strings.GetString(Strings.StringIndex.vmware_results_modal_name_column),
-                TargetTypeColumnHeader = Strings.GetString(Strings.StringIndex.vmware_results_modal_targetType_column),
-                OkButtonText = Strings.GetString(Strings.StringIndex.Ok),                
-                CancelButtonText = Strings.GetString(Strings.StringIndex.Cancel),
+                Title = Strings.GetString(Strings.StringIndex.VmwareClusterDescriptorSelectionViewModel_Title),
+                Notes = Strings.GetString(Strings.StringIndex.VmwareClusterDescriptorSelectionViewModel_Notes),
+                NameColumnHeader = Strings.GetString(Strings.StringIndex.VmwareClusterDescriptorSelectionViewModel_NameColumnHeader),
+                TargetTypeColumnHeader = Strings.GetString(Strings.StringIndex.VmwareClusterDescriptorSelectionViewModel_TargetTypeColumnHeader),
+                OkButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_OK),                
+                CancelButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_Cancel),
             };
             
             // A null or empty array yields an empty list, so the view model never holds a null

@@ -31,19 +31,19 @@ namespace DpackCollector.Services.Modals.ConnectToVMwareServices
         {
             VmwareSslCertificateOptionSelectionViewModel viewModel = new VmwareSslCertificateOptionSelectionViewModel
             {
-                Title = Strings.GetString(Strings.StringIndex.VMWARE_SSL_CERTIFICATE_OPTION_SELECTION_PAGE_TITLE),
+                Title = Strings.GetString(Strings.StringIndex.VmwareSslCertificateOptionSelectionViewModel_Title),
                 CertificateOptions = GetOptions(),
-                OkButtonText = Strings.GetString(Strings.StringIndex.BUTTON_TEXT_OK),
-                CancelButtonText = Strings.GetString(Strings.StringIndex.BUTTON_TEXT_CANCEL),
+                OkButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_OK),
+                CancelButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_Cancel),
             };
 
             if (String.IsNullOrEmpty(targetName))
             {
-                viewModel.Notes = Strings.GetString(Strings.StringIndex.VMWARE_SSL_CERTIFICATE_OPTION_SELECTION_NOTE);
+                viewModel.Notes = Strings.GetString(Strings.StringIndex.VmwareSslCertificateOptionSelectionViewModel_Notes_UnknownTarget);
             }
             else
             {
-                var noteText = Strings.GetString(Strings.StringIndex.VMWARE_SSL_CERTIFICATE_OPTION_SELECTION_NOTE_FOR_TARGET);
+                var noteText = Strings.GetString(Strings.StringIndex.VmwareSslCertificateOptionSelectionViewModel_Notes_KnownTarget);
                 viewModel.Notes = String.Format(noteText, targetName);
             }
 
@@ -74,11 +74,11 @@ namespace DpackCollector.Services.Modals.ConnectToVMwareServices
         {
             System.Collections.Generic.List<VMwareSslCertificateOptionViewModel> tmpList = new System.Collections.Generic.List<VMwareSslCertificateOptionViewModel>();
 
-            tmpList.Add(new VMwareSslCertificateOptionViewModel(Strings.GetString(Strings.StringIndex.VMWARE_SSL_CERTIFICATE_OPTION_WINDOWS_STORE), Utility.Enums.VmwareSslCertificateOption.WINDOWS_CERT_STORE));
-            tmpList.Add(new VMwareSslCertificateOptionViewModel(Strings.GetString(Strings.StringIndex.VMWARE_SSL_CERTIFICATE_OPTION_FILE), Utility.Enums.VmwareSslCertificateOption.CHOOSE_FILES));
+            tmpList.Add(new VMwareSslCertificateOptionViewModel(Strings.GetString(Strings.StringIndex.VMwareSslCertificateOptionViewModel_Options_CertStore), Utility.Enums.VmwareSslCertificateOption.WINDOWS_CERT_STORE));
+            tmpList.Add(new VMwareSslCertificateOptionViewModel(Strings.GetString(Strings.StringIndex.VMwareSslCertificateOptionViewModel_Options_FileSystem), Utility.Enums.VmwareSslCertificateOption.CHOOSE_FILES));
             // The "none" text maps to CLEAR, not NONE; NONE is kept to mean that nothing is
             // selected yet.
-            tmpList.Add(new VMwareSslCertificateOptionViewModel(Strings.GetString(Strings.StringIndex.VMWARE_SSL_CERTIFICATE_OPTION_NONE), Utility.Enums.VmwareSslCertificateOption.CLEAR));
+            tmpList.Add(new VMwareSslCertificateOptionViewModel(Strings.GetString(Strings.StringIndex.VMwareSslCertificateOptionViewModel_Options_Clear), Utility.Enums.VmwareSslCertificateOption.CLEAR));
 
             return new System.Collections.ObjectModel.ObservableCollection<VMwareSslCertificateOptionViewModel>(tmpList);
         }

@@ -32,11 +32,11 @@ namespace DpackCollector.Services.Modals.ConnectViaADServices
         {
             ADConnectionErrorsViewModel viewModel = new ADConnectionErrorsViewModel
             {
-                Title = Strings.GetString(Strings.StringIndex.AD_CONNECTION_ERRORS_HEADER),
-                ServerColumnHeader = Strings.GetString(Strings.StringIndex.AD_CONNECTION_ERRORS_SERVER_COLUMN),
-                ProgressColumnHeader = Strings.GetString(Strings.StringIndex.AD_CONNECTION_ERRORS_PROGRESS_COLUMN),
-                StatusColumnHeader = Strings.GetString(Strings.StringIndex.AD_CONNECTION_ERRORS_STATUS_COLUMN),
-                OkButtonText = Strings.GetString(Strings.StringIndex.BUTTON_OK),
+                Title = Strings.GetString(Strings.StringIndex.ADConnectionErrorsViewModel_Title),
+                ServerColumnHeader = Strings.GetString(Strings.StringIndex.ADConnectionErrorsViewModel_ServerColumnHeader),
+                ProgressColumnHeader = Strings.GetString(Strings.StringIndex.ADConnectionErrorsViewModel_ProgressColumnHeader),
+                StatusColumnHeader = Strings.GetString(Strings.StringIndex.ADConnectionErrorsViewModel_StatusColumnHeader),
+                OkButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_OK),
                 Servers = new ObservableCollection<ActiveDirectoryScanResultConnectionViewModel>()
             };
 
@@ -85,11 +85,11 @@ namespace DpackCollector.Services.Modals.ConnectViaADServices
             switch (connectionStatusType)
             {
                 case ConnectionStatusType.SUCCESS:
-                    server.Status = Strings.GetString(Strings.StringIndex.SERVER_CONNECTION_FROM_AD_SUCCESS_MESSAGE);
+                    server.Status = Strings.GetString(Strings.StringIndex.ConnectionStatusType_SUCCESS);
                     break;
 
                 case ConnectionStatusType.SKIPPED:
-                    server.Status = Strings.GetString(Strings.StringIndex.SERVER_CONNECTION_FROM_AD_CANCELLED_MESSAGE);
+                    server.Status = Strings.GetString(Strings.StringIndex.ConnectionStatusType_SKIPPED);
                     break;
 
                 default:
@@ -155,7 +155,7 @@ namespace DpackCollector.Services.Modals.ConnectViaADServices
                 attemptedServers = scanResults.Servers.Count(x => x.WasConnectionAttempted);
             }
 
-            string message = Strings.GetString(Strings.StringIndex.AD_CONNECTION_ERRORS_NOTES);
+            string message = Strings.GetString(Strings.StringIndex.ADConnectionErrorsViewModel_Notes);
             viewModel.Notes = string.Format(message, failedServers, attemptedServers);
 
             if (scanResults == null || scanResults.Servers == null)

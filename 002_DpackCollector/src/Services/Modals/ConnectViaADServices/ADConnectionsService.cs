@@ -39,13 +39,13 @@ namespace DpackCollector.Services.Modals.ConnectViaADServices
         {
             ADConnectionsViewModel viewModel = new ADConnectionsViewModel()
             {
-                Title = Strings.GetString(Strings.StringIndex.active_directory_modal_title),
-                ServerColumnHeader = Strings.GetString(Strings.StringIndex.active_directory_modal_displayname_column),
-                ProgressColumnHeader = Strings.GetString(Strings.StringIndex.active_directory_modal_connection_progress_column),
-                StatusColumnHeader = Strings.GetString(Strings.StringIndex.active_directory_modal_status_column),
-                SkipServerColumnHeader = Strings.GetString(Strings.StringIndex.active_directory_modal_skip_this_server),
-                CancelButtonText = Strings.GetString(Strings.StringIndex.Cancel),
-                ContinueButtonText = Strings.GetString(Strings.StringIndex.Continue)
+                Title = Strings.GetString(Strings.StringIndex.ADConnectionsViewModel_Title),
+                ServerColumnHeader = Strings.GetString(Strings.StringIndex.ADConnectionsViewModel_ServerColumnHeader),
+                ProgressColumnHeader = Strings.GetString(Strings.StringIndex.ADConnectionsViewModel_ProgressColumnHeader),
+                StatusColumnHeader = Strings.GetString(Strings.StringIndex.ADConnectionsViewModel_StatusColumnHeader),
+                SkipServerColumnHeader = Strings.GetString(Strings.StringIndex.ADConnectionsViewModel_SkipServerColumnnHeader),
+                CancelButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_Cancel),
+                ContinueButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_Continue)
             };
 
             // A Servers array can never have a negative length, so this branch is taken only for

@@ -30,29 +30,29 @@ namespace DpackCollector.Services.Modals.ConnectViaADServices
         {
             ADScanConfigurationViewModel viewModel = new ADScanConfigurationViewModel()
             {
-                Title = Strings.GetString(Strings.StringIndex.AD_ADD_COMPUTERS_TITLE),
-                Notes = Strings.GetString(Strings.StringIndex.AD_ADD_COMPUTERS_NOTE),
+                Title = Strings.GetString(Strings.StringIndex.ADScanConfigurationViewModel_Title),
+                Notes = Strings.GetString(Strings.StringIndex.ADScanConfigurationViewModel_Notes),
                 ActiveDirectoryServer = new StringField()
                 {
-                    Label = Strings.GetString(Strings.StringIndex.ADD_COMPUTER_AD_SERVICE_LABEL),
+                    Label = Strings.GetString(Strings.StringIndex.ADScanConfigurationViewModel_ADServerTextBoxLabel),
                     Value = string.Empty,
                 },
                 Domain = new StringField()
                 {
-                    Label = Strings.GetString(Strings.StringIndex.ADD_COMPUTER_DOMAIN_LABEL),
+                    Label = Strings.GetString(Strings.StringIndex.ADScanConfigurationViewModel_DomainTextBoxLabel),
                     Value = GetDomain(),
                 },
                 PromptForCredentials = new Field<bool>()
                 {
-                    Label = Strings.GetString(Strings.StringIndex.AD_ADD_COMPUTERS_PROMPT_FOR_CREDS),
+                    Label = Strings.GetString(Strings.StringIndex.ADScanConfigurationViewModel_PromptForCredentialsCheckBoxLabel),
                     Value = false,
                 },
                 ServersOnly = new Field<bool>()
                 {
-                    Label = Strings.GetString(Strings.StringIndex.ADD_COMPUTER_SERVERS_ONLY_LABEL),
+                    Label = Strings.GetString(Strings.StringIndex.ADScanConfigurationViewModel_OnlyIncludeServersCheckBoxLabel),
                     Value = false,
                 },
-                ScanButtonText = Strings.GetString(Strings.StringIndex.BUTTON_TEXT_SCAN),
+                ScanButtonText = Strings.GetString(Strings.StringIndex.ADScanConfigurationViewModel_ScanButtonText),
             };
             
             // The values are read when Scan is pressed, not when the model is built, so any edits

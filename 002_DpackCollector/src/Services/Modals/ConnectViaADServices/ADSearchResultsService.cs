@@ -34,12 +34,12 @@ namespace DpackCollector.Services.Modals.ConnectViaADServices
         {
             ADSearchResultsViewModel viewModel = new ADSearchResultsViewModel(scanResults)
             {
-                Title = Strings.GetString(Strings.StringIndex.active_directory_search_results_modal_title),
-                Notes = Strings.GetString(Strings.StringIndex.active_directory_search_results_modal_notes),
-                ServerNameColumnHeader = Strings.GetString(Strings.StringIndex.active_directory_search_results_modal_servername_column),
-                OperatingSystemColumnHeader = Strings.GetString(Strings.StringIndex.active_directory_search_results_modal_operatingSystem_column),
-                OkButtonText = Strings.GetString(Strings.StringIndex.Ok),
-                CancelButtonText = Strings.GetString(Strings.StringIndex.Cancel),
+                Title = Strings.GetString(Strings.StringIndex.ADSearchResultsViewModel_Title),
+                Notes = Strings.GetString(Strings.StringIndex.ADSearchResultsViewModel_Notes),
+                ServerNameColumnHeader = Strings.GetString(Strings.StringIndex.ADSearchResultsViewModel_ServerNameColumnHeader),
+                OperatingSystemColumnHeader = Strings.GetString(Strings.StringIndex.ADSearchResultsViewModel_OperatingSystemColumnHeader),
+                OkButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_OK),
+                CancelButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_Cancel),
             };
 
             viewModel.ToggleResultIsSelected = new RelayCommand<ADScanResultViewModel>((m) =>

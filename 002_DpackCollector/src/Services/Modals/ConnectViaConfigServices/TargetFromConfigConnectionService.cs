@@ -27,7 +27,7 @@ namespace DpackCollector.Services.Modals.ConnectViaConfigServices
         {
             GenericLoadingViewModel viewModel = new GenericLoadingViewModel()
             {
-                CancelButtonText = Strings.GetString(Strings.StringIndex.BUTTON_TEXT_CANCEL)
+                CancelButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_Cancel)
             };
 
             viewModel.CancelButtonAction = new RelayCommand(x => Cancel());

@@ -20,15 +20,15 @@ namespace DpackCollector.Services.Modals.CredentailsServices
         {
             ADCredentialsViewModel viewModel = new ADCredentialsViewModel
             {
-                Title = Strings.GetString(Strings.StringIndex.CREDENTIALS_AD_PAGE_TITLE),
-                Notes = Strings.GetString(Strings.StringIndex.CREDENTIALS_AD_NOTE),
+                Title = Strings.GetString(Strings.StringIndex.ADCredentialsViewModel_Title),
+                Notes = Strings.GetString(Strings.StringIndex.ADCredentialsViewModel_Notes),
                 UserName = new StringField
                 {
-                    Label = Strings.GetString(Strings.StringIndex.TEXT_USERNAME),
+                    Label = Strings.GetString(Strings.StringIndex.GenericTextBoxLabel_Username),
                     Value = !string.IsNullOrEmpty(userName) ? userName : GetUsernameWithDomain()
                 },
                 Password = new SecureStringField(){
-                    Label = Strings.GetString(Strings.StringIndex.TEXT_PASSWORD),
+                    Label = Strings.GetString(Strings.StringIndex.GenericTextBoxLabel_Password),
                     Value = null
                 },
                 PasswordIsCached = passwordIsCached,

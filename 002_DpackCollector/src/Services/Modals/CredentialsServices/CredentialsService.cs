@@ -24,19 +24,19 @@ namespace DpackCollector.Services.Modals.CredentialsServices
         /// </summary>
         public CredentialsViewModel GetViewModel(string userName, bool passwordIsCached, string targetDisplayName)
         {
-            var notes = Strings.GetString(Strings.StringIndex.CREDENTIALS_NOTE);
+            var notes = Strings.GetString(Strings.StringIndex.CredentialsViewModel_Notes);
             CredentialsViewModel viewModel = new CredentialsViewModel()
             {
-                Title = Strings.GetString(Strings.StringIndex.CREDENTIALS_PAGE_TITLE),
+                Title = Strings.GetString(Strings.StringIndex.CredentialsViewModel_Title),
                 Notes = string.Format(notes, targetDisplayName),
                 UserName = new StringField()
                 {
-                    Label = Strings.GetString(Strings.StringIndex.TEXT_USERNAME),
+                    Label = Strings.GetString(Strings.StringIndex.GenericTextBoxLabel_Username),
                     Value = !string.IsNullOrEmpty(userName) ? userName : string.Empty
                 },
                 Password = new SecureStringField()
                 {
-                    Label = Strings.GetString(Strings.StringIndex.TEXT_PASSWORD),
+                    Label = Strings.GetString(Strings.StringIndex.GenericTextBoxLabel_Password),
                     Value = null
                 },
                 PasswordIsCached = passwordIsCached,

@@ -28,14 +28,14 @@ namespace DpackCollector.Services.Modals.CredentialsServices
         {
             LinuxCredentialsViewModel viewModel = new LinuxCredentialsViewModel
             {
-                TitleText = Strings.GetString(StringIndex.TEXT_MACHINE_AUTHENTICATION),
-                InstructionText = Strings.GetString(StringIndex.PARAGRAPH_MACHINE_INSTRUCTIONS),
-                UsernameTextBoxLabel = Strings.GetString(StringIndex.LABEL_MACHINE_USERNAME),
-                SudoInstructionsParagraph = Strings.GetString(StringIndex.PARAGRAPH_SUDO_INSTRUCTIONS),
-                SuperUsernameTextBoxLabel = Strings.GetString(StringIndex.TEXT_SUPER_USER_USER_NAME),
-                SudoPasswordToolTip = Strings.GetString(StringIndex.TOOL_TIP_LINUX_SERVER_PASSWORD),
-                SuperUserUsernameToolTip = Strings.GetString(StringIndex.TOOL_TIP_LINUX_SERVER_PASSWORD),
-                NextButtonText = Strings.GetString(StringIndex.BUTTON_NEXT),
+                TitleText = Strings.GetString(StringIndex.LinuxCredentials_Title),
+                InstructionText = Strings.GetString(StringIndex.LinuxCredentials_Instructions),
+                UsernameTextBoxLabel = Strings.GetString(StringIndex.LinuxCredentials_UsernameTextBoxLabel),
+                SudoInstructionsParagraph = Strings.GetString(StringIndex.LinuxCredentials_SudoInstructions),
+                SuperUsernameTextBoxLabel = Strings.GetString(StringIndex.LinuxCredentials_SuperUsernameTextBoxLabel),
+                SudoPasswordToolTip = Strings.GetString(StringIndex.LinuxCredentials_SudoPasswordToolTip),
+                SuperUserUsernameToolTip = Strings.GetString(StringIndex.LinuxCredentials_SudoPasswordToolTip),
+                NextButtonText = Strings.GetString(StringIndex.GenericButtonText_Next),
                 ServerName = serverName,
                 ShowSuperUserPrompt = false,
                 SudoEnabled = true,
@@ -45,19 +45,19 @@ namespace DpackCollector.Services.Modals.CredentialsServices
                 SuperUserUsernameText = string.Empty,
                 UsernamePassword = new Models.Classes.SecureStringField
                 {
-                    Label = Strings.GetString(StringIndex.LABEL_MACHINE_PASSWORD),
+                    Label = Strings.GetString(StringIndex.LinuxCredentials_PasswordTextBoxLabel),
                     Value = new SecureString()
                 },
 
                 SudoPassword = new Models.Classes.SecureStringField
                 {
-                    Label = Strings.GetString(StringIndex.LABEL_SUDO_PASSWORD),
+                    Label = Strings.GetString(StringIndex.LinuxCredentials_SudoPasswordtextBoxLabel),
                     Value = new SecureString()
                 },
 
                 SuperUserPassword = new Models.Classes.SecureStringField
                 {
-                    Label = Strings.GetString(StringIndex.LABEL_SUPER_USER_USERNAME),
+                    Label = Strings.GetString(StringIndex.LinuxCredentials_SuperPasswordTextBoxLabel),
                     Value = new SecureString()
                 }
             };

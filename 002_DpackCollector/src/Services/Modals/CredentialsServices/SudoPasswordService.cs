@@ -18,11 +18,11 @@ namespace DpackCollector.Services.Modals.CredentialsServices
         {
             SudoPasswordViewModel viewModel = new SudoPasswordViewModel()
             {
-                Title = Strings.GetString(Strings.StringIndex.SUDO_PASSWORD_TITLE),
-                Notes = Strings.GetString(Strings.StringIndex.SUDO_PASSWORD_NOTES),
+                Title = Strings.GetString(Strings.StringIndex.SudoPasswordViewModel_Title),
+                Notes = Strings.GetString(Strings.StringIndex.SudoPasswordViewModel_Notes),
                 Password = new SecureStringField()
                 {
-                    Label = Strings.GetString(Strings.StringIndex.TEXT_PASSWORD),
+                    Label = Strings.GetString(Strings.StringIndex.GenericTextBoxLabel_Password),
                     Value = null
                 },
                 PasswordIsCached = isSudoPasswordCached,

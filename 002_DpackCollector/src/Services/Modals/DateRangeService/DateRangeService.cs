@@ -29,8 +29,8 @@ namespace DpackCollector.Services.Modals.DateRangeService
             DateRangeViewModel viewModel = new DateRangeViewModel
             {
                 ParagraphOne = "Select a range of data to be collected. The maximum is one week prior to now.",
-                ContinueText = Strings.GetString(StringIndex.BUTTON_CONTINUE),
-                CancelText = Strings.GetString(StringIndex.BUTTON_CANCEL),
+                ContinueText = Strings.GetString(StringIndex.GenericButtonText_Continue),
+                CancelText = Strings.GetString(StringIndex.GenericButtonText_Cancel),
                 StartText = Strings.GetString(StringIndex.LABEL_START),
                 EndText = "End",
                 BeginTimeParameter = begin.AddSeconds(begin.Second * -1),

@@ -27,7 +27,7 @@ namespace DpackCollector.Services.Modals.ErrorServices
             {
                 Title = title,
                 Body = body,
-                OkButtonText = Strings.GetString(Strings.StringIndex.BUTTON_TEXT_OK),
+                OkButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_OK),
             };
 
             viewModel.OK = new RelayCommand((x) => _controller.CloseModal());

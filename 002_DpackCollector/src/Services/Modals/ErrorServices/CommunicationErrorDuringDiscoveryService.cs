@@ -28,12 +28,12 @@ namespace DpackCollector.Services.Modals.ErrorServices
             {
                 Title = title,
                 Body = body,
-                Instructions = String.Format(Strings.GetString(Strings.StringIndex.COMMUNICATION_ERROR_INSTRUCTIONS_FORMAT),
-                                    Strings.GetString(Strings.StringIndex.BUTTON_TEXT_RETRY),
-                                    Strings.GetString(Strings.StringIndex.BUTTON_TEXT_CANCEL)),
-                RetryButtonText = Strings.GetString(Strings.StringIndex.BUTTON_TEXT_RETRY),
+                Instructions = String.Format(Strings.GetString(Strings.StringIndex.CommunicationErrorDuringDiscoveryViewModel_Instructions),
+                                    Strings.GetString(Strings.StringIndex.GenericButtonText_Retry),
+                                    Strings.GetString(Strings.StringIndex.GenericButtonText_Cancel)),
+                RetryButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_Retry),
                 Retry = new RelayCommand((x) => Respond(true)),
-                CancelButtonText = Strings.GetString(Strings.StringIndex.BUTTON_TEXT_CANCEL),
+                CancelButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_Cancel),
                 Cancel = new RelayCommand((x) => Respond(false)),
             };
 

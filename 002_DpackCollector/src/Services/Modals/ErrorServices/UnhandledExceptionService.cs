@@ -30,12 +30,12 @@ namespace DpackCollector.Services.Modals.ErrorServices
             {
                 Title = title,
                 Body = body,
-                OkButtonText = Strings.GetString(Strings.StringIndex.BUTTON_TEXT_OK),
+                OkButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_OK),
                 PromptStopErrors = promptStopErrors,
                 IgnoreErrors = new Field<bool>()
                 {
                     Value = false,
-                    Label = Strings.GetString(Strings.StringIndex.TEXT_IGNORE_ERRORS)
+                    Label = Strings.GetString(Strings.StringIndex.UnhandledException_IgnoreErrors)
                 }
             };
 

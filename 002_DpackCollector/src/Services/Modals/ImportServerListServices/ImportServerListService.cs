@@ -40,14 +40,14 @@ namespace DpackCollector.Services.Modals.ImportServerListServices
         {
             var viewModel = new ImportServerListViewModel
             {
-                Title = GetString(StringIndex.IMPORT_SERVER_TITLE),
-                Notes = GetString(StringIndex.IMPORT_SERVER_NOTES),
-                FileButtonText = GetString(StringIndex.IMPORT_SERVER_FILE_BUTTON_TEXT),
+                Title = GetString(StringIndex.ImportServerListViewModel_Title),
+                Notes = GetString(StringIndex.ImportServerListViewModel_ImportServerListLabel),
+                FileButtonText = GetString(StringIndex.ImportServerListViewModel_FileButtonText),
                 FilePathText = null,
-                ServerNameColumnHeader = GetString(StringIndex.IMPORT_SERVER_SERVER_COLUMN),
-                WindowsColumnHeader = GetString(StringIndex.IMPORT_SERVER_WINDOWS_COLUMN),
-                LinuxColumnHeader = GetString(StringIndex.IMPORT_SERVER_LINUX_COLUMN),
-                CancelButtonText = GetString(StringIndex.CANCEL),
+                ServerNameColumnHeader = GetString(StringIndex.ImportServerListViewModel_ServerNameColumnHeader),
+                WindowsColumnHeader = GetString(StringIndex.ImportServerListViewModel_WindowsColumnHeader),
+                LinuxColumnHeader = GetString(StringIndex.ImportServerListViewModel_LinuxColumnHeader),
+                CancelButtonText = GetString(StringIndex.GenericButtonText_Cancel),
             };
 
             //Event handlers

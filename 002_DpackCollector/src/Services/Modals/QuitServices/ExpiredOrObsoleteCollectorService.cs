@@ -29,9 +29,9 @@ namespace DpackCollector.Services.Modals.QuitServices
 
             var viewModel = new ExpiredOrObsoleteCollectorViewModel()
             {
-                Title = GetString(StringIndex.MIGRATION_MODAL_HEADER),
-                Message = GetString(StringIndex.MODAL_OLD_DPACK_BODY),
-                CloseButtonText = GetString(StringIndex.CLOSE),
+                Title = GetString(StringIndex.ExpiredOrObsoleteCollectorViewModel_Title),
+                Message = GetString(StringIndex.ExpiredOrObsoleteCollectorViewModel_Message),
+                CloseButtonText = GetString(StringIndex.GenericButtonText_Close),
                 Close = close,
             };
 

@@ -36,12 +36,12 @@ namespace DpackCollector.Services.Modals.QuitServices
 
             var viewModel = new ImminentCollectorExpirationViewModel()
             {
-                Title = GetString(StringIndex.MODAL_OLD_DPACK_HEADER_2),
-                Message = string.Format(GetString(StringIndex.MODAL_OLD_DPACK_BODY_2), _targetManager.DllVersion, MetaFileHelper.AppUrl + "/collector/download"),
-                CloseButtonText = GetString(StringIndex.CLOSE),
+                Title = GetString(StringIndex.ImminentCollectorExpirationViewModel_ModalTitle),
+                Message = string.Format(GetString(StringIndex.ImminentCollectorExpirationViewModel_Message), _targetManager.DllVersion, MetaFileHelper.AppUrl + "/collector/download"),
+                CloseButtonText = GetString(StringIndex.GenericButtonText_Close),
                 Close = close,
                 Continue = cont,
-                ContinueButtonText = GetString(StringIndex.CONTINUE)
+                ContinueButtonText = GetString(StringIndex.GenericButtonText_Continue)
             };
 
             return viewModel;

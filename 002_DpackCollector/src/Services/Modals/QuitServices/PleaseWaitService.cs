@@ -17,8 +17,8 @@ namespace DpackCollector.Services.Modals.QuitServices
         {
             var viewModel = new PleaseWaitViewModel()
             {
-                Title = GetString(StringIndex.IN_PROGRESS),
-                Message = GetString(StringIndex.IN_PROGRESS_ANIMATION),
+                Title = GetString(StringIndex.PleaseWaitViewModel_Title),
+                Message = GetString(StringIndex.PleaseWaitViewModel_Message),
             };
 
             return viewModel;

@@ -61,8 +61,8 @@ namespace DpackCollector.Services.Modals.QuitServices
             {
                 return new StopCollectorViewModel()
                 {
-                    Title = GetString(StringIndex.CANCEL_COLLECTION_QUESTION),
-                    Body = GetString(StringIndex.CANCEL_COLLECTION_NOTICE)
+                    Title = GetString(StringIndex.CancelCollection_HeaderOpticalPrimeStopCollector),
+                    Body = GetString(StringIndex.CancelCollection_BodyOpticalPrimeStopCollector)
 
                 };
             }
@@ -70,8 +70,8 @@ namespace DpackCollector.Services.Modals.QuitServices
             {
                 return new StopCollectorViewModel()
                 {
-                    Title = GetString(StringIndex.END_COLLECTION_QUESTION),
-                    Body = GetString(StringIndex.END_COLLECTION_NOTIFICATION)
+                    Title = GetString(StringIndex.CancelCollection_HeaderGeneralQuitCollector),
+                    Body = GetString(StringIndex.CancelCollection_BodyOpticalPrimeQuitCollector)
                 };
             }
         }
@@ -88,23 +88,23 @@ namespace DpackCollector.Services.Modals.QuitServices
                 {
                     return new StopCollectorViewModel()
                     {
-                        Title = GetString(StringIndex.SERVICE_REQUEST_SEND_QUESTION),
-                        Body = GetString(StringIndex.SERVICE_REQUEST_SEND_NOTIFICATION)
+                        Title = GetString(StringIndex.CancelCollection_HeaderStopUploading),
+                        Body = GetString(StringIndex.CancelCollection_BodyStopUploading)
                     };
                 }
                 else
                 {
                     return new StopCollectorViewModel()
                     {
-                        Title = GetString(StringIndex.STOP_COLLECTION_QUESTION),
-                        Body = GetString(StringIndex.STOP_COLLECTION_NOTIFICATION)
+                        Title = GetString(StringIndex.CancelCollection_HeaderStopPackaging),
+                        Body = GetString(StringIndex.CancelCollection_BodyStopPackaging)
                     };
                 }
             }
 
             return new StopCollectorViewModel()
             {
-                Title = GetString(StringIndex.END_COLLECTION_QUESTION)
+                Title = GetString(StringIndex.CancelCollection_HeaderGeneralQuitCollector)
             };
         }
 

@@ -28,11 +28,11 @@ namespace DpackCollector.Services.Modals.QuitServices
         {
             var model = new VerifyIgnoreOrQuitViewModel()
             {
-                Title = GetString(StringIndex.VIA_CLUSTER_NODE_VERIFICATION),
+                Title = GetString(StringIndex.VerifyIgnoreOrQuitViewModel_Title),
 
-                Body = GetString(StringIndex.VIA_CLUSTER_NODE_VERIFICATION_ISSUE),
-                IgnoreButtonText = GetString(StringIndex.IGNORE_AND_CONTINUE),
-                QuitButtonText = GetString(StringIndex.QUIT),
+                Body = GetString(StringIndex.VerifyIgnoreOrQuitViewModel_Body),
+                IgnoreButtonText = GetString(StringIndex.VerifyIgnoreOrQuitViewModel_IgnoreButtonText),
+                QuitButtonText = GetString(StringIndex.GenericButtonText_Quit),
             };
 
             model.Ignore = new RelayCommand((x) =>

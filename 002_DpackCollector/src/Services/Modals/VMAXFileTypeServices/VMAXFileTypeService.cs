@@ -35,11 +35,11 @@ namespace DpackCollector.Services.Modals.VMAXFileTypeServices
         {
             VMAXFileTypeViewModel viewModel = new VMAXFileTypeViewModel
             {
-                WarningMessage = Strings.GetString(StringIndex.WARNING_VMAX_CHEVRON),
-                TTPLabel = Strings.GetString(StringIndex.TEXT_TTP),
-                BTPLabel = Strings.GetString(StringIndex.TEXT_BTP),
-                CancelButtonText = Strings.GetString(StringIndex.BUTTON_CANCEL),
-                ContinueButtonText = Strings.GetString(StringIndex.BUTTON_CONTINUE),
+                WarningMessage = Strings.GetString(StringIndex.VMAXFileType_WarningMessage),
+                TTPLabel = Strings.GetString(StringIndex.VMAXFileType_TTPLabel),
+                BTPLabel = Strings.GetString(StringIndex.VMAXFileType_BTPLabel),
+                CancelButtonText = Strings.GetString(StringIndex.GenericButtonText_Cancel),
+                ContinueButtonText = Strings.GetString(StringIndex.GenericButtonText_Continue),
                 TTPSelected = null
             };
 

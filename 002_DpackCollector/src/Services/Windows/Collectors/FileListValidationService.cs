@@ -27,20 +27,20 @@ namespace DpackCollector.Services.Windows.Collectors
             FileListValidationViewModel viewModel = new FileListValidationViewModel()
             {
                 // Headers
-                ValidFileCountFormatted = Strings.GetString(Strings.StringIndex.Count0Files),
+                ValidFileCountFormatted = Strings.GetString(Strings.StringIndex.FileListValidation_InvalidFilesDisplay),
 
                 // Paragraphs
                 ParagraphOne = string.Format(
-                    Strings.GetString(Strings.StringIndex.FilesMatchingTemplateParagraphOne),
+                    Strings.GetString(Strings.StringIndex.FileListValidation_ParagraphOne),
                     "https://support.example/hc/en-us/categories/115002378028-CLARiiON-VNX"),
 
                 // Labels
-                InvalidFilesLabel = Strings.GetString(Strings.StringIndex.InvalidFilesListLabel),
+                InvalidFilesLabel = Strings.GetString(Strings.StringIndex.FileListValidation_InvalidFilesLabel),
 
                 // Buttons
-                BackButtonText = Strings.GetString(Strings.StringIndex.Back),
-                CancelButtonText = Strings.GetString(Strings.StringIndex.Cancel),
-                NextButtonText = Strings.GetString(Strings.StringIndex.Next)
+                BackButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_Back),
+                CancelButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_Cancel),
+                NextButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_Next)
             };
 
             viewModel.InvalidFileList = new ObservableCollection<string>();

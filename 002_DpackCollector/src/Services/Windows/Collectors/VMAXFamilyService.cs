@@ -25,15 +25,15 @@ namespace DpackCollector.Services.Windows.Collectors
             // Legacy is preselected, so Next works without an explicit selection.
             VMAXFamilyViewModel viewModel = new VMAXFamilyViewModel
             {
-                HeaderText = Strings.GetString(Strings.StringIndex.SelectVMAX),
-                ParagraphOneText = Strings.GetString(Strings.StringIndex.MakeSelectionToCollectDataOn),
-                SelectionOneHeader = Strings.GetString(Strings.StringIndex.VMAXLegacy),
+                HeaderText = Strings.GetString(Strings.StringIndex.VMAXFamily_Header),
+                ParagraphOneText = Strings.GetString(Strings.StringIndex.VMAXFamily_Description),
+                SelectionOneHeader = Strings.GetString(Strings.StringIndex.VMAXFamily_VMAXLegacy),
                 SelectionTwoHeader = "VMAX3",
-                ComingSoonText = Strings.GetString(Strings.StringIndex.ComingSoon),
-                SelectButtonText = Strings.GetString(Strings.StringIndex.Select),
-                BackButtonText = Strings.GetString(Strings.StringIndex.Back),
-                CancelButtonText = Strings.GetString(Strings.StringIndex.Cancel),
-                NextButtonText = Strings.GetString(Strings.StringIndex.Next),
+                ComingSoonText = Strings.GetString(Strings.StringIndex.VMAXFamily_ComingSoon),
+                SelectButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_Select),
+                BackButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_Back),
+                CancelButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_Cancel),
+                NextButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_Next),
                 IsLegacySelected = true
             };
 

@@ -39,16 +39,16 @@ namespace DpackCollector.Services.Windows.Collectors
                 viewModel = GetVMAX3ViewModel();
             }
 
-            viewModel.HeaderText = Strings.GetString(Strings.StringIndex.FileListValidation);
-            viewModel.ParagraphOneText = Strings.GetString(Strings.StringIndex.SelectDataToUploadParagraph1);
-            viewModel.ColumnOneText = Strings.GetString(Strings.StringIndex.ValidFileName);
-            viewModel.ColumnTwoText = Strings.GetString(Strings.StringIndex.FileCollectedDateTime);
-            viewModel.ColumnThreeText = Strings.GetString(Strings.StringIndex.FileSize);
-            viewModel.YesText = Strings.GetString(Strings.StringIndex.Yes);
-            viewModel.NoText = Strings.GetString(Strings.StringIndex.No);
-            viewModel.BackButtonText = Strings.GetString(Strings.StringIndex.Back);
-            viewModel.CancelButtonText = Strings.GetString(Strings.StringIndex.Cancel);
-            viewModel.NextButtonText = Strings.GetString(Strings.StringIndex.Next);
+            viewModel.HeaderText = Strings.GetString(Strings.StringIndex.VMAXFileValidation_Header);
+            viewModel.ParagraphOneText = Strings.GetString(Strings.StringIndex.VMAXFileValidation_ParagraphOneText);
+            viewModel.ColumnOneText = Strings.GetString(Strings.StringIndex.VMAXFileValidation_TelemetryFileName);
+            viewModel.ColumnTwoText = Strings.GetString(Strings.StringIndex.VMAXFileValidation_SymId);
+            viewModel.ColumnThreeText = Strings.GetString(Strings.StringIndex.VMAXFileValidation_SolutionsEnablerDBFile);
+            viewModel.YesText = Strings.GetString(Strings.StringIndex.GenericButtonText_Yes);
+            viewModel.NoText = Strings.GetString(Strings.StringIndex.GenericButtonText_No);
+            viewModel.BackButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_Back);
+            viewModel.CancelButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_Cancel);
+            viewModel.NextButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_Next);
             viewModel.FileResults = new ObservableCollection<VMAXFileValidationResultViewModel>();
 
             viewModel.BackButtonAction = new RelayCommand(x => GoBack(viewModel));
@@ -76,8 +76,8 @@ namespace DpackCollector.Services.Windows.Collectors
         {
             VMAXFileValidationViewModel viewModel = new VMAXFileValidationViewModel
             {
-                FileTypeOneRadioButtonText = Strings.GetString(Strings.StringIndex.FileTypeOneRadioButtonText),
-                FileTypeTwoRadioButtonText = Strings.GetString(Strings.StringIndex.FileTypeTwoRadioButtonText),
+                FileTypeOneRadioButtonText = Strings.GetString(Strings.StringIndex.VMAXFileValidation_FileTypeOneRadioButtonText),
+                FileTypeTwoRadioButtonText = Strings.GetString(Strings.StringIndex.VMAXFileValidation_FileTypeTwoRadioButtonText),
                 IsFileTypeOneChecked = true
             };
 

@@ -32,7 +32,7 @@ namespace DpackCollector.Services.Windows.MainMenu
         {
             DataProtectionViewModel viewModel = new DataProtectionViewModel
             {
-                RequestedText = Strings.GetString(Strings.StringIndex.RequestAssistanceWithCollectionInstallation)
+                RequestedText = Strings.GetString(Strings.StringIndex.ScanTab_Requested)
             };
 
             // Scan types are produced from DataProtectionScans on each call, so the list is

@@ -29,18 +29,18 @@ namespace DpackCollector.Services.Windows.MainMenu
         {
             var viewModel = new FileTabViewModel()
             {
-                DossierTitle = Strings.GetString(Strings.StringIndex.Dossier),
-                SqueezeTitle = Strings.GetString(Strings.StringIndex.Squeeze),
+                DossierTitle = Strings.GetString(Strings.StringIndex.ScanType_Dossier),
+                SqueezeTitle = Strings.GetString(Strings.StringIndex.ScanType_Squeeze),
 
-                DossierStartText = Strings.GetString(Strings.StringIndex.StartDossierTool),
-                SqueezeStartText = Strings.GetString(Strings.StringIndex.StartSqueezeTool),
-                DossierText = Strings.GetString(Strings.StringIndex.TextDossier),
-                SqueezeText = Strings.GetString(Strings.StringIndex.TextSqueeze),
-                RequestedText = Strings.GetString(Strings.StringIndex.Requested)
+                DossierStartText = Strings.GetString(Strings.StringIndex.FileTab_DownloadDossier),
+                SqueezeStartText = Strings.GetString(Strings.StringIndex.FileTab_DownloadSqueeze),
+                DossierText = Strings.GetString(Strings.StringIndex.FileTab_DescriptionDossier),
+                SqueezeText = Strings.GetString(Strings.StringIndex.FileTab_DescriptionSqueeze),
+                RequestedText = Strings.GetString(Strings.StringIndex.ScanTab_Requested)
 
             };
 
-            viewModel.InfoMessage = Strings.GetString(Strings.StringIndex.UseAdmin);
+            viewModel.InfoMessage = Strings.GetString(Strings.StringIndex.FileTab_InfoMessage);
 
             // The requested flags are read once when the view model is built, so they do not
             // follow later changes until a new view model is requested.

@@ -35,11 +35,11 @@ namespace DpackCollector.Services.Windows.MainMenu
         {
             HeaderViewModel viewModel = new HeaderViewModel
             {
-                Scans = Strings.GetString(Strings.Header_Window_LivestreamLabel),
-                UploadSiokit = Strings.GetString(Strings.Header_Window_UploadSioKitLabel),
-                Help = Strings.GetString(Strings.Disc_Footer_HelpTitle),
-                About = Strings.GetString(Strings.Disc_Footer_AboutTitle),
-                WebPortal = Strings.GetString(Strings.Header_Window_WebPortalLabel),
+                Scans = Strings.GetString(Strings.StringIndex.Header_Scans),
+                UploadSiokit = Strings.GetString(Strings.StringIndex.Header_UploadSiokit),
+                Help = Strings.GetString(Strings.StringIndex.Header_Help),
+                About = Strings.GetString(Strings.StringIndex.Header_About),
+                WebPortal = Strings.GetString(Strings.StringIndex.Header_WebPortal),
             };
 
             //set Defaults

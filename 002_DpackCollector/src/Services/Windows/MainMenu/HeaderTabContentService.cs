@@ -23,9 +23,9 @@ namespace DpackCollector.Services.Windows.MainMenu
             HeaderTabContentViewModel viewModel = new HeaderTabContentViewModel()
             {
                 // Paragraphs
-                ParagraphOneText = Strings.GetString(Strings.StringIndex.ConfigurationAndPerformance0),
-                ParagraphTwoText = Strings.GetString(Strings.StringIndex.ProtectionAppSpecificConfig),
-                ParagraphThreeText = Strings.GetString(Strings.StringIndex.ConfigurationOnly0)
+                ParagraphOneText = Strings.GetString(Strings.StringIndex.AboutTab_ParagraphOne),
+                ParagraphTwoText = Strings.GetString(Strings.StringIndex.AboutTab_ParagraphTwo),
+                ParagraphThreeText = Strings.GetString(Strings.StringIndex.AboutTab_ParagraphThree)
             };
 
             return viewModel;

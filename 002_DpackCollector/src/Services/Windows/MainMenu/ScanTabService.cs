@@ -36,7 +36,7 @@ namespace DpackCollector.Services.Windows.MainMenu
             {
                 CategoryTypeDisplay newDisplay = new CategoryTypeDisplay()
                 {
-                    RequestedText = Strings.GetString(Strings.AppRunner_RequestedText),
+                    RequestedText = Strings.GetString(Strings.StringIndex.ScanTab_Requested),
                     IsRequested = CollectionCategoryInstance.IsRequested(category),
                     Category = category,
                     IsEnabled = CollectionCategoryInstance.IsEnabled(category)

@@ -36,10 +36,10 @@ namespace DpackCollector.Services.Windows.MainMenu
         {
             ServerAndVirtTabViewModel viewModel = new ServerAndVirtTabViewModel
             {
-                OpticalScanTitle = Strings.GetString(Strings.Optical_Window_CardTitle),
-                OpticalScanText = Strings.GetString(Strings.Optical_Window_IntroText),
-                StartText = Strings.GetString(Strings.Connection_Method_StartLabel),
-                RequestedText = Strings.GetString(Strings.AppRunner_RequestedText),
+                OpticalScanTitle = Strings.GetString(Strings.StringIndex.ScanType_OpticalPrime),
+                OpticalScanText = Strings.GetString(Strings.StringIndex.ServerAndVirtTab_OpticalPrimeDescription),
+                StartText = Strings.GetString(Strings.StringIndex.GenericButtonText_Start),
+                RequestedText = Strings.GetString(Strings.StringIndex.ScanTab_Requested),
                 IsOpticalPrimeRequested = CollectionTypeHelper.Instance.IsRequested(CollectionType.OpticalPrime)
             };
 

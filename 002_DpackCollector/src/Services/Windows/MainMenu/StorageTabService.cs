@@ -25,7 +25,7 @@ namespace DpackCollector.Services.Windows.MainMenu
         {
             StorageTabViewModel viewModel = new StorageTabViewModel
             {
-                RequestedText = Strings.GetString(Strings.AppRunner_RequestedText),
+                RequestedText = Strings.GetString(Strings.StringIndex.ScanTab_Requested),
             };
 
             // The display entries come only from the StorageScans list, so that list decides which

@@ -28,13 +28,13 @@ namespace DpackCollector.Services.Windows.MainMenu
         {
             UploadSelectSiokitViewModel viewModel = new UploadSelectSiokitViewModel
             {
-                UploadTitle = Strings.GetString(Strings.Uploader_Window_Title),
-                UploadParagraphOne = Strings.GetString(Strings.Uploader_Select_Window_Instructs),
-                UploadBrowseButtonText = Strings.GetString(Strings.Generic_BrowseText),
-                UploadUploadButtonText = Strings.GetString(Strings.Header_Window_UploadIOKitSubmit),
+                UploadTitle = Strings.GetString(Strings.StringIndex.UploadSelectSiokit_Title),
+                UploadParagraphOne = Strings.GetString(Strings.StringIndex.UploadSelectSiokit_Instructions),
+                UploadBrowseButtonText = Strings.GetString(Strings.StringIndex.Generic_BrowseText),
+                UploadUploadButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_Upload),
                 IokitName = "",
-                HeaderText = Strings.GetString(Strings.Header_Window_IokitHeader),
-                HintText = Strings.GetString(Strings.Input_Window_DefaultConstraint)
+                HeaderText = Strings.GetString(Strings.StringIndex.UploadSelectSiokit_Header),
+                HintText = Strings.GetString(Strings.StringIndex.Input_Window_DefaultConstraint)
             };
 
             viewModel.BrowseForIokit = new RelayCommand(x => SelectIokit(viewModel));

@@ -47,16 +47,16 @@ namespace DpackCollector.Services.Windows.Collectors.Shared
                 viewModel = GetRunNowViewModel(status);
             }
             viewModel.Status = status;
-            viewModel.FileSizeText = Strings.GetString(Strings.StringIndex.FileSizeLabel);
-            viewModel.FileNameText = Strings.GetString(Strings.StringIndex.FileNameLabel);
-            viewModel.SaveFileText = Strings.GetString(Strings.StringIndex.SaveFileLabelText);
-            viewModel.BrowseButtonText = Strings.GetString(Strings.StringIndex.BrowseButtonText);
-            viewModel.LabelNoteText = Strings.GetString(Strings.StringIndex.SaveFileNoteText);
-            viewModel.CreateFileButtonText = Strings.GetString(Strings.StringIndex.SaveFileButtonText);
-            viewModel.FileSizeText = Strings.GetString(Strings.StringIndex.FileSizeLabel);
-            viewModel.FileNameText = Strings.GetString(Strings.StringIndex.FileNameLabel);
-            viewModel.SaveFileText = Strings.GetString(Strings.StringIndex.SaveFileLabelText);
-            viewModel.BrowseButtonText = Strings.GetString(Strings.StringIndex.BrowseButtonText);
+            viewModel.FileSizeText = Strings.GetString(Strings.StringIndex.BackupCollection_FileSize);
+            viewModel.FileNameText = Strings.GetString(Strings.StringIndex.BackupCollection_FileName);
+            viewModel.SaveFileText = Strings.GetString(Strings.StringIndex.BackupCollection_SaveFile);
+            viewModel.BrowseButtonText = Strings.GetString(Strings.StringIndex.BackupCollection_Browse);
+            viewModel.LabelNoteText = Strings.GetString(Strings.StringIndex.BackupCollection_Note);
+            viewModel.CreateFileButtonText = Strings.GetString(Strings.StringIndex.BackupCollection_CreateFile);
+            viewModel.FileSizeText = Strings.GetString(Strings.StringIndex.BackupCollection_FileSize);
+            viewModel.FileNameText = Strings.GetString(Strings.StringIndex.BackupCollection_FileName);
+            viewModel.SaveFileText = Strings.GetString(Strings.StringIndex.BackupCollection_SaveFile);
+            viewModel.BrowseButtonText = Strings.GetString(Strings.StringIndex.BackupCollection_Browse);
 
             // The predicate reads the _viewModel field, not the local, so it only works once
             // _viewModel is assigned at the end of this method; it requires both a name and a
@@ -92,7 +92,7 @@ namespace DpackCollector.Services.Windows.Collectors.Shared
         {
             var viewModel = new BackupCollectionViewModel()
             {
-                BackButtonText = Strings.GetString(Strings.StringIndex.BackButtonText),
+                BackButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_Back),
                 SkipButtonText = "",
                 HeaderText = "",
                 ParagraphOneText = "Save your SIOKIT",
@@ -113,7 +113,7 @@ namespace DpackCollector.Services.Windows.Collectors.Shared
         {
             // After a run there is no way back, so the back text is empty and skip is offered
             // instead.
-            var viewModel = new BackupCollectionViewModel() { LabelNoteText = Strings.GetString(Strings.StringIndex.SaveFileNoteText), SkipButtonText = Strings.GetString(Strings.StringIndex.SkipButtonText), BackButtonText = "" };
+            var viewModel = new BackupCollectionViewModel() { LabelNoteText = Strings.GetString(Strings.StringIndex.BackupCollection_Note), SkipButtonText = Strings.GetString(Strings.StringIndex.BackupCollection_Skip), BackButtonText = "" };
             Action<object> skipAction = x =>
             {
                 Skip();
@@ -123,18 +123,18 @@ namespace DpackCollector.Services.Windows.Collectors.Shared
             // and icon.
             if (status == ProgressStatus.Complete)
             {
-                viewModel.HeaderText = Strings.GetString(Strings.StringIndex.SuccessLabel);
-                viewModel.ParagraphOneText = Strings.GetString(Strings.StringIndex.SaveFileSuccessText);
+                viewModel.HeaderText = Strings.GetString(Strings.StringIndex.BackupCollection_Success);
+                viewModel.ParagraphOneText = Strings.GetString(Strings.StringIndex.BackupCollection_ParagraphOne);
                 viewModel.StatusIcon = new BitmapImage(new Uri($@"pack://application:,,,/DpackCollector;component/Resources/SuccessIconSmall.png"));
             }
             else
             {
-                viewModel.HeaderText = Strings.GetString(Strings.StringIndex.BackupErrorLabel);
-                viewModel.ParagraphOneText = Strings.GetString(Strings.StringIndex.BackupError1);
+                viewModel.HeaderText = Strings.GetString(Strings.StringIndex.BackupCollection_UploadNow_Failure);
+                viewModel.ParagraphOneText = Strings.GetString(Strings.StringIndex.BackupCollection_UploadNow_ParagraphOneFailure);
                 // Paragraph two takes BackupError3 and paragraph three takes BackupError2, so
                 // changing the order changes what the user reads.
-                viewModel.ParagraphTwoText = Strings.GetString(Strings.StringIndex.BackupError3);
-                viewModel.ParagraphThreeText = Strings.GetString(Strings.StringIndex.BackupError2);
+                viewModel.ParagraphTwoText = Strings.GetString(Strings.StringIndex.BackupCollection_UploadNow_ParagraphTwoFailure);
+                viewModel.ParagraphThreeText = Strings.GetString(Strings.StringIndex.BackupCollection_UploadNow_ParagraphThreeFailure);
                 viewModel.StatusIcon = new BitmapImage(new Uri($@"pack://application:,,,/DpackCollector;component/Resources/FailureIconSmall.png"));
             }
             return viewModel;

@@ -33,9 +33,9 @@ namespace DpackCollector.Services.Windows.Collectors.Shared
                 ParagraphOne = "Select your operating system",
                 WindowsText = "Windows",
                 UnixText = "Unix",
-                NextButtonText = Strings.GetString(Strings.StringIndex.NextButtonText),
-                BackButtonText = Strings.GetString(Strings.StringIndex.BackButtonText),
-                CancelButtonText = Strings.GetString(Strings.StringIndex.CancelButtonText),
+                NextButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_Next),
+                BackButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_Back),
+                CancelButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_Cancel),
                 IsWindowsSelected = true,
                 IsUnixSelected = false
             };

@@ -61,9 +61,9 @@ namespace DpackCollector.Services.Windows.Collectors.Shared
                 ? "Some required files are missing. To select the files, click \"Browse for Files.\""
                 : "") + "You may also upload optional files for more insight.";
             
-            viewModel.NextButtonText   = Strings.GetString(Strings.StringIndex.CONTINUE);
-            viewModel.BackButtonText   = Strings.GetString(Strings.StringIndex.BACK);
-            viewModel.CancelButtonText = Strings.GetString(Strings.StringIndex.BUTTON_CANCEL);
+            viewModel.NextButtonText   = Strings.GetString(Strings.StringIndex.GenericButtonText_Continue);
+            viewModel.BackButtonText   = Strings.GetString(Strings.StringIndex.GenericButtonText_Back);
+            viewModel.CancelButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_Cancel);
             
             viewModel.BackButtonAction   = new RelayCommand(x => _controller.GoBack());
             viewModel.CancelButtonAction = new RelayCommand(x => { AppRunner.ResetCollectorProcess(CollectorRunOutputOptions.None); });

@@ -77,14 +77,14 @@ namespace DpackCollector.Services.Windows.Collectors.Storage.NetApp
         {
             ClusterSelectionViewModel viewModel = new ClusterSelectionViewModel
             {
-                AddressLabel = Strings.GetString(Strings.StringIndex.SmartConnectLabel),
-                UsernameLabel = Strings.GetString(Strings.StringIndex.RootUser),
-                ParagraphOne = Strings.GetString(Strings.StringIndex.ClusterSelectionParagraphOne),
-                CancelButtonText = Strings.GetString(Strings.StringIndex.Cancel),
-                NextButtonText = Strings.GetString(Strings.StringIndex.Next),
+                AddressLabel = Strings.GetString(Strings.StringIndex.ClusterSelection_AddressLabel),
+                UsernameLabel = Strings.GetString(Strings.StringIndex.GenericTextBoxLabel_Username),
+                ParagraphOne = Strings.GetString(Strings.StringIndex.ClusterSelection_Isilon_ParagraphOne),
+                CancelButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_Cancel),
+                NextButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_Next),
                 Password = new Models.Classes.SecureStringField
                 {
-                    Label = Strings.GetString(Strings.StringIndex.DefaultPassword),
+                    Label = Strings.GetString(Strings.StringIndex.GenericTextBoxLabel_Password),
                     Value = new SecureString()
                 }
             };
@@ -93,8 +93,8 @@ namespace DpackCollector.Services.Windows.Collectors.Storage.NetApp
             // field instead.
             if (IsLimitedPreview(CollectionType.Isilon))
             {
-                viewModel.ParagraphTwo = Strings.GetString(Strings.StringIndex.LimitedPreviewVersion0);
-                viewModel.ParagraphThree = Strings.GetString(Strings.StringIndex.LimitedPreviewMessageIsilon);
+                viewModel.ParagraphTwo = Strings.GetString(Strings.StringIndex.Isilon_ParagraphOne_LimitedPreviewMessage);
+                viewModel.ParagraphThree = Strings.GetString(Strings.StringIndex.Isilon_ParagraphTwo_LimitedPreviewMessage);
             }
 
             // Isilon collects configuration only.
@@ -110,34 +110,34 @@ namespace DpackCollector.Services.Windows.Collectors.Storage.NetApp
             ClusterSelectionViewModel viewModel = new ClusterSelectionViewModel
             {
                 // Paragraphs
-                ParagraphOne = Strings.GetString(Strings.StringIndex.ClusterSelectionParagraph1),
-                ParagraphTwo = Strings.GetString(Strings.StringIndex.ClusterSelectionParagraph2),
+                ParagraphOne = Strings.GetString(Strings.StringIndex.ClusterSelection_ParagraphOne),
+                ParagraphTwo = Strings.GetString(Strings.StringIndex.ClusterSelection_ParagraphTwo),
                 ParagraphThree = string.Format
                 (
-                    Strings.GetString(Strings.StringIndex.ClusterSelectionParagraph3),
+                    Strings.GetString(Strings.StringIndex.ClusterSelection_ParagraphThree),
                     "https://support.example/hc/en-us/categories/360000484853"
                 ),
 
                 // Labels
-                ConfigAndPerformanceLabel = Strings.GetString(Strings.StringIndex.ConfigurationAndPerformance),
-                ConfigOnlyLabel = Strings.GetString(Strings.StringIndex.ConfigurationOnly),
-                AddressLabel = Strings.GetString(Strings.StringIndex.AddressLabel),
-                UsernameLabel = Strings.GetString(Strings.StringIndex.RootUser),
-                CancelButtonText = Strings.GetString(Strings.StringIndex.Cancel),
-                DurationLabel = Strings.GetString(Strings.StringIndex.Duration),
-                NextButtonText = Strings.GetString(Strings.StringIndex.Next),
+                ConfigAndPerformanceLabel = Strings.GetString(Strings.StringIndex.RadioButton_ConfigAndPerformance),
+                ConfigOnlyLabel = Strings.GetString(Strings.StringIndex.RadioButton_ConfigOnly),
+                AddressLabel = Strings.GetString(Strings.StringIndex.ClusterSelection_AddressLabel),
+                UsernameLabel = Strings.GetString(Strings.StringIndex.GenericTextBoxLabel_Username),
+                CancelButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_Cancel),
+                DurationLabel = Strings.GetString(Strings.StringIndex.Generic_PerformanceDuration),
+                NextButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_Next),
                 WithPerformanceCollection = true,
 
                 Password = new Models.Classes.SecureStringField
                 {
-                    Label = Strings.GetString(Strings.StringIndex.DefaultPassword),
+                    Label = Strings.GetString(Strings.StringIndex.GenericTextBoxLabel_Password),
                     Value = new SecureString()
                 }
             };
 
             if (IsLimitedPreview(CollectionType.NetApp))
             {
-                viewModel.NetAppLimitedPreviewMessage = Strings.GetString(Strings.StringIndex.NetAppLimitedPreviewMessage);
+                viewModel.NetAppLimitedPreviewMessage = Strings.GetString(Strings.StringIndex.NetApp_LimitedPreviewMessage);
             }
 
             viewModel.CancelButtonAction = new RelayCommand(x => AppRunner.ResetCollectorProcess(CollectorRunOutputOptions.None));
@@ -153,16 +153,16 @@ namespace DpackCollector.Services.Windows.Collectors.Storage.NetApp
                 ParagraphOne = "Add an array by entering the DNS name or IP address and authentication",
 
                 // Labels
-                AddressLabel = Strings.GetString(Strings.StringIndex.AddressLabel),
-                UsernameLabel = Strings.GetString(Strings.StringIndex.RootUser),
+                AddressLabel = Strings.GetString(Strings.StringIndex.ClusterSelection_AddressLabel),
+                UsernameLabel = Strings.GetString(Strings.StringIndex.GenericTextBoxLabel_Username),
 
                 // Buttons
-                CancelButtonText = Strings.GetString(Strings.StringIndex.Cancel),
-                NextButtonText = Strings.GetString(Strings.StringIndex.Next),
+                CancelButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_Cancel),
+                NextButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_Next),
 
                 Password = new Models.Classes.SecureStringField
                 {
-                    Label = Strings.GetString(Strings.StringIndex.DefaultPassword),
+                    Label = Strings.GetString(Strings.StringIndex.GenericTextBoxLabel_Password),
                     Value = new SecureString()
                 }
             };
@@ -188,11 +188,11 @@ namespace DpackCollector.Services.Windows.Collectors.Storage.NetApp
 
             List<KeyValuePair<TimeSpan, string>> options = new List<KeyValuePair<TimeSpan, string>>();
 
-            string durationSingularFormatString = Strings.GetString(Strings.StringIndex.Duration0Hours);
+            string durationSingularFormatString = Strings.GetString(Strings.StringIndex.DurationLabel_Minutes);
             // The first option is 10 minutes, labelled with the singular format.
             options.Add(new KeyValuePair<TimeSpan, string>(new TimeSpan(0, 10, 00), string.Format(durationSingularFormatString, 10)));
 
-            string durationPluralFormatString = Strings.GetString(Strings.StringIndex.Duration0DayOrDays1);
+            string durationPluralFormatString = Strings.GetString(Strings.StringIndex.DurationLabel_Hours);
 
             // Adds 4, 8, 12 and 24 hours, labelled with the plural format.
             foreach (int hours in new int[] { 4, 8, 12, 24 })
@@ -205,7 +205,7 @@ namespace DpackCollector.Services.Windows.Collectors.Storage.NetApp
             // now.
             if (AppRunner.Settings.OutputOption == CollectorRunOutputOptions.UploadNow)
             {
-                string daysFormatString = Strings.GetString(Strings.StringIndex.Duration0Days);
+                string daysFormatString = Strings.GetString(Strings.StringIndex.DurationLabel_Days);
                 for (int days = 2; days <= 7; days++)
                 {
                     TimeSpan durationTimeSpan = new TimeSpan(days * 24, 0, 0);
