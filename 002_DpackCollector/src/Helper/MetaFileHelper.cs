@@ -279,7 +279,7 @@ namespace DpackCollector.Helper
                 LoggerHelper.Log(LogSeverity.Info, $"METAFILE EXPIRATION:: No Metafile was detected.");
                 // DisplayErrorMessage does not shut down; ShutdownApplication is called next with
                 // its own exit code.
-                AppRunner.DisplayErrorMessage(Strings.GetString(Strings.StringIndex.INVALID_DOWNLOAD_TITLE), Strings.GetString(Strings.StringIndex.INVALID_DOWNLOAD_BODY));
+                AppRunner.DisplayErrorMessage(Strings.GetString(Strings.StringIndex.Error_NoMetaFile_Title), Strings.GetString(Strings.StringIndex.Error_NoMetaFile_Body));
                 AppRunner.ShutdownApplication(ExitCodes.APP_CLOSED);
             }
             return false;
