@@ -922,6 +922,9 @@ namespace DpackCollector
         {            
             var currOutput = CollectorRunOutputOptions.UploadKit;
             Settings.OutputOption = currOutput;
+            // An upload belongs to no asset type, so its completion goes to CollectionDone, not
+            // to the collector of an earlier run.
+            Settings.CurrentAssetType = null;
 
             // IsCollecting is set before the upload starts, so closing the application prompts the
             // user during the upload.
@@ -978,9 +981,12 @@ namespace DpackCollector
             // Prompt user with warning
             StopCollector ();
 
-            // The process is reset even when the user chose to continue. This call does not check
-            // the result of StopCollector.
-            ResetCollectorProcess (CollectorRunOutputOptions.None);
+            // Only a run the user chose to cancel is reset; one the user chose to continue keeps
+            // its screen.
+            if (CollectorRunCancelledByUser)
+            {
+                ResetCollectorProcess (CollectorRunOutputOptions.None);
+            }
         }
 
         /// <summary>

@@ -235,8 +235,8 @@ namespace DpackCollector.Helper
         }
 
         /// <summary>
-        /// Returns true when the collector has expired or the user declined to continue past the
-        /// expiry warning.
+        /// Returns true when no metafile loaded, the collector has expired or the user declined to
+        /// continue past the expiry warning.
         /// </summary>
         public static bool HandleMetaExpiration()
         {
@@ -281,6 +281,7 @@ namespace DpackCollector.Helper
                 // its own exit code.
                 AppRunner.DisplayErrorMessage(Strings.GetString(Strings.StringIndex.Error_NoMetaFile_Title), Strings.GetString(Strings.StringIndex.Error_NoMetaFile_Body));
                 AppRunner.ShutdownApplication(ExitCodes.APP_CLOSED);
+                return true;
             }
             return false;
         }

@@ -15,7 +15,7 @@ namespace DpackCollector.Utility
         {
             // Hands the string to the shell, so a URL opens in the default browser and any other
             // path or command runs too.
-            Process.Start(new ProcessStartInfo(uri));
+            Process.Start(new ProcessStartInfo(uri) { UseShellExecute = true });
         }
     }
 }

@@ -16,7 +16,10 @@ namespace DpackCollector.Controllers.DiscoveryPhaseControllers
             _service = new ConfirmIdentityStepService(this);
             // The panel can only bind after the service above exists, because the service supplies
             // the view model.
-            _panel.DataContext = _service.GetViewModel();
+            var viewModel = _service.GetViewModel();
+            _panel.DataContext = viewModel;
+            // The instructions hold a link, so they are added with it made clickable.
+            _panel.AddHyperlinkText(ref _panel.txBlInstructions, viewModel.InstructionsText);
         }
     }
 }

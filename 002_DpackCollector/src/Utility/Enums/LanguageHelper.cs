@@ -51,9 +51,14 @@ namespace DpackCollector.Utility.Enums
             // so regional variants that share those bits collapse to one value.
             int langidUnMask = languageIdUnMask & 0xff;
 
-            // A value with no matching member still casts. ToString then returns the number as
-            // text, for example "17", instead of a name.
             Languages lang = (Languages)langidUnMask;
+            // A value with no matching member would give the number as text, for example "25",
+            // which Strings.Override rejects; such a culture gets English, as in
+            // Strings.Initialize.
+            if (!System.Enum.IsDefined(typeof(Languages), lang))
+            {
+                lang = Languages.en;
+            }
 
             return lang.ToString();
         }

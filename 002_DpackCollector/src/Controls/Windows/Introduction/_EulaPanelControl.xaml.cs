@@ -23,7 +23,6 @@ namespace DpackCollector.Controls.Windows.Introduction
         private void PopulateEulaText()
         {
             var eulaText = Properties.Resources.EULA_ALL;
-            LanguageHelper.SelectedLanguage = "ko";
 
             try
             {

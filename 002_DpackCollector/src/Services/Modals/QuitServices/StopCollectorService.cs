@@ -45,7 +45,9 @@ namespace DpackCollector.Services.Modals.QuitServices
                 CloseModal(true);
             });
 
+            viewModel.NoButtonText = GetString(StringIndex.GenericButtonText_No);
             viewModel.NoButtonAction = noButtonAction;
+            viewModel.YesButtonText = GetString(StringIndex.GenericButtonText_Yes);
             viewModel.YesButtonAction = yesButtonAction;
 
             return viewModel;

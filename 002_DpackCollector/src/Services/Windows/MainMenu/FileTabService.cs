@@ -77,10 +77,9 @@ namespace DpackCollector.Services.Windows.MainMenu
                 url = appUrl + "/tools/dossier";
             }
 
-            // Passing a URL string to Process.Start lets the shell open it in the default browser;
-            // an address that does not resolve to a registered handler throws here, on the
-            // command's call.
-            Process.Start(url);
+            // Handing the URL to the shell opens it in the default browser; an address that does
+            // not resolve to a registered handler throws here, on the command's call.
+            Process.Start(new ProcessStartInfo(url) { UseShellExecute = true });
         }
         private void GoToSqueeze()
         {
@@ -97,7 +96,7 @@ namespace DpackCollector.Services.Windows.MainMenu
                 url = appUrl + "/tools/squeeze";
             }
 
-            Process.Start(url);
+            Process.Start(new ProcessStartInfo(url) { UseShellExecute = true });
         }
 
 
