@@ -848,8 +848,10 @@ namespace DpackCollector
             }
 
             // On Cancel, the completion screen is skipped. Cleanup is left to the cancel path, for
-            // example CancelCollector resetting the process.
-            if (status != ProgressStatus.Cancel)
+            // example CancelCollector resetting the process. None comes from the runs that lead
+            // to their own next step (OpticalPrime, NetApp performance), so it only closes the
+            // modals above.
+            if (status != ProgressStatus.Cancel && status != ProgressStatus.None)
             {
                 CollectorRunCompleted (param, status);
             }
@@ -978,9 +980,12 @@ namespace DpackCollector
             // Prompt user with warning
             StopCollector ();
 
-            // The process is reset even when the user chose to continue. This call does not check
-            // the result of StopCollector.
-            ResetCollectorProcess (CollectorRunOutputOptions.None);
+            // The process is reset only when the user chose to stop; StopCollector records that
+            // choice in CollectorRunCancelledByUser.
+            if (CollectorRunCancelledByUser)
+            {
+                ResetCollectorProcess (CollectorRunOutputOptions.None);
+            }
         }
 
         /// <summary>

@@ -763,8 +763,13 @@ namespace DpackCollector
 
             if (SelectServersStepController != null)
             {
-                // Called directly on the engine thread, without Invoke, unlike the other prompts.
-                VmwareSslCertificateOption response = SelectServersStepController.DisplayVmwareSslCertificateOptions(target);
+                // The dialogs open on the UI thread, like the other prompts, while the engine
+                // thread waits for the answer.
+                VmwareSslCertificateOption response = VmwareSslCertificateOption.NONE;
+                AppRunner.Invoke(new Action(() =>
+                {
+                    response = SelectServersStepController.DisplayVmwareSslCertificateOptions(target);
+                }));
                 switch (response)
                 {
                     // NONE returns false right away and skips the retry below. Every other option
@@ -775,7 +780,12 @@ namespace DpackCollector
                         VmwareShowWindowsCredentialStoreAndLetUserPickSslClientCert(target);
                         break;
                     case VmwareSslCertificateOption.CHOOSE_FILES:
-                        VmwareLoadSslCertsFromFilenames(target, UtilityHelper.OpenFileDialog());
+                        string[] files = null;
+                        AppRunner.Invoke(new Action(() =>
+                        {
+                            files = UtilityHelper.OpenFileDialog();
+                        }));
+                        VmwareLoadSslCertsFromFilenames(target, files);
                         break;
                     case VmwareSslCertificateOption.CLEAR:
                         SetVmwareTargetDoNotUseClientSslCert(target);

@@ -132,12 +132,14 @@ static void addDevice(Machine *m, Target *t, const char16_t *name, const char16_
 int32_t GetCountOfNewDevices(DeviceList *l) { return l ? l->n : 0; }
 void *GetNewDeviceHandleFromList(DeviceList *l, int32_t i) { return l && i >= 0 && i < l->n ? l->d[i] : NULL; }
 
+/* No device is shared between machines here, so each is its own cluster id (a shared disk would
+ * report the same id on every machine that sees it). */
 void GetDeviceFromHandle(Device *d, DeviceStruct *out)
 {
     if (!d || !out)
         return;
     *out = (DeviceStruct){ .name = d->name, .id = d->id, .machine = d->machine, .target = d->target,
-        .blockSize = d->blockSize, .blocks = d->blocks, .serial = d->serial };
+        .blockSize = d->blockSize, .blocks = d->blocks, .clusterId = d->id, .serial = d->serial };
 }
 
 void GetMachineFromHandle(Machine *m, MachineStruct *out)

@@ -63,6 +63,17 @@ namespace DpackCollector.Helper
         }
     }
 
+    [CredentialProvider(CredentialTypes.Sudo, false)]
+    public sealed class SudoCredentials : CredentialsBase
+    {
+        public override CredentialsResponseModel GetCredentials(string userName, bool passwordIsCached, string targetDisplayName)
+        {
+            var spc = new SudoPasswordController(passwordIsCached, targetDisplayName);
+            spc.OpenModal(out _creds);
+            return _creds;
+        }
+    }
+
     [CredentialProvider(CredentialTypes.ActiveDirectory, false)]
     public sealed class ActiveDirectoryCredentials : CredentialsBase
     {

@@ -24,7 +24,7 @@ namespace DpackCollector.Controllers.Modals.ConnectViaADControllers
         public void EnableModal()
         {
             // This only turns IsEnabled on. The completion path calls it after refreshing the
-            // results.
+            // results, and the service when a retried connection has ended.
             _modal.IsEnabled = true;
         }
 

@@ -95,6 +95,12 @@ namespace DpackCollector.Services.Modals.ConnectViaADServices
                 default:
                     break;
             }
+
+            // A retry that has ended gives the modal, disabled by RetryServer, back to the user.
+            if (connectionStatusType != ConnectionStatusType.IN_PROGRESS)
+            {
+                _controller.EnableModal();
+            }
         }
 
         public override void UpdateConnectionStatus(Target target, string displayStatus, int progressPercent)

@@ -32,6 +32,8 @@ namespace DpackCollector.Services.Modals.CredentailsServices
                     Value = null
                 },
                 PasswordIsCached = passwordIsCached,
+                OkButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_OK),
+                CancelButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_Cancel),
             };
 
             // The same rule as the other credentials dialogs: a user name plus either a cached

@@ -40,6 +40,8 @@ namespace DpackCollector.Services.Modals.CredentialsServices
                     Value = null
                 },
                 PasswordIsCached = passwordIsCached,
+                OkButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_OK),
+                CancelButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_Cancel),
             };
 
             // OK needs a user name and either a cached password or a non-empty typed one; the null

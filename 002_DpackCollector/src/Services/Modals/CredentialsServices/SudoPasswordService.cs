@@ -26,6 +26,8 @@ namespace DpackCollector.Services.Modals.CredentialsServices
                     Value = null
                 },
                 PasswordIsCached = isSudoPasswordCached,
+                OkButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_OK),
+                CancelButtonText = Strings.GetString(Strings.StringIndex.GenericButtonText_Cancel),
             };
 
             // Without a user name field, OK depends only on having a cached password or a
