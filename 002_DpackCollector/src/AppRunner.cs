@@ -848,8 +848,10 @@ namespace DpackCollector
             }
 
             // On Cancel, the completion screen is skipped. Cleanup is left to the cancel path, for
-            // example CancelCollector resetting the process.
-            if (status != ProgressStatus.Cancel)
+            // example CancelCollector resetting the process. None comes from the runs that lead
+            // to their own next step (OpticalPrime, NetApp performance), so it only closes the
+            // modals above.
+            if (status != ProgressStatus.Cancel && status != ProgressStatus.None)
             {
                 CollectorRunCompleted (param, status);
             }
@@ -981,8 +983,8 @@ namespace DpackCollector
             // Prompt user with warning
             StopCollector ();
 
-            // Only a run the user chose to cancel is reset; one the user chose to continue keeps
-            // its screen.
+            // The process is reset only when the user chose to stop; StopCollector records that
+            // choice in CollectorRunCancelledByUser.
             if (CollectorRunCancelledByUser)
             {
                 ResetCollectorProcess (CollectorRunOutputOptions.None);
