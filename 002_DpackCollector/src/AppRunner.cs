@@ -890,6 +890,9 @@ namespace DpackCollector
                 }
 
                 Settings.BackingUp = false;
+                // A performance choice left from a cancelled NetApp run would turn the next
+                // collector's run into a capture.
+                Settings.WithPerformanceCollection = false;
             }
 
             _mainMenuController.ResetCollectorProcess (type);

@@ -53,10 +53,10 @@ namespace DpackCollector.Services.Collectors
             // is registered only afterwards, since registration reads CurrentTarget.Name.
             ConnectionHelper.Instance.SetCurrentConnection(new ServerConnectionProvider(_controller));
             _controller.ConnectToTarget();
-            // The target is added over SSH with the USE_LEGACY_SSH_ALGORITHMS option.
+            // The same NetApp target is added again, now with the USE_LEGACY_SSH_ALGORITHMS option.
             _targetManager.AddRemoteTarget(
                     ConnectionHelper.Instance.CurrentTarget.Name,
-                    TargetProtocol.PLOG_ADD_TARGET_SSH,
+                    TargetProtocol.PLOG_TARGET_NETAPP,
                     RemoteTargetOptions.USE_LEGACY_SSH_ALGORITHMS);
         }
 

@@ -70,11 +70,12 @@ namespace DpackCollector.Controllers.Windows.Collectors
 
         /// <summary>
         /// The collecting flag is cleared before moving on, so a later CollectionStarted is not
-        /// ignored.
+        /// ignored. CollectionDone is given Cancel so it only closes a stop or please-wait prompt:
+        /// the end screens follow once the package or upload started below completes.
         /// </summary>
         public void SignalRunCompleted(ProgressStatus status)
         {
-            AppRunner.CollectionDone(ProgressStatus.None, "");
+            AppRunner.CollectionDone(ProgressStatus.Cancel, "");
             AppRunner.IsCollecting = false;
             _service.ProgressNextScreen();
         }

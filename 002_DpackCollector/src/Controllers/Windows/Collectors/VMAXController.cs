@@ -74,10 +74,11 @@ namespace DpackCollector.Controllers.Windows.Collectors
 
         protected override void StepChainOfResponsibility()
         {
-            // The chain starts at the family step. The introduction panel is added but is not
-            // linked into the chain.
+            // The chain starts at the introduction step, which leads to the family step.
+            _vmaxIntroductionController.SetChainLinks(_vmaxFamilyController);
+            _vmaxIntroductionController.SetStepActive();
+
             _vmaxFamilyController.SetChainLinks(_folderSelectionControllerLegacy, _folderSelectionController3);
-            _vmaxFamilyController.SetStepActive();
 
             // Both folder paths meet at file selection, then validation, before the shared
             // livestream, naming, backup and progress steps.

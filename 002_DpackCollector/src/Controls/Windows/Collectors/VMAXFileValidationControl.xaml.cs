@@ -27,8 +27,9 @@ namespace DpackCollector.Controls.Windows.Collectors
         /// </summary>
         private void VisibilityUpdate(object sender, DependencyPropertyChangedEventArgs e)
         {
-            // Only Hidden is skipped, so a change to Collapsed still runs the rest.
-            if (((_VMAXFileValidationControl)sender).Visibility == Visibility.Hidden) 
+            // Only the change to Visible runs the rest, so Back, which clears the results and
+            // collapses the page, leaves them empty for a fresh scan of the files chosen next.
+            if (((_VMAXFileValidationControl)sender).Visibility != Visibility.Visible) 
                 return;
 
             var mgr = TargetManager.Instance;

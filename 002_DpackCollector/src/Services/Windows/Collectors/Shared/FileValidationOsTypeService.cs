@@ -54,7 +54,8 @@ namespace DpackCollector.Services.Windows.Collectors.Shared
             {
                 _controller.GoBack();
             };
-            viewModel.BackButtonAction = new RelayCommand(onBack);
+            // This is the first step of its chain, so Back is enabled only once a step led here.
+            viewModel.BackButtonAction = new RelayCommand(x => _controller.CanGoBack, onBack);
 
             Action<object> onCancel = x =>
             {
