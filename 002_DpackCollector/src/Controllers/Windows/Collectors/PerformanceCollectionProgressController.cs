@@ -70,12 +70,11 @@ namespace DpackCollector.Controllers.Windows.Collectors
 
         /// <summary>
         /// The collecting flag is cleared before moving on, so a later CollectionStarted is not
-        /// ignored. CollectionDone is given Cancel so it only closes a stop or please-wait prompt:
-        /// the end screens follow once the package or upload started below completes.
+        /// ignored.
         /// </summary>
         public void SignalRunCompleted(ProgressStatus status)
         {
-            AppRunner.CollectionDone(ProgressStatus.Cancel, "");
+            AppRunner.CollectionDone(ProgressStatus.None, "");
             AppRunner.IsCollecting = false;
             _service.ProgressNextScreen();
         }
