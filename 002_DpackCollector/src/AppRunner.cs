@@ -1094,6 +1094,12 @@ namespace DpackCollector
 
 
         private static void ProceedToNextPage(string filePath, ProgressStatus status, CollectorRunOutputOptions output){
+            // The file the engine wrote, which the package and backup success screens open.
+            if (!string.IsNullOrEmpty(filePath))
+            {
+                Settings.SIOKITName = filePath;
+            }
+
             // Display error to user if occurred during package creation
             if (output == CollectorRunOutputOptions.CreatePackage && status == ProgressStatus.Error) 
             {

@@ -36,5 +36,19 @@ namespace DpackCollector.Controllers.Windows.Collectors
                 _panel.DataContext = _service.GetBackupViewModel();
             }
         }
+
+        /// <summary>
+        /// The package and backup screens are built before their file is written, so the file
+        /// location they open is taken when they are shown.
+        /// </summary>
+        public override void SetStepActive()
+        {
+            var model = (SuccessViewModel) _panel.DataContext;
+            if (model.RunType == CollectorRunOutputOptions.CreatePackage || model.RunType == CollectorRunOutputOptions.Backup)
+            {
+                model.FilePath = AppRunner.Settings.SIOKITName;
+            }
+            base.SetStepActive();
+        }
     }
 }
