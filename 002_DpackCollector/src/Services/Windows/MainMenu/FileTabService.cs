@@ -79,7 +79,7 @@ namespace DpackCollector.Services.Windows.MainMenu
 
             // Handing the URL to the shell opens it in the default browser; an address that does
             // not resolve to a registered handler throws here, on the command's call.
-            Process.Start(new ProcessStartInfo(url) { UseShellExecute = true });
+            DpackCollector.Utility.Launcher.LaunchBrowser(url);
         }
         private void GoToSqueeze()
         {
@@ -96,7 +96,7 @@ namespace DpackCollector.Services.Windows.MainMenu
                 url = appUrl + "/tools/squeeze";
             }
 
-            Process.Start(new ProcessStartInfo(url) { UseShellExecute = true });
+            DpackCollector.Utility.Launcher.LaunchBrowser(url);
         }
 
 

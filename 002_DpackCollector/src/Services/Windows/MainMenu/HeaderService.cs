@@ -85,7 +85,7 @@ namespace DpackCollector.Services.Windows.MainMenu
 
         private void GoToHelpPage()
         {
-            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("https://support.example") { UseShellExecute = true });
+            DpackCollector.Utility.Launcher.LaunchBrowser("https://support.example");
         }
     }
 }
