@@ -5,9 +5,10 @@
  * (see stubs/Makefile). Strings cross as UTF-16 (char16_t).
  *
  * This file: the library, the worker thread, the target manager's start and close, settings,
- * string lists, licence meta data (none), the web service (unreachable) and logging.
- * targets.c: targets, machines, devices and Active Directory; run.c: capture, package and the saved
- * configuration; files.c: the file validators.
+ * string lists, the target list files, licence meta data (none), the newer-collector check
+ * (unreachable) and logging.
+ * targets.c: targets, machines, devices and Active Directory; run.c: capture, package, uploads and
+ * the saved configuration; files.c: the file validators.
  */
 #include <execinfo.h>
 #include <stdarg.h>
@@ -205,6 +206,35 @@ void enqueue(void (*run)(void *), void *arg)
 void InitializePLogThread(void) {}
 void ShutdownPLogThread(void) {}
 
+void AddRemoteTargetServer(const char16_t *address, int32_t protocol, int32_t options);
+
+/* Adds each address of a target list file, one a line (blank lines skipped), as a remote target. */
+static void readTargetList(const char16_t *file, int protocol)
+{
+    char *path = u8(file), line[1024], address[1024];
+    FILE *f = path && *path ? fopen(path, "r") : NULL;
+    if (path && *path && !f) {
+        char16_t *body = u16fmt("The target list %s cannot be read.", path);
+        cb.FatalError(1, u"Target list", body, NULL);
+        free(body);
+    }
+    while (f && fgets(line, sizeof line, f))
+        if (sscanf(line, "%1023s", address) == 1) {
+            char16_t *a = u16(address);
+            AddRemoteTargetServer(a, protocol, 0);
+            free(a);
+        }
+    if (f)
+        fclose(f);
+    free(path);
+}
+
+static void readTargetListsJob(void *unused)
+{
+    readTargetList(wmiListFile, PROTO_WMI);
+    readTargetList(sshListFile, PROTO_SSH);
+}
+
 void InitializeTargetManager(int32_t flags, const char16_t *wmiList, const char16_t *sshList,
     void *fatalError, void *shutdown, void *runCompleted, void *newDevice, void *newPollResults,
     void *runFromSavedConfig, void *quitErrantInRunFromList, void *quitErrant, void *connecting,
@@ -225,7 +255,7 @@ void InitializeTargetManager(int32_t flags, const char16_t *wmiList, const char1
     pthread_mutex_lock(&lock);
     memcpy(&cb, given, sizeof cb);
     runFlags = flags;
-    wmiListFile = u16dup(wmiList);   /* the target list files are kept, not run */
+    wmiListFile = u16dup(wmiList);
     sshListFile = u16dup(sshList);
     closing = 0;
     shutdownPending = 1;
@@ -234,6 +264,8 @@ void InitializeTargetManager(int32_t flags, const char16_t *wmiList, const char1
         workerStarted = pthread_create(&t, NULL, work, NULL) == 0;
     }
     pthread_mutex_unlock(&lock);
+    if (wmiList || sshList)
+        enqueue(readTargetListsJob, NULL);
 }
 
 /* Raises the shutdown callback here, once, without waiting on the worker: the worker may be
@@ -316,19 +348,7 @@ const uint8_t *GetLogoPtr(void) { return NULL; }
 int32_t GetCountOfDefaultAssetTypes(void) { return 0; }
 const char16_t *GetDefaultAssetType(int32_t index) { return u""; }
 
-/* ---- web service: there is none to reach ---- */
-
-static void uploadUnreachable(void *unused)
-{
-    cb.UpError(u"The web service cannot be reached.", 0, 0);
-    cb.UpComplete(1);
-}
-
-void UploadSiokits(StrList *files, const char16_t *projectName) { enqueue(uploadUnreachable, NULL); }
-void BeginUploadingTargetDataToWebApi(const char16_t *projectName) { enqueue(uploadUnreachable, NULL); }
-void PauseUpload(void) {}
-void ResumeUpload(void) {}
-void CancelUpload(void) {}
+/* ---- the newer-collector check: there is no service to ask ---- */
 
 static void collectorInfoUnreachable(void *unused) { cb.CollectorInfo(1); }
 

@@ -105,6 +105,7 @@ typedef struct Target {
     Machine *machine;
     int noClientCert;
     StrList certFiles;
+    char16_t *user;                /* the user name its credentials used */
 } Target;
 
 extern pthread_mutex_t lock;
@@ -121,6 +122,7 @@ extern int unitySet;
 extern int64_t unityBegin, unityDuration;
 extern Target **targets;
 extern int nTargets;
+extern char *lastOutput;           /* the latest run's output file */
 
 /* plog.c */
 size_t u16len(const char16_t *s);

@@ -89,6 +89,8 @@ void ClearAllTargets(void)
     for (int i = 0; i < nTargets; i++)
         targets[i]->removed = 1;
     nTargets = 0;
+    free(lastOutput);
+    lastOutput = NULL;
     pthread_cond_broadcast(&wake);
     pthread_mutex_unlock(&lock);
 }
@@ -340,6 +342,7 @@ int connectServer(Target *t, const char16_t *address)
     cb.Connecting(t->name, t);
     if (duplicate(t) || !askCredentials(t))
         return t->status;
+    t->user = u16dup(credUser);
     cb.Progress(t, u"Resolving the address", 1, 3);
     char *a = u8(address);
     struct addrinfo *ai = NULL;
@@ -348,7 +351,7 @@ int connectServer(Target *t, const char16_t *address)
         freeaddrinfo(ai);
     else if (!stopped(t)) {
         char16_t *body = u16fmt("The address \"%s\" could not be resolved: %s", a, gai_strerror(rc));
-        cb.DiscoveryError(t, u"Communication error", body, rc);
+        cb.DiscoveryError(t, u"Communication error", body, 0);
         free(body);
     }
     free(a);
@@ -425,6 +428,7 @@ void AddRemoteTargetServer(const char16_t *address, int32_t protocol, int32_t op
 {
     Target *t = newTarget(address, protocol, 0);
     t->options = options;
+    credSet = unitySet = 0;        /* each new server or array gives its own credentials */
     enqueue(connectServerJob, t);
 }
 

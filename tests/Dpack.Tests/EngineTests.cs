@@ -4,10 +4,13 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Net;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading;
 using DotNetPLog;
+using DpackCollector.Utility.Enums;
+using DpackCollector.Utility.Settings;
 using Xunit;
 
 namespace Dpack.Tests
@@ -104,6 +107,7 @@ namespace Dpack.Tests
         protected override void OnActiveDirectoryAutoConnectComplete(ActiveDirectoryScanResults scanResults) { Add("ad connect", scanResults); }
         protected override void OnCollectorRunStarted(bool willConnectToWebService, TimeSpan duration) { Add("run started", duration); }
         protected override void OnCollectorRunCompleted(int status, string filename) { Add("run completed", filename); }
+        public override void OnUploaderWebApiComplete(UploadWebApiCompleteStatus status) { Add("upload complete", status); }
 
         protected override MessageBoxPromptResult OnPromptUserForCredentials(string targetDisplayName, TargetProtocol protocol, string cachedUsername, bool isPasswordCached)
         {
@@ -197,33 +201,84 @@ namespace Dpack.Tests
             return _engine.ReadPreviousConfigFile(false);
         }
 
+        /// <summary>
+        /// The saved configuration as PreConfigConnection's provider reads it to run it again.
+        /// </summary>
+        private XmlPreConfigDocument Replayed()
+        {
+            Type provider = typeof(PreConfigConnection).GetNestedType("PreviousConfigurationProvider", BindingFlags.NonPublic);
+            string name = (string)provider.GetField("_fileName", BindingFlags.NonPublic | BindingFlags.Static).GetRawConstantValue();
+            object reader = Activator.CreateInstance(provider, Path.Combine(_engine.Folder, name));
+            return (XmlPreConfigDocument)provider.GetMethod("GetDoc").Invoke(reader, null);
+        }
+
+        private static string NodeText(XmlPreConfigTarget target, string name)
+        {
+            return new NetworkCredential(string.Empty, target.Nodes.Single(n => n.Name == name).Value).Password;
+        }
+
         [Fact]
         public void SavedConfigurationReadsBackWithItsDurationRules()
         {
             _engine.ToggleConfigFile(true);
             _engine.AddLocalSystemAsTarget();
+            _engine.AddRemoteTarget("localhost", TargetProtocol.PLOG_ADD_TARGET_WMI);
             string host = Completed(t => t.IsLocalTarget).Item1.Name;
+            Assert.False(Completed(t => t.Name == "localhost").Item2);
 
+            ConfigFile saved = CaptureAndReadBack(TimeSpan.FromHours(30));
+            XmlPreConfigDocument replayed = Replayed();
             ConfigFile noDuration = CaptureAndReadBack(TimeSpan.Zero);
             ConfigFile inventoryScan;
+            XmlPreConfigDocument replayedScan;
             _engine.Reinitialize(CommandLineOptions.DPACK_WIN_SMOKE_TEST);
             try
             {
                 inventoryScan = CaptureAndReadBack(TimeSpan.FromHours(30));
+                replayedScan = Replayed();
             }
             finally
             {
                 _engine.Reinitialize(CommandLineOptions.NONE);
             }
 
+            // The engine's reader and the replay see the same targets, duration and web service use.
+            Assert.Equal(new[] { ConfigFile.TargetConfiguration.TargetProtocol.LOCAL, ConfigFile.TargetConfiguration.TargetProtocol.REMOTE_WINDOWS },
+                saved.Targets.Select(t => t.Protocol));
+            Assert.Equal(new[] { host, "localhost" }, saved.Targets.Select(t => t.Address));
+            Assert.Equal(new[] { ConnectionType.LOCAL, ConnectionType.REMOTE }, replayed.Targets.Select(t => t.ConnectionType));
+            Assert.Equal(TargetProtocol.PLOG_ADD_TARGET_WMI, replayed.Targets[1].Protocol);
+            Assert.Equal("localhost", NodeText(replayed.Targets[1], "Address"));
+            Assert.Equal("tester", NodeText(replayed.Targets[1], "Username"));
+            Assert.Equal(TimeSpan.FromHours(30), saved.Duration);
+            Assert.Equal(saved.Duration, replayed.Duration);
+            Assert.False(saved.UseWebService);
+            Assert.False(replayed.LiveRun);
+            Assert.True(saved.IncludeInstalledApps);
+
             Assert.False(noDuration.IsInventoryScan);
             Assert.Equal(TimeSpan.FromDays(1), noDuration.Duration);
-            Assert.True(noDuration.IncludeInstalledApps);
-            ConfigFile.TargetConfiguration saved = Assert.Single(noDuration.Targets);
-            Assert.Equal(ConfigFile.TargetConfiguration.TargetProtocol.LOCAL, saved.Protocol);
-            Assert.Equal(host, saved.Address);
             Assert.True(inventoryScan.IsInventoryScan);
             Assert.Equal(TimeSpan.FromMinutes(10), inventoryScan.Duration);
+            Assert.Equal(inventoryScan.Duration, replayedScan.Duration);
+        }
+
+        [Fact]
+        public void UploadDeliversTheFilesToTheWebServiceFolder()
+        {
+            string service = Directory.CreateDirectory(Path.Combine(_engine.Folder, "service")).FullName;
+            string kit = MakeFile("lab.siokit", "collected data", false);
+            setenv("PLOG_WEB_SERVICE", service, 1);
+            try
+            {
+                _engine.UploadSiokits(new[] { kit }, "Lab");
+                Assert.Equal(UploadWebApiCompleteStatus.OK, _engine.Take<UploadWebApiCompleteStatus>("upload complete"));
+            }
+            finally
+            {
+                unsetenv("PLOG_WEB_SERVICE");
+            }
+            Assert.Equal("collected data", File.ReadAllText(Path.Combine(service, "Lab", "lab.siokit")));
         }
 
         [Fact]
