@@ -5,7 +5,7 @@ namespace DotNetPLog
   /// <summary>
   /// Bit flags that can be combined with |. Each member takes one distinct bit. DPACK_WIN_AUTOMATE
   /// is the sign bit (0x80000000), which is why it prints as negative. A new flag needs an unused
-  /// bit below 1024.
+  /// bit below 16.
   /// </summary>
   [Flags]
   public enum CommandLineOptions

@@ -378,7 +378,8 @@ namespace DotNetPLog
       SudoPasswordViewModel_Title,
       TARGET_CONNECTING,
       /// <summary>
-      /// Pairs with the two values of TargetStatus: OK for connected, Error for error.
+      /// Pairs with the three values of TargetStatus: OK for connected, Error for error and
+      /// communication error.
       /// </summary>
       TargetStatusLabel_Error,
       TargetStatusLabel_OK,

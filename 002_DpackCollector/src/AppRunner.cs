@@ -170,9 +170,10 @@ namespace DpackCollector
             // Override language if '/language' flag detected in .exe path
             LanguageHelper.SetOverrideLanguage ();
 
-            // Check if previous config saved for user to re-run
+            // Check if previous config saved for user to re-run, unless "don't show again" hid it
             Settings.SavedConfigDetected = _targetManager.ReadPreviousConfigFile (
-                CommandLineArgsHelper.Options.HasFlag (CommandLineOptions.DPACK_WIN_READ_CONFIG_FROM_STDIN)) != null;
+                CommandLineArgsHelper.Options.HasFlag (CommandLineOptions.DPACK_WIN_READ_CONFIG_FROM_STDIN)) != null
+                && !DpackCollector.Properties.Settings.Default.IgnoredPreviousConfig;
 
             // Check for meta file existence and assign property
             MetaFileHelper.SetMetaFileDetected ();
@@ -223,12 +224,9 @@ namespace DpackCollector
                 if(Directory.Exists(folder)){
                     Environment.CurrentDirectory = folder;
                 }else{
-                    // Shutdown only queues application exit. The method still returns, and the
-                    // remaining location checks run against the unchanged directory.
+                    // The process exits here, so no later location check or start step runs.
                     DisplayErrorMessage("Invalid", "Invalid path. Closing application...");
-                    #pragma warning disable RECS0163 // Cast is redundant
-                    ((App)Application.Current).Shutdown(0);
-                    #pragma warning restore RECS0163 // Cast is redundant
+                    Environment.Exit(0);
                 }
             }
         }
@@ -243,12 +241,10 @@ namespace DpackCollector
                 File.Create(Environment.CurrentDirectory + @"\temp.txt").Close();
                 File.Delete(Environment.CurrentDirectory + @"\temp.txt");
             } catch {
-                // Shutdown does not stop execution here. The caller continues with the GUID and
-                // app-data checks after this message.
+                // The process exits here, so the GUID and app-data checks and the rest of the
+                // start do not run.
                 DisplayErrorMessage("Invalid", "Path not writable. Closing application...");
-                #pragma warning disable RECS0163 // Cast is redundant
-                ((App)Application.Current).Shutdown(0);
-                #pragma warning restore RECS0163 // Cast is redundant
+                Environment.Exit(0);
             }
         }
         
@@ -458,9 +454,10 @@ namespace DpackCollector
                 _targetManager.LogInfo("User decided to quit the application.");
                 CollectorRunCancelledByUser = true;
 
-                // The cancel call depends on the run type. OpticalPrime cancels the whole run,
-                // uploads cancel the uploader, and everything else cancels package creation.
-                if (Settings.CurrentCollectionType == CollectionType.OpticalPrime)
+                // The cancel call depends on the run type. OpticalPrime and performance runs
+                // cancel the whole run, uploads cancel the uploader, and everything else cancels
+                // package creation.
+                if ((Settings.CurrentCollectionType == CollectionType.OpticalPrime) || Settings.WithPerformanceCollection)
                 {
                     _targetManager.CancelCollectorRun();
                 }
@@ -900,6 +897,9 @@ namespace DpackCollector
             _mainMenuController.ResetCollectorProcess (type);
             Settings.CurrentCollectionType = CollectionType.None;
             _targetManager.CleanManifest(); 
+            // A stop or a livestream failure belongs to the run that ends here.
+            CollectorRunCancelledByUser = false;
+            WebServiceFailed = false;
 
             // Leave this for last
             Settings.OutputOption = CollectorRunOutputOptions.None;
@@ -1163,7 +1163,7 @@ namespace DpackCollector
         private static void CancelCollectorProcessWithError () 
         {
             // The support link is shown only for upload outputs. The title is the package error
-            // text for CreatePackage and the collection error text otherwise.
+            // text for CreatePackage and the upload error text otherwise.
             DisplayErrorMessage (
                 Strings.GetString (Settings.OutputOption == CollectorRunOutputOptions.CreatePackage
                     ? Strings.StringIndex.Error_Packaging

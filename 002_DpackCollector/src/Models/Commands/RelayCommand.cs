@@ -33,8 +33,9 @@ namespace DpackCollector.Models.Commands
 
         public RelayCommand(Predicate<T> canExecute, Action<T> execute)
         {
+            if (execute == null) { throw new ArgumentNullException("execute"); }
             _canExecute = canExecute;
-            _execute = execute ?? throw new ArgumentNullException(nameof(execute));
+            _execute = execute;
         }
 
         public event EventHandler CanExecuteChanged

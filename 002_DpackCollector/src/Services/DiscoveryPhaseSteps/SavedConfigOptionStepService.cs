@@ -33,8 +33,9 @@ namespace DpackCollector.Services.DiscoveryPhaseSteps
                 ConfirmButtonText = DotNetPLog.Strings.GetString(DotNetPLog.Strings.StringIndex.GenericButtonText_Yes),
                 DontShowAgainCheckboxText = DotNetPLog.Strings.GetString(DotNetPLog.Strings.StringIndex.SaveConfigOption_DontShowAgain),
                 Cancel = new RelayCommand(x => AppRunner.ResetCollectorProcess(CollectorRunOutputOptions.None)),
-                UseSavedConfig = new RelayCommand(x => this.RunFromSavedConfig()),
-                DoNotUseSavedConfig = new RelayCommand(x => this._controller.GoNext()),
+                // Each answer carries the "don't show again" tick as its parameter.
+                UseSavedConfig = new RelayCommand(x => { if (x is true) this.CreateHideSavedConfigFile(); this.RunFromSavedConfig(); }),
+                DoNotUseSavedConfig = new RelayCommand(x => { if (x is true) this.CreateHideSavedConfigFile(); this._controller.GoNext(); }),
             };
 
             return viewModel;

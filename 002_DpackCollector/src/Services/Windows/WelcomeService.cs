@@ -20,9 +20,10 @@ namespace DpackCollector.Services.Windows
 
         public WelcomeService(Ddpc.WelcomeController controller) : base(controller)
         {
-            // Captured once at construction. SetLanguage keeps it current so a later GetViewModel
+            // Captured once at construction: the language already set (on the command line),
+            // otherwise the UI culture's. SetLanguage keeps it current so a later GetViewModel
             // preselects the chosen language.
-            _languageCode = LanguageHelper.GetCultureString();
+            _languageCode = LanguageHelper.SelectedLanguage ?? LanguageHelper.GetCultureString();
         }
 
         public override WelcomeViewModel GetViewModel()

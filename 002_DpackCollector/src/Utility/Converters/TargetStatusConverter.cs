@@ -53,6 +53,7 @@ namespace DpackCollector.Utility.Converters
                 case TargetStatus.TARGET_CONNECTED:
                     return OK;
                 case TargetStatus.TARGET_ERROR:
+                case TargetStatus.TARGET_COMMUNICATION_ERROR:
                     return ERROR;
                 default:
                     return String.Empty;

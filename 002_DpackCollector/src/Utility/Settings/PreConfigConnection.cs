@@ -95,9 +95,13 @@ namespace DpackCollector.Utility.Settings
                     _targetManager.AddRemoteTarget(addressed, targetProtocol);
                     break;
 
-                // Targets of any other connection type are skipped without being added.
                 case ConnectionType.LOCAL:
                     _targetManager.AddLocalSystemAsTarget();
+                    break;
+
+                // Targets of any other connection type are skipped without being added.
+                default:
+                    DoNextConnection();
                     break;
             }
         }

@@ -68,9 +68,9 @@ namespace DpackCollector.Controllers.Windows.Collectors
 
         public override void BeginCollection()
         {
-            // With folders selected, the expected count is the folder count, since each folder is
-            // one target; otherwise it is the file count.
-            var provider = new FileConnectionProvider(AppRunner.Settings.FolderList != null && AppRunner.Settings.FolderList.Count > 0 ? AppRunner.Settings.FolderList.Count : AppRunner.Settings.FileList.Count);
+            // The count follows StartConnection: one target for the first selected file, otherwise
+            // one per folder.
+            var provider = new FileConnectionProvider(AppRunner.Settings.FileList != null && AppRunner.Settings.FileList.Count > 0 ? 1 : AppRunner.Settings.FolderList.Count);
             SingeltonBase<ConnectionHelper>.Instance.SetCurrentConnection(provider);
             StartConnection();
         }

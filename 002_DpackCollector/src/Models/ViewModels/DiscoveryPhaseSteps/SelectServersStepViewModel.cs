@@ -353,9 +353,8 @@ namespace DpackCollector.Models.ViewModels.DiscoveryPhaseSteps
                                     physicalCount++;
                                 }
 
-                                // serverTotal accumulates the disk count of every distinct server,
-                                // taken from server.Disks rather than from the selected _disks.
-                                serverTotal += server.Disks.Count();
+                                // serverTotal accumulates the listed disks of every distinct server.
+                                serverTotal += servers.Count(x => x.Disk.Server.Id == server.Id);
                                 // Within one server, a ClusterId seen once counts as a local disk,
                                 // and a ClusterId seen several times counts once as a cluster
                                 // disk. Disks with ClusterIds 1,2,2 add 3 to serverTotal, 1 to

@@ -60,9 +60,8 @@ namespace DpackCollector.Services.Modals.ConnectToVMwareServices
                             (VMwareSslCertificateOptionViewModel optionViewModel) => optionViewModel != null,
                             (VMwareSslCertificateOptionViewModel optionViewModel) => viewModel.SelectedOption = optionViewModel.Option);
 
-            // Cancel closes the same way as OK and does not clear SelectedOption, so any earlier
-            // pick remains visible to the caller.
-            viewModel.Cancel = new RelayCommand((x) => ReturnModal());
+            // Cancel clears SelectedOption before closing, so the caller reads NONE.
+            viewModel.Cancel = new RelayCommand((x) => { viewModel.SelectedOption = Utility.Enums.VmwareSslCertificateOption.NONE; ReturnModal(); });
 
             return viewModel;
         }

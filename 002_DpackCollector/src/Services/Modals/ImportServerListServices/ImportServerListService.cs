@@ -187,15 +187,16 @@ namespace DpackCollector.Services.Modals.ImportServerListServices
                 if (target.Windows) { protocol = TargetProtocol.PLOG_ADD_TARGET_WMI; }
                 else { protocol = TargetProtocol.PLOG_ADD_TARGET_SSH; }
 
-                // The first target fixes the protocol; switching from Windows to Linux later
-                // resets IgnoreErrors so an ignore chosen for one credential type does not carry
-                // over to the other.
+                // The first target sets the protocol; each later switch between Windows and Linux
+                // resets IgnoreErrors once, so an ignore chosen for one credential type does not
+                // carry over to the other.
                 if (_lastProtocol == TargetProtocol.NONE)
                 {
                     _lastProtocol = protocol;
                 }
                 else if (_lastProtocol != protocol)
                 {
+                    _lastProtocol = protocol;
                     ConnectionInstance.IgnoreErrors = false;
                 }
 

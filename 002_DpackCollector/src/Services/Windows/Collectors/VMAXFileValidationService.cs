@@ -28,8 +28,8 @@ namespace DpackCollector.Services.Windows.Collectors
             // This instance is replaced by either branch below.
             VMAXFileValidationViewModel viewModel = new VMAXFileValidationViewModel();
 
-            // Legacy uses an empty view model; VMAX3 adds the file type radio buttons with type
-            // one checked.
+            // Both families start from an empty view model; the file type radio buttons, with type
+            // one checked, are set below for either.
             if (AppRunner.Settings.IsLegacy)
             {
                 viewModel = GetVMAX1_2ViewModel();
@@ -41,6 +41,9 @@ namespace DpackCollector.Services.Windows.Collectors
 
             viewModel.HeaderText = Strings.GetString(Strings.StringIndex.VMAXFileValidation_Header);
             viewModel.ParagraphOneText = Strings.GetString(Strings.StringIndex.VMAXFileValidation_ParagraphOneText);
+            viewModel.FileTypeOneRadioButtonText = Strings.GetString(Strings.StringIndex.VMAXFileValidation_FileTypeOneRadioButtonText);
+            viewModel.FileTypeTwoRadioButtonText = Strings.GetString(Strings.StringIndex.VMAXFileValidation_FileTypeTwoRadioButtonText);
+            viewModel.IsFileTypeOneChecked = true;
             viewModel.ColumnOneText = Strings.GetString(Strings.StringIndex.VMAXFileValidation_TelemetryFileName);
             viewModel.ColumnTwoText = Strings.GetString(Strings.StringIndex.VMAXFileValidation_SymId);
             viewModel.ColumnThreeText = Strings.GetString(Strings.StringIndex.VMAXFileValidation_SolutionsEnablerDBFile);
@@ -76,9 +79,6 @@ namespace DpackCollector.Services.Windows.Collectors
         {
             VMAXFileValidationViewModel viewModel = new VMAXFileValidationViewModel
             {
-                FileTypeOneRadioButtonText = Strings.GetString(Strings.StringIndex.VMAXFileValidation_FileTypeOneRadioButtonText),
-                FileTypeTwoRadioButtonText = Strings.GetString(Strings.StringIndex.VMAXFileValidation_FileTypeTwoRadioButtonText),
-                IsFileTypeOneChecked = true
             };
 
             return viewModel;
