@@ -102,8 +102,10 @@ namespace DpackCollector.Controllers.Windows.Collectors
             // With performance collection on, output goes to both the file and the web service
             // when the service is connected, otherwise to file only. An "upload now" run then
             // names the file as the backup step does by default.
-            if (AppRunner.Settings.WithPerformanceCollection && !AppRunner.WebServiceConnected && AppRunner.Settings.OutputOption == CollectorRunOutputOptions.UploadNow)
-                AppRunner.Settings.SIOKITName = System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, $"{AppRunner.Settings.ProjectName}_{SingeltonBase<CollectionTypeHelper>.Instance.MapEnumToDisplayString(AppRunner.Settings.CurrentCollectionType)}.siokit");
+            if (AppRunner.Settings.WithPerformanceCollection && !AppRunner.WebServiceConnected
+                && AppRunner.Settings.OutputOption == CollectorRunOutputOptions.UploadNow)
+                AppRunner.Settings.SIOKITName = System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory,
+                    $"{AppRunner.Settings.ProjectName}_{SingeltonBase<CollectionTypeHelper>.Instance.MapEnumToDisplayString(AppRunner.Settings.CurrentCollectionType)}.siokit");
             if (AppRunner.Settings.WithPerformanceCollection)
                 AppRunner.Settings.OutputOption = AppRunner.WebServiceConnected
                                                       ? CollectorRunOutputOptions.UploadNow
