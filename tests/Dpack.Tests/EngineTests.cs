@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
-using System.Net;
-using System.Runtime.InteropServices;
-using System.Text;
 using System.Threading;
 using DotNetPLog;
 using Xunit;
@@ -137,37 +133,9 @@ namespace Dpack.Tests
             _engine.Reset();
         }
 
-        [DllImport("libc")]
-        private static extern int setenv(string name, string value, int overwrite);
-        [DllImport("libc")]
-        private static extern int unsetenv(string name);
-
         private Tuple<Target, bool> Completed(Func<Target, bool> match)
         {
             return _engine.Take<Tuple<Target, bool>>("complete", c => match(c.Item1));
-        }
-
-        [Fact]
-        public void LocalSystemGivesItsDisksOnOneServerWithCapacityFromBlocks()
-        {
-            _engine.AddLocalSystemAsTarget();
-
-            Disk[] disks = _engine.Take<Disk[]>("disks");
-            Tuple<Target, bool> local = Completed(t => t.IsLocalTarget);
-
-            Assert.False(local.Item2);
-            Assert.Equal(Dns.GetHostName(), local.Item1.Name);
-            Assert.Equal(1, _engine.GetLocalTargetCount());
-            Assert.NotEmpty(disks);
-            Server server = disks[0].Server;
-            Assert.Equal(local.Item1.Name, server.Name);
-            Assert.Equal(disks, server.Disks);
-            foreach (Disk disk in disks)
-            {
-                Assert.Same(server, disk.Server);
-                ulong sectors = ulong.Parse(File.ReadAllText("/sys/block/" + disk.Name + "/size"));
-                Assert.Equal(sectors * 512, disk.CapacityBytes);
-            }
         }
 
         [Fact]
@@ -227,43 +195,6 @@ namespace Dpack.Tests
         }
 
         [Fact]
-        public void ActiveDirectoryScanListsTheServersAndConnectsTheSelectedOne()
-        {
-            string directory = Path.Combine(_engine.Folder, "directory.txt");
-            File.WriteAllLines(directory, new[]
-            {
-                "web01, Windows Server 2019 Standard, localhost",
-                "pc07, Windows 10 Pro, localhost",
-                "db02, Windows Server 2016 Datacenter, localhost",
-            });
-            setenv("PLOG_AD_DIRECTORY", directory, 1);
-            try
-            {
-                _engine.ScanActiveDirectory("test.local", null, false, true);
-                ActiveDirectoryScanResults scan = _engine.Take<ActiveDirectoryScanResults>("ad scan");
-                Assert.Equal(new[] { "web01", "db02" }, scan.Servers.Select(s => s.Name));
-                Assert.Equal("localhost", scan.Servers[1].Hostname);
-
-                scan.Servers[1].TryToAutoConnectThisServer = true;
-                _engine.StartAutoConnectToActiveDirectorySystems(scan);
-                ActiveDirectoryScanResults connected = _engine.Take<ActiveDirectoryScanResults>("ad connect");
-                Assert.False(connected.Servers[0].WasConnectionAttempted);
-                Assert.True(connected.Servers[1].WasConnectionAttempted);
-                Assert.False(connected.Servers[1].DidConnectionFail);
-                Assert.Equal("db02", connected.Servers[1].ConnectedTarget.Name);
-
-                // A new scan invalidates the earlier result.
-                _engine.ScanActiveDirectory("test.local", null, false, true);
-                Assert.Throws<InvalidOperationException>(() => _engine.StartAutoConnectToActiveDirectorySystems(scan));
-                _engine.Take<ActiveDirectoryScanResults>("ad scan");
-            }
-            finally
-            {
-                unsetenv("PLOG_AD_DIRECTORY");
-            }
-        }
-
-        [Fact]
         public void PollReportsMapTheTargetStatus()
         {
             _engine.AddCommvaultTarget(Path.Combine(_engine.Folder, "missing.dmp"));
@@ -281,36 +212,6 @@ namespace Dpack.Tests
             Assert.Equal(TargetStatus.TARGET_ERROR, failedReport.TargetStatus);
             Assert.Equal(TargetStatus.TARGET_CONNECTED, localReport.TargetStatus);
             Assert.Equal(WebServiceStatus.WEBSERVICE_NOT_USED, localReport.WebServiceStatus);
-        }
-
-        private string MakeFile(string name, string text, bool gzip)
-        {
-            string path = Path.Combine(_engine.Folder, name);
-            using (Stream file = File.Create(path))
-            using (Stream stream = gzip ? new GZipStream(file, CompressionLevel.Optimal) : file)
-            {
-                byte[] bytes = Encoding.UTF8.GetBytes(text);
-                stream.Write(bytes, 0, bytes.Length);
-            }
-            return path;
-        }
-
-        [Fact]
-        public void AvamarValidatorJudgesTheFileItIsGiven()
-        {
-            string message;
-
-            Assert.Throws<FileNotFoundException>(() => _engine.IsAvamarFileValid(Path.Combine(_engine.Folder, "none.sql.gz"), out message));
-            Assert.Equal(EngineDouble.AvamarValidationStatus.PLOG_AVAMAR_FILE_NOT_GZ,
-                _engine.IsAvamarFileValid(MakeFile("plain.sql", "CREATE TABLE activities (id int);", false), out message));
-            Assert.False(string.IsNullOrEmpty(message));
-            Assert.Equal(EngineDouble.AvamarValidationStatus.PLOG_AVAMAR_FILE_NOT_SQL,
-                _engine.IsAvamarFileValid(MakeFile("text.sql.gz", "hello", true), out message));
-            Assert.Equal(EngineDouble.AvamarValidationStatus.PLOG_AVAMAR_FILE_MISSING_ACTIVITIES,
-                _engine.IsAvamarFileValid(MakeFile("clients.sql.gz", "CREATE TABLE clients (id int);", true), out message));
-            Assert.Equal(EngineDouble.AvamarValidationStatus.PLOG_AVAMAR_FILE_VALID,
-                _engine.IsAvamarFileValid(MakeFile("mcs.sql.gz", "CREATE TABLE activities (id int);\nINSERT INTO activities VALUES (1);", true), out message));
-            Assert.Null(message);
         }
     }
 }

@@ -20,8 +20,8 @@ using Xunit;
 namespace Dpack.Tests
 {
     /// <summary>
-    /// The server and virtualization collection (issue 10): the parts of its jobs that load no WPF
-    /// type, joined as TargetManager and the step's services join them. In the engine collection,
+    /// The server and virtualization collection: the parts of its jobs that load no WPF type,
+    /// joined as TargetManager and the step's services join them. In the engine collection,
     /// since they drive the engine or share the collector's singletons.
     /// </summary>
     [Collection("engine")]
@@ -58,8 +58,8 @@ namespace Dpack.Tests
         }
 
         /// <summary>
-        /// Job 9: the local system's target and disks, as TargetManager hands them to
-        /// ConnectionHelper and the step lists them.
+        /// The local system's target and disks, as TargetManager hands them to ConnectionHelper and
+        /// the step lists them; DotNetPLog puts the disks under one Server.
         /// </summary>
         [Fact]
         public void LocalSystemBecomesAFinishedTargetAndFillsTheServerList()
@@ -76,6 +76,9 @@ namespace Dpack.Tests
             var step = new SelectServersStepViewModel { ShowTargetList = true, Disks = Rows(disks) };
             string summary = step.CountSummary;
 
+            Server server = disks[0].Server;
+            Assert.Equal(disks, server.Disks);
+            Assert.All(disks, d => Assert.Same(server, d.Server));
             Assert.Equal(local.Handle, row.Handle);
             Assert.Equal(disks.Length, row.DiskCount);
             Assert.Equal(1, row.ServerCount);
@@ -100,8 +103,8 @@ namespace Dpack.Tests
         }
 
         /// <summary>
-        /// Job 10 (and the imported list, job 12): the first answer is reused for later targets only
-        /// where the provider allows it, or while errors are ignored.
+        /// Connecting servers by address or from an imported list: the first answer is reused for
+        /// later targets only where the provider allows it, or while errors are ignored.
         /// </summary>
         [Fact]
         public void CredentialsAreAskedOnceOnlyWhereReuseIsAllowed()
@@ -137,8 +140,9 @@ namespace Dpack.Tests
         }
 
         /// <summary>
-        /// Job 11: the search results dialog lists the scan sorted by name and writes the ticks back
-        /// by index, so the engine connects exactly the chosen servers.
+        /// The Active Directory search results dialog lists the scan sorted by name and writes the
+        /// ticks back by index, so the engine connects exactly the chosen servers; a new search
+        /// makes DotNetPLog refuse the earlier results.
         /// </summary>
         [Fact]
         public void ActiveDirectoryResultsConnectOnlyTheTickedServers()
@@ -166,6 +170,10 @@ namespace Dpack.Tests
                 Assert.Equal(new[] { false, true, false }, chosen.Servers.Select(s => s.TryToAutoConnectThisServer));
                 Assert.Equal(new[] { false, true, false }, connected.Servers.Select(s => s.WasConnectionAttempted));
                 Assert.Equal("alpha", connected.Servers[1].ConnectedTarget.Name);
+
+                _engine.ScanActiveDirectory("test.local", null, false, false);
+                Assert.Throws<InvalidOperationException>(() => _engine.StartAutoConnectToActiveDirectorySystems(chosen));
+                _engine.Take<ActiveDirectoryScanResults>("ad scan");
             }
             finally
             {
@@ -174,7 +182,7 @@ namespace Dpack.Tests
         }
 
         /// <summary>
-        /// Job 13: the list counts each server once (a hypervisor never as virtual), keeps a disk
+        /// The server list counts each server once (a hypervisor never as virtual), keeps a disk
         /// seen on two servers apart as shared, a target forgets a removed disk, and at 100 servers
         /// the list folds into the compact view.
         /// </summary>
@@ -213,7 +221,7 @@ namespace Dpack.Tests
         }
 
         /// <summary>
-        /// Job 14: the run view's progress follows the clock against the chosen duration.
+        /// The run view's progress follows the clock against the chosen duration.
         /// </summary>
         [Fact]
         public void RunProgressFollowsTheClockAgainstTheDuration()
@@ -242,7 +250,7 @@ namespace Dpack.Tests
         }
 
         /// <summary>
-        /// Job 15: the pre-configured list's target types, in any case, map to the engine's
+        /// The pre-configured list's target types, in any case, map to the engine's
         /// protocol and to a local or remote connection; an unknown type is neither.
         /// </summary>
         [Fact]

@@ -52,8 +52,8 @@ namespace Dpack.Tests
             {
                 CultureInfo.CurrentUICulture = new CultureInfo("ja-JP");
                 Assert.Equal("jp", LanguageHelper.GetCultureString());
-                // Russian (LANGID 0x0419) is none of the collector's languages; before the mend the
-                // welcome screen held "25", which Strings.Override rejects when the list closes.
+                // Russian (LANGID 0x0419) is none of the collector's languages, so the welcome list
+                // preselects English rather than its number, "25", which Strings.Override rejects.
                 CultureInfo.CurrentUICulture = new CultureInfo("ru-RU");
                 Assert.Equal("en", LanguageHelper.GetCultureString());
             }

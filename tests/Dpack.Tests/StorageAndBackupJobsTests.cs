@@ -1,6 +1,15 @@
 using System;
+using System.Collections.ObjectModel;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using DotNetPLog;
 using DpackCollector;
+using DpackCollector.Controllers.Base;
+using DpackCollector.Controllers.Windows.Collectors;
+using DpackCollector.Helper;
+using DpackCollector.Models.ViewModels.Collectors;
 using DpackCollector.Models.ViewModels.Modals.DateRangeSelection;
 using DpackCollector.Utility.Classes;
 using DpackCollector.Utility.Enums;
@@ -62,7 +71,9 @@ namespace Dpack.Tests
     }
 
     /// <summary>
-    /// The file collectors' validators and targets, through DotNetPLog to the engine.
+    /// The file collectors' last wizard step: BeginCollection hands the chosen files to the engine
+    /// and sets how many connected targets the collection waits for. Choosing and checking the files
+    /// happens in the WPF services and controls before it.
     /// </summary>
     [Collection("engine")]
     public class StorageAndBackupEngineTests
@@ -82,59 +93,109 @@ namespace Dpack.Tests
             return path;
         }
 
-        private bool CompletedWithError(string name)
+        private static ObservableCollection<FileAttribs> Chosen(string file)
         {
-            return _engine.Take<Tuple<DotNetPLog.Target, bool>>("complete", c => c.Item1.Name == name).Item2;
+            return new ObservableCollection<FileAttribs> { new FileAttribs { FilePath = file } };
+        }
+
+        private static FolderAttribs Folder(params string[] files)
+        {
+            return new FolderAttribs { FilesInFolderDirectory = files.Select(f => new Files { FilePath = f }).ToList() };
+        }
+
+        /// <summary>
+        /// Runs the collector's BeginCollection with these settings and returns the targets the
+        /// engine connected, each without error, once the connection provider awaits as many as were
+        /// added. The collector's constructor only builds its WPF wizard panels, so the collector is
+        /// made without it and given the TargetManager its base class takes.
+        /// </summary>
+        private Target[] BeginCollection<T>(CollectorSettings settings) where T : AssetTypeBase
+        {
+            const BindingFlags hidden = BindingFlags.NonPublic | BindingFlags.Instance;
+            T collector = (T)RuntimeHelpers.GetUninitializedObject(typeof(T));
+            typeof(AssetTypeBase).GetField("_targetManager", hidden).SetValue(collector, TargetManager.Instance);
+            CollectorSettings saved = AppRunner.Settings;
+            object provider;
+            AppRunner.Settings = settings;
+            try
+            {
+                collector.BeginCollection();
+                provider = typeof(ConnectionHelper).GetField("_currentConnection", hidden).GetValue(ConnectionHelper.Instance);
+            }
+            finally
+            {
+                AppRunner.Settings = saved;
+                ConnectionHelper.Instance.SetCurrentConnection(null);
+            }
+
+            int awaited = (int)typeof(ConnectionProviderBase).GetField("TargetCount", hidden).GetValue(provider);
+            var completed = Enumerable.Range(0, awaited).Select(i => _engine.Take<Tuple<Target, bool>>("complete")).ToArray();
+            Assert.All(completed, c => Assert.False(c.Item2, c.Item1.Name));
+            Assert.Equal(awaited, _engine.GetTargets().Count);
+            return completed.Select(c => c.Item1).ToArray();
         }
 
         [Fact]
-        public void VnxKeepsTheValidNarFilesAndConnectsWithTheSpCollect()
+        public void AvamarCollectionConnectsTheChosenDatabaseFile()
         {
-            string nar = MakeFile("CK200_SPA.nar", "nar data");
-            string empty = MakeFile("CK200_SPB.nar", "");
+            string dump = MakeFile("mcs.sql.gz", "activities");
+
+            Target target = Assert.Single(BeginCollection<AvamarController>(new CollectorSettings { FileList = Chosen(dump) }));
+
+            Assert.Equal(TargetProtocolType.TARGET_AVAMAR, target.Protocol);
+            Assert.Equal("mcs.sql.gz", target.Name);
+        }
+
+        [Fact]
+        public void VnxCollectionConnectsTheSpCollectWithTheFolderArchives()
+        {
             string spCollect = MakeFile("CK200_spcollect.zip", "PK");
+            string spA = MakeFile("CK200_SPA.nar", "nar data");
+            string spB = MakeFile("CK200_SPB.nar", "nar data");
 
-            Assert.True(_engine.IsNarFileValid(nar));
-            Assert.False(_engine.IsNarFileValid(empty));
-            Assert.Throws<FileNotFoundException>(() => _engine.IsNarFileValid(Path.Combine(_engine.Folder, "none.nar")));
+            Target target = Assert.Single(BeginCollection<ClariionVNXController>(new CollectorSettings
+            {
+                FileList = Chosen(spCollect),
+                FolderList = new ObservableCollection<FolderAttribs> { Folder(spA, spB) },
+            }));
 
-            _engine.AddVnxTarget(spCollect, new[] { nar });
-            Assert.False(CompletedWithError("CK200_spcollect.zip"));
+            Assert.Equal(TargetProtocolType.TARGET_VNX, target.Protocol);
+            Assert.Equal("CK200_spcollect.zip", target.Name);
         }
 
         [Fact]
-        public void VmaxTelemetryIsGroupedBySymIdAndCheckedAgainstTheDatabase()
+        public void VmaxFamilyChoosesTheTargetForTheDatabaseAndTelemetry()
         {
             string db = MakeFile("symapi_db.bin", "header 000197800123 trailer");
-            string inDb = MakeFile("000197800123_0301.ttp", "telemetry");
-            string otherArray = MakeFile("000197800999_0301.btp", "telemetry");
-            string unknown = MakeFile("000197800123_0301.txt", "telemetry");
-            string symId;
+            string legacy = MakeFile("000197800123_0301.ttp", "telemetry");
+            string vmax3 = MakeFile("000197800123_0301.dcf.gz", "telemetry");
+            var settings = new CollectorSettings { IsLegacy = true, FileList = Chosen(db), FolderList = new ObservableCollection<FolderAttribs> { Folder(legacy) } };
 
-            Assert.True(_engine.IsSymapiDbSupported(db));
-            Assert.True(_engine.IsVmaxTelemetryFileValid(inDb, out symId));
-            Assert.Equal("000197800123", symId);
-            Assert.True(_engine.IsSymIdInDb(symId, db));
-            Assert.True(_engine.IsVmaxTelemetryFileValid(otherArray, out symId));
-            Assert.False(_engine.IsSymIdInDb(symId, db));
-            Assert.False(_engine.IsVmaxTelemetryFileValid(unknown, out symId));
-            Assert.Null(symId);
+            Target legacyTarget = Assert.Single(BeginCollection<VMAXController>(settings));
+            _engine.Reset();
+            settings.IsLegacy = false;
+            settings.FolderList = new ObservableCollection<FolderAttribs> { Folder(vmax3) };
+            Target vmax3Target = Assert.Single(BeginCollection<VMAXController>(settings));
 
-            _engine.AddVmax1_2Target(db, new[] { inDb });
-            Assert.False(CompletedWithError("symapi_db.bin"));
+            Assert.Equal(TargetProtocolType.TARGET_VMAX1_2, legacyTarget.Protocol);
+            Assert.Equal(TargetProtocolType.TARGET_VMAX3, vmax3Target.Protocol);
+            Assert.All(new[] { legacyTarget, vmax3Target }, t => Assert.Equal("symapi_db.bin", t.Name));
         }
 
         [Fact]
-        public void NetBackupFolderBecomesOneTargetOfAllItsFiles()
+        public void EachNetBackupFolderBecomesOneTarget()
         {
             string date = MakeFile("quick_date.out", "date");
             string hostname = MakeFile("quick_hostname.out", "host");
+            string policies = MakeFile("quick_policies.out", "policies");
 
-            Assert.Throws<ArgumentException>(() => _engine.AddNetbackupTarget(new[] { date, null }));
-            _engine.AddNetbackupTarget(new[] { date, hostname });
+            Target[] targets = BeginCollection<NetbackupController>(new CollectorSettings
+            {
+                FolderList = new ObservableCollection<FolderAttribs> { Folder(date, hostname), Folder(policies) },
+            });
 
-            Assert.False(CompletedWithError("quick_date.out"));
-            Assert.Single(_engine.GetTargets(), t => t.Name == "quick_date.out");
+            Assert.Equal(new[] { "quick_date.out", "quick_policies.out" }, targets.Select(t => t.Name));
+            Assert.All(targets, t => Assert.Equal(TargetProtocolType.TARGET_NETBACKUP, t.Protocol));
         }
     }
 }

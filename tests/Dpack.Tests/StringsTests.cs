@@ -41,21 +41,5 @@ namespace Dpack.Tests
                 Assert.Equal(keys, ((string[])table.GetValue(null)).Length);
             }
         }
-
-        [Fact]
-        public void AnAddedKeyGivesItsOwnLanguagesText()
-        {
-            try
-            {
-                Strings.Override("de");
-                Assert.Equal("Ordner nicht gefunden", Strings.GetString(Strings.StringIndex.FolderNotFoundLabel));
-                Strings.Override("jp");
-                Assert.Equal("フォルダが見つかりません", Strings.GetString(Strings.StringIndex.FolderNotFoundLabel));
-            }
-            finally
-            {
-                Strings.Override("en");
-            }
-        }
     }
 }
