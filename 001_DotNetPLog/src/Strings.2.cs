@@ -2755,7 +2755,7 @@ namespace DotNetPLog
 			"Ignora", 
 			"Ignorare o uscire?", 
 			"Presto disponibile", 
-			"I sistemi Symmetrix e VMAX precedenti non sono supportati. VMAX 3a generazione DMX non sono attualmente supportati.", 
+			"I sistemi Symmetrix e VMAX precedenti sono supportati. VMAX 3a generazione e DMX non sono attualmente supportati.", 
 			"Selezionare la famiglia di prodotti VMAX", 
 			"VMAX 3a generazione", 
 			"VMAX legacy", 
