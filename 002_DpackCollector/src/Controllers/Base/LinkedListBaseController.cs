@@ -50,16 +50,15 @@ namespace DpackCollector.Controllers.Base
             {
                 if (_secondarySuccessor.CanBeActive())
                 {
-                    // When steps were skipped, the caller passed in is the last skipping step
-                    // rather than the original one, so Back lands on the skipped step, which then
-                    // hides itself and goes back no further.
+                    // When steps were skipped, the caller passed in is the step that started the
+                    // hop, so Back lands there rather than on a skipped step.
                     _secondarySuccessor._caller = (caller == null ? this : caller);
 
                     _secondarySuccessor.SetStepActive();
                 }
                 else
                 {
-                    _secondarySuccessor.GoNext(GoSecondarySuccessor, this);
+                    _secondarySuccessor.GoNext(GoSecondarySuccessor, (caller == null ? this : caller));
                 }
             }
             else if (_successor != null)
@@ -72,7 +71,7 @@ namespace DpackCollector.Controllers.Base
                 }
                 else
                 {
-                    _successor.GoNext(GoSecondarySuccessor, this);
+                    _successor.GoNext(GoSecondarySuccessor, (caller == null ? this : caller));
                 }
             }
         }
