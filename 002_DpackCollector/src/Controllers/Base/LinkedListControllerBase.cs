@@ -38,15 +38,15 @@ namespace DpackCollector.Controllers.Base
             {
                 if (_secondarySuccessor.CanBeActive())
                 {
-                    // A skipped step passes itself as caller, so Back returns to that skipped step
-                    // rather than to the step that started the hop.
+                    // A skipped step passes on the original caller, so Back returns to the step
+                    // that started the hop rather than to a skipped step.
                     _secondarySuccessor._caller = (caller == null ? this : caller);
 
                     _secondarySuccessor.SetStepActive();
                 }
                 else
                 {
-                    _secondarySuccessor.GoNext(GoSecondarySuccessor, this);
+                    _secondarySuccessor.GoNext(GoSecondarySuccessor, (caller == null ? this : caller));
                 }
             }
             else if (_successor != null)
@@ -59,7 +59,7 @@ namespace DpackCollector.Controllers.Base
                 }
                 else
                 {
-                    _successor.GoNext(GoSecondarySuccessor, this);
+                    _successor.GoNext(GoSecondarySuccessor, (caller == null ? this : caller));
                 }
             }
         }
