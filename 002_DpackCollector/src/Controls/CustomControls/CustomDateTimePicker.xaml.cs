@@ -80,21 +80,21 @@ namespace DpackCollector.Controls.CustomControls
                         }
                         else if (res < vm.LastDay.Date)
                         {
-                            // First day of the range: the list runs from FirstDay, rounded to the
-                            // nearest hour, up to midnight. For example, 09:40 gives 10:00 through
+                            // First day of the range: the list runs from FirstDay, rounded up to
+                            // the next hour, up to midnight. For example, 09:40 gives 10:00 through
                             // 23:00.
-                            var start = RoundNearestIncrement(vm.FirstDay);
-                            var end = start.AddDays(1).Date;
+                            var start = RoundUpIncrement(vm.FirstDay);
+                            var end = vm.FirstDay.Date.AddDays(1);
                             BuildTimes(start, end, buildList);
                             currentTimeList = buildList;
                         }
                         else
                         {
                             // Last day of the range: the list runs from midnight up to LastDay,
-                            // rounded, with that end excluded. For example, 14:20 rounds to 14:00
-                            // and gives 00:00 through 13:00.
+                            // rounded down, with that hour included. For example, 14:20 rounds to
+                            // 14:00 and gives 00:00 through 14:00.
                             var start = vm.LastDay.Date;
-                            var end = RoundNearestIncrement(vm.LastDay);
+                            var end = RoundDownIncrement(vm.LastDay).AddMinutes(INCREMENT_MINUTES);
                             BuildTimes(start, end, buildList);
                             currentTimeList = buildList;
                         }
@@ -353,7 +353,7 @@ namespace DpackCollector.Controls.CustomControls
             var txt = (ComboBox)sender;
             var vm = GetDataContext;
             var res = new TimeSpan();
-            if (TimeSpan.TryParse(txt.Text, out res))
+            if (TimeSpan.TryParse(txt.Text, out res) && currentTimeList.Count > 0)
             {
                 vm.TimeSelected = res;
                 var lastTime = new TimeSpan();
