@@ -57,8 +57,8 @@ namespace DpackCollector.Models.ViewModels.Collectors
 
 			// For a 60 minute run with 15 minutes left: 100 - 100*15/60 = 75.
 			ProgressBarProgress = 100 - ( ( 100 * (double)timespan.Ticks ) / (double)_durationTicks );
-			// The remaining span is shown as a time of day, so 1 h 30 min shows as 01:30:00.
-			this.TimeRemaining = new DateTime( timespan.Ticks ).ToString( "HH:mm:ss" );
+			// The remaining span is shown as total hours, minutes and seconds, so 1 h 30 min shows as 01:30:00.
+			this.TimeRemaining = ( (int)timespan.TotalHours ).ToString( "00" ) + timespan.ToString( @"\:mm\:ss" );
 			this.NotifyPropertyChanged( "TimeRemaining" );
 			this.NotifyPropertyChanged( "ProgressBarProgress" );
 		}
