@@ -300,8 +300,8 @@ namespace DpackCollector.Services.Collectors
             // without its extension to the final one, e.g. "a.btp.gz" gives ".btp" + ".gz" =
             // ".btp.gz".
             return Directory.GetFiles(path, string.Format("{0}.*", filePrefix), SearchOption.TopDirectoryOnly)
-                .Where(s => fileTypes.Contains(Path.GetExtension(s)) ||
-                            fileTypes.Contains(Path.GetExtension(Path.GetFileNameWithoutExtension(s)) + Path.GetExtension(s)) ||
+                .Where(s => fileTypes.Contains(Path.GetExtension(s), StringComparer.OrdinalIgnoreCase) ||
+                            fileTypes.Contains(Path.GetExtension(Path.GetFileNameWithoutExtension(s)) + Path.GetExtension(s), StringComparer.OrdinalIgnoreCase) ||
                             fileTypes.Contains("")).ToList();
         }
 
