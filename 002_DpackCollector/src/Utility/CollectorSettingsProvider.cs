@@ -157,7 +157,7 @@ namespace DpackCollector.Utility {
 
             if (settingNode != null) {
                 // An existing entry is updated in place, so each name has at most one element.
-                settingNode.InnerText = propertyValue.SerializedValue.ToString();
+                settingNode.InnerText = (propertyValue.SerializedValue ?? string.Empty).ToString();
                 return;
             }
 
@@ -167,7 +167,7 @@ namespace DpackCollector.Utility {
             nameAttribute.Value = propertyValue.Name;
 
             settingNode.Attributes.Append(nameAttribute);
-            settingNode.InnerText = propertyValue.SerializedValue.ToString();
+            settingNode.InnerText = (propertyValue.SerializedValue ?? string.Empty).ToString();
 
             localSettings.AppendChild(settingNode);
         }
