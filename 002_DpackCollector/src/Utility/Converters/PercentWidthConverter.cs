@@ -18,13 +18,13 @@ namespace DpackCollector.Utility.Converters
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             int intValue = 0;
+            _isRemaining = false;
 
             // Check if parameter is set to true. If so, this is the "Remaining" column
             if (parameter != null)
             {
-                // The flag is stored on the instance and is only updated when a parameter is
-                // given. A shared instance called without a parameter keeps the previous call's
-                // setting.
+                // The flag is stored on the instance and is reset on every call, so a call
+                // without a parameter gives the plain percentage.
                 bool.TryParse(parameter.ToString(), out _isRemaining);
             }
 
