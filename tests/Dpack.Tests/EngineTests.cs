@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -179,10 +180,14 @@ namespace Dpack.Tests
         /// <summary>
         /// The saved configuration as PreConfigConnection's provider reads it to run it again.
         /// </summary>
-        private XmlPreConfigDocument Replayed()
+        private XmlPreConfigDocument Replayed(string handWrittenSession = null)
         {
             Type provider = typeof(PreConfigConnection).GetNestedType("PreviousConfigurationProvider", BindingFlags.NonPublic);
             string name = (string)provider.GetField("_fileName", BindingFlags.NonPublic | BindingFlags.Static).GetRawConstantValue();
+            if (handWrittenSession != null)
+            {
+                File.WriteAllText(Path.Combine(_engine.Folder, name), "<Configuration><Session>" + handWrittenSession + "</Session></Configuration>");
+            }
             object reader = Activator.CreateInstance(provider, Path.Combine(_engine.Folder, name));
             return (XmlPreConfigDocument)provider.GetMethod("GetDoc").Invoke(reader, null);
         }
@@ -236,6 +241,19 @@ namespace Dpack.Tests
             Assert.True(inventoryScan.IsInventoryScan);
             Assert.Equal(TimeSpan.FromMinutes(10), inventoryScan.Duration);
             Assert.Equal(inventoryScan.Duration, replayedScan.Duration);
+
+            // A hand-written fractional duration means the same on a culture with a decimal comma.
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal(TimeSpan.FromMinutes(90), Replayed("<DurationHours>1.5</DurationHours>").Duration);
+                Assert.Equal(TimeSpan.FromHours(12), Replayed("<DurationDays>0.5</DurationDays>").Duration);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]

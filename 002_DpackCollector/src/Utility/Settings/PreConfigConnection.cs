@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing.Drawing2D;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
@@ -112,9 +113,12 @@ namespace DpackCollector.Utility.Settings
             var user = "";
             try
             {
-                ptr = Marshal.SecureStringToGlobalAllocUnicode(
-                    _currentTarget.Nodes.Where(w => w.Name == TargetInfoNodes.Username.ToString()).FirstOrDefault().Value);
-                user = Marshal.PtrToStringUni(ptr);
+                var userValue = _currentTarget.Nodes.Where(w => w.Name == TargetInfoNodes.Username.ToString()).FirstOrDefault().Value;
+                if (userValue != null)
+                {
+                    ptr = Marshal.SecureStringToGlobalAllocUnicode(userValue);
+                    user = Marshal.PtrToStringUni(ptr);
+                }
             }
             finally
             {
@@ -379,13 +383,13 @@ namespace DpackCollector.Utility.Settings
                                 
                                 break;
                             case PreConfigSettingNodes.DurationHours:
-                                // Fractional values are accepted with the current culture; e.g.
-                                // "1.5" hours gives 90 minutes on a culture using '.'. Non-numeric
+                                // Fractional values use '.' as the decimal separator on any
+                                // culture; e.g. "1.5" hours gives 90 minutes. Non-numeric
                                 // text throws.
-                                doc.Duration = TimeSpan.FromHours(Convert.ToDouble(matchingNode.Value));
+                                doc.Duration = TimeSpan.FromHours(Convert.ToDouble(matchingNode.Value, CultureInfo.InvariantCulture));
                                 break;
                             case PreConfigSettingNodes.DurationDays:
-                                doc.Duration = TimeSpan.FromDays(Convert.ToDouble(matchingNode.Value));
+                                doc.Duration = TimeSpan.FromDays(Convert.ToDouble(matchingNode.Value, CultureInfo.InvariantCulture));
                                 break;
                             default:
                                 break;
