@@ -47,25 +47,23 @@ if (model == null) { return; }
 
                 var targets = _service.UpdateProgress(report, model.Targets);
 
-                var panelModel = (CollectorRunViewModel)_panel.DataContext;
-if (panelModel == null) { return; }
                 // Only TARGET_CONNECTED and TARGET_ERROR are counted, so targets in any other status
                 // are in neither total. For example, 5 targets with 3 connected, 1 error and 1 other
                 // give OK 3 and Error 1.
-                panelModel.TargetsOK.Value = targets.Where(w => w.Status == DotNetPLog.TargetStatus.TARGET_CONNECTED).Count();
-                panelModel.TargetsError.Value = targets.Where(w => w.Status == DotNetPLog.TargetStatus.TARGET_ERROR).Count();
+                model.TargetsOK.Value = targets.Where(w => w.Status == DotNetPLog.TargetStatus.TARGET_CONNECTED).Count();
+                model.TargetsError.Value = targets.Where(w => w.Status == DotNetPLog.TargetStatus.TARGET_ERROR).Count();
 
-                panelModel.Targets = targets;
+                model.Targets = targets;
 
                 // The indicator can show connected only for OpticalPrime collections. Other types
                 // always show false, whatever the report says.
                 if (AppRunner.Settings.CurrentCollectionType == Utility.Enums.CollectionType.OpticalPrime)
                 {
-                    panelModel.ConnectedToWebService.Value = report.WebServiceStatus == WebServiceStatus.WEBSERVICE_CONNECTED;
+                    model.ConnectedToWebService.Value = report.WebServiceStatus == WebServiceStatus.WEBSERVICE_CONNECTED;
                 }
                 else
                 {
-                    panelModel.ConnectedToWebService.Value = false;
+                    model.ConnectedToWebService.Value = false;
                 }
             }));
         }
@@ -84,9 +82,7 @@ return;
             var model = (CollectorRunViewModel)_panel.DataContext;
 if (model == null) { return; }
 
-            ObservableCollection<TargetViewModel> _targets = _service.SetTargetCommunicationError(target, model.Targets);
-
-            ((CollectorRunViewModel)_panel.DataContext).Targets = _targets;
+            model.Targets = _service.SetTargetCommunicationError(target, model.Targets);
         }
     }
 }

@@ -82,8 +82,8 @@ namespace DpackCollector.Controllers.Collectors
                 }
                 else
                 {
-                    // With no connection type set, the value 0 is cast to ConnectionType.
-                    _service.UpdateDisks(_panel, disks, _currentProtocol, (ConnectionType)(_currentConnectionType == null ? 0 : _currentConnectionType.Type));
+                    // With no connection type set, UNKNOWN is passed.
+                    _service.UpdateDisks(_panel, disks, _currentProtocol, _currentConnectionType == null ? ConnectionType.UNKNOWN : _currentConnectionType.Type);
                 }
             }));
         }

@@ -84,8 +84,8 @@ namespace DpackCollector.Controllers.Windows.Collectors
         /// </summary>
         public override void BeginCollection()
         {
-            var newEngine = new FileConnectionProvider(1);
-            SingeltonBase<ConnectionHelper>.Instance.SetCurrentConnection(newEngine);
+            var provider = new FileConnectionProvider(1);
+            SingeltonBase<ConnectionHelper>.Instance.SetCurrentConnection(provider);
             StartConnection();
         }
 

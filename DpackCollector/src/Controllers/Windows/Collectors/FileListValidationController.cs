@@ -18,9 +18,9 @@ namespace DpackCollector.Controllers.Windows.Collectors
         {
             _service = new FileListValidationService(this);
             _panel = new _FileListValidationControl { DataContext = _service.GetViewModel() };
-            var vmaxModel = (FileListValidationViewModel)(((_FileListValidationControl)_panel).DataContext);
-            var textblock = ((_FileListValidationControl) _panel).txbParagraphOne;
-            _panel.AddHyperlinkText(ref textblock, vmaxModel.ParagraphOne);
+            var viewModel = (FileListValidationViewModel)_panel.DataContext;
+            var textblock = _panel.txbParagraphOne;
+            _panel.AddHyperlinkText(ref textblock, viewModel.ParagraphOne);
         }
 
         /// <summary>

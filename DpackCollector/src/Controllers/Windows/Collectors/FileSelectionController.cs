@@ -16,15 +16,15 @@ namespace DpackCollector.Controllers.Windows.Collectors
         {
             _service = new FileSelectionService(this);
             _panel.DataContext = _service.GetViewModel();
-            var vmaxModel = (FileSelectionViewModel)_panel.DataContext;
+            var viewModel = (FileSelectionViewModel)_panel.DataContext;
             // The current collection type comes from the shared settings, so it must be set before
             // this step is built.
             var type =  AppRunner.Settings.CurrentCollectionType;
             switch (type)
             {
                 case CollectionType.VMAX:
-                    var textblock = ((_FileSelection)_panel).txbParagraphOne;
-                    _panel.AddHyperlinkText(ref textblock, vmaxModel.ParagraphOneText);
+                    var textblock = _panel.txbParagraphOne;
+                    _panel.AddHyperlinkText(ref textblock, viewModel.ParagraphOneText);
                     break;
             }
         }

@@ -17,27 +17,27 @@ namespace DpackCollector.Controllers.Windows.Collectors
         {
             _service = new FolderSelectionService(this);
             _panel.DataContext = _service.GetViewModel(type, isLegacy);
-            var vmaxModel = (FolderSelectionViewModel)(_panel.DataContext);
+            var viewModel = (FolderSelectionViewModel)(_panel.DataContext);
             
             // Types not listed here get no hyperlink text. Networker, Netbackup and TSM share the
             // same paragraph.
             switch (type)
             {
                 case CollectionType.ClariionVNX:
-                    var textblock = ((_FolderSelection)_panel).txbParagraphThree;
-                    _panel.AddHyperlinkText(ref textblock, vmaxModel.ParagraphThreeText);
+                    var textblock = _panel.txbParagraphThree;
+                    _panel.AddHyperlinkText(ref textblock, viewModel.ParagraphThreeText);
                     break;
 
                 case CollectionType.VMAX:
-                    var textblock1 = ((_FolderSelection)_panel).txbParagraphOne;
-                    _panel.AddHyperlinkText(ref textblock1, vmaxModel.ParagraphOneText);
+                    var textblock1 = _panel.txbParagraphOne;
+                    _panel.AddHyperlinkText(ref textblock1, viewModel.ParagraphOneText);
                     break;
 
                 case CollectionType.Networker:
                 case CollectionType.Netbackup:
                 case CollectionType.TSM:
-                    var textblock2 = ((_FolderSelection)_panel).txbParagraphTwoA;
-                    _panel.AddHyperlinkText(ref textblock2, vmaxModel.ParagraphTwoAText);
+                    var textblock2 = _panel.txbParagraphTwoA;
+                    _panel.AddHyperlinkText(ref textblock2, viewModel.ParagraphTwoAText);
                     break;
             }
 

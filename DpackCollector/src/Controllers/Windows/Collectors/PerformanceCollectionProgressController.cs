@@ -42,8 +42,7 @@ namespace DpackCollector.Controllers.Windows.Collectors
             var model = (PerformanceCollectionProgressViewModel)(_panel.DataContext);
             if(model == null)
                 return;
-            var targetVms = _service.SetTargetCommunicationError(target, model.Targets);
-            ((PerformanceCollectionProgressViewModel)(_panel.DataContext)).Targets = targetVms;
+            model.Targets = _service.SetTargetCommunicationError(target, model.Targets);
         }
 
         public override void UpdateProgress(TargetProgressReport report)
@@ -51,7 +50,7 @@ namespace DpackCollector.Controllers.Windows.Collectors
 
             // The view model is updated inside an action handed to AppRunner.Invoke rather than
             // directly on the reporting caller's thread.
-            var v = new Action(() =>
+            AppRunner.Invoke(new Action(() =>
             {
                 if (_panel == null || _panel.DataContext == null || !(_panel.DataContext is PerformanceCollectionProgressViewModel)) 
                     return;
@@ -59,13 +58,8 @@ namespace DpackCollector.Controllers.Windows.Collectors
                 if(model == null)
                     return;
                 var targets = _service.UpdateProgress(report, model.Targets);
-                var context = (PerformanceCollectionProgressViewModel)_panel.DataContext;
-                if(context == null)
-                    return;
-                context.Targets = targets;
-            });
-
-            AppRunner.Invoke(v);
+                model.Targets = targets;
+            }));
         }
 
         /// <summary>

@@ -196,25 +196,24 @@ namespace DpackCollector.Controls.Windows.Collectors
         /// </summary>
         private void UpdateSelectedVMAX3()
         {
-            var presenter = this.DataContext;
-            if (presenter != null)
+            if (this.DataContext != null)
             {
                 var model = (VMAXFileValidationViewModel)this.DataContext;
                 if (model.FileResults != null)
                 {
-                    foreach (var ethan in model.FileResults)
+                    foreach (var result in model.FileResults)
                     {
-                        if (ethan.IsSelected)
+                        if (result.IsSelected)
                         {
-                            foreach (var elizabeth in ethan.Files)
+                            foreach (var file in result.Files)
                             {
-                                elizabeth.IsSelected = elizabeth.InSolutionsDb && elizabeth.FileType == VMAXFileTypes.dcf;
+                                file.IsSelected = file.InSolutionsDb && file.FileType == VMAXFileTypes.dcf;
                             }
                         }
                         else
                         {
-                            foreach (var elizabeth in ethan.Files)
-                                elizabeth.IsSelected = false;
+                            foreach (var file in result.Files)
+                                file.IsSelected = false;
                         }
                     }
                 }
@@ -227,25 +226,24 @@ namespace DpackCollector.Controls.Windows.Collectors
         /// </summary>
         private void UpdateSelected()
         {
-            var presenter = this.DataContext;
-            if (presenter != null)
+            if (this.DataContext != null)
             {
                 var model = (VMAXFileValidationViewModel)this.DataContext;
                 if (model.FileResults != null)
                 {
-                    foreach (var ethan in model.FileResults)
+                    foreach (var result in model.FileResults)
                     {
-                        if (ethan.IsSelected)
+                        if (result.IsSelected)
                         {
-                            foreach (var elizabeth in ethan.Files)
+                            foreach (var file in result.Files)
                             {
-                                elizabeth.IsSelected = elizabeth.InSolutionsDb && ((_select == VMAXFileTypes.ttp && elizabeth.FileType == VMAXFileTypes.ttp) || (_select == VMAXFileTypes.btp && elizabeth.FileType == VMAXFileTypes.btp));
+                                file.IsSelected = file.InSolutionsDb && ((_select == VMAXFileTypes.ttp && file.FileType == VMAXFileTypes.ttp) || (_select == VMAXFileTypes.btp && file.FileType == VMAXFileTypes.btp));
                             }
                         }
                         else
                         {
-                            foreach (var elizabeth in ethan.Files)
-                                elizabeth.IsSelected = false;
+                            foreach (var file in result.Files)
+                                file.IsSelected = false;
                         }
                     }
                 }
