@@ -1200,37 +1200,37 @@ namespace DotNetPLog {
             {
                 throw new ArgumentNullException("username");
             }
-            IntPtr ptr1 = IntPtr.Zero;
-            IntPtr ptr2 = IntPtr.Zero;
-            IntPtr ptr3 = IntPtr.Zero;
+            IntPtr passwordPtr = IntPtr.Zero;
+            IntPtr sudoPasswordPtr = IntPtr.Zero;
+            IntPtr suPasswordPtr = IntPtr.Zero;
             if (password != null)
             {
-                ptr1 = Marshal.SecureStringToGlobalAllocUnicode(password);
+                passwordPtr = Marshal.SecureStringToGlobalAllocUnicode(password);
             }
             if (sudoPassword != null)
             {
-                ptr2 = Marshal.SecureStringToGlobalAllocUnicode(sudoPassword);
+                sudoPasswordPtr = Marshal.SecureStringToGlobalAllocUnicode(sudoPassword);
             }
             if (suPassword != null)
             {
-                ptr3 = Marshal.SecureStringToGlobalAllocUnicode(suPassword);
+                suPasswordPtr = Marshal.SecureStringToGlobalAllocUnicode(suPassword);
             }
 
             // If this call throws, the buffers below are not zeroed or freed.
-            SetCredentialsLinuxInternal(username, ptr1, ptr2, suUsername, ptr3);
+            SetCredentialsLinuxInternal(username, passwordPtr, sudoPasswordPtr, suUsername, suPasswordPtr);
             // Only the buffers actually allocated are cleared and freed. The ones left at
             // IntPtr.Zero are skipped.
-            if (ptr1 != IntPtr.Zero)
+            if (passwordPtr != IntPtr.Zero)
             {
-                Marshal.ZeroFreeGlobalAllocUnicode(ptr1);
+                Marshal.ZeroFreeGlobalAllocUnicode(passwordPtr);
             }
-            if (ptr2 != IntPtr.Zero)
+            if (sudoPasswordPtr != IntPtr.Zero)
             {
-                Marshal.ZeroFreeGlobalAllocUnicode(ptr2);
+                Marshal.ZeroFreeGlobalAllocUnicode(sudoPasswordPtr);
             }
-            if (ptr3 != IntPtr.Zero)
+            if (suPasswordPtr != IntPtr.Zero)
             {
-                Marshal.ZeroFreeGlobalAllocUnicode(ptr3);
+                Marshal.ZeroFreeGlobalAllocUnicode(suPasswordPtr);
             }
         }
 
@@ -1374,7 +1374,7 @@ namespace DotNetPLog {
         /// </summary>
         /// <param name="disks">All array of disks.  A null element will cause an exception to be thrown.</param>
         [DllImport("PLogDll.dll", CallingConvention = CallingConvention.Cdecl)]
-        static extern void RemoveDevices(IntPtr[] targetPtr, int len);
+        static extern void RemoveDevices(IntPtr[] devicePtrs, int len);
         /// <summary>
         /// Null disks is ignored. A null element throws NullReferenceException before any native
         /// call.
@@ -1751,7 +1751,7 @@ namespace DotNetPLog {
         [DllImport("PLogDll.dll", EntryPoint = "SetTestFlag", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
         private static extern void SetTestFlagInternal([MarshalAs(UnmanagedType.LPWStr)] string testFlag);
         [DllImport("PLogDll.dll", EntryPoint = "IsTestFlagSet", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
-        private static extern int IsTestFlagSetInternal([MarshalAs(UnmanagedType.LPWStr)] string langCode);
+        private static extern int IsTestFlagSetInternal([MarshalAs(UnmanagedType.LPWStr)] string testFlag);
         [DllImport("PLogDll.dll", EntryPoint = "ChangeWorkingDirectory", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
         private static extern void ChangeWorkingDirectoryInternal([MarshalAs(UnmanagedType.LPWStr)] string path);
         [DllImport("PLogDll.dll", EntryPoint = "ToggleConfigFile", CallingConvention = CallingConvention.Cdecl)]
@@ -2601,10 +2601,10 @@ namespace DotNetPLog {
                                                           i);
             }
             int result = (int)OnVmwareClusterSelection(target, clusters);
-            // Only a result of 1 writes the client's selections back to native code. Any other
+            // Only an OK result writes the client's selections back to native code. Any other
             // result leaves the native flags as they were. Index i ties each descriptor to its
             // native slot.
-            if (result == 1)
+            if (result == (int)MessageBoxPromptResultOkCancel.OK)
             {
                 for (int i = 0; i < count; i++)
                 {

@@ -29,8 +29,8 @@ namespace Dpack.Bootstrap
         [STAThread]
         public static void Main(string[] args)
         {
-            BootstrapMain native = new BootstrapMain();
-            native.InstanceMain(args);
+            BootstrapMain bootstrap = new BootstrapMain();
+            bootstrap.InstanceMain(args);
         }
 
         private void InstanceMain(string[] args)

@@ -350,10 +350,10 @@ namespace DpackCollector.Services.Collectors
 				}
 			}
 		}
-		private void RemoveSelectedFile(object name)
+		private void RemoveSelectedFile(object item)
 		{
 			// The command parameter must be the FileAttribs item of the row that was clicked.
-			_viewModel.FileAttribs.Remove((FileAttribs)name);
+			_viewModel.FileAttribs.Remove((FileAttribs)item);
 			_controller.Panel.lsbFile.Items.Refresh();
 		}
 

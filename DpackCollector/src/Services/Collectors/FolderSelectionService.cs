@@ -308,11 +308,11 @@ namespace DpackCollector.Services.Collectors
         /// <summary>
         /// Removes a selected folder from the folder listing.
         /// </summary>
-        /// <param name="name"></param>
-        private void RemoveSelectedFolder(object name)
+        /// <param name="folder"></param>
+        private void RemoveSelectedFolder(object folder)
         {
             // The listing is refreshed by hand after the collection changes.
-            _viewModel.FolderAttribs.Remove((FolderAttribs)name);
+            _viewModel.FolderAttribs.Remove((FolderAttribs)folder);
             _folderSelectionController.Panel.lsbFolder.Items.Refresh();
         }
 

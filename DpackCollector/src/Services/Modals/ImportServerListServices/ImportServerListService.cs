@@ -216,8 +216,8 @@ namespace DpackCollector.Services.Modals.ImportServerListServices
         private void SelectAll(ImportServerListViewModel viewModel, bool isWindows)
         {
             // Only selected rows change; unselected rows keep no operating system.
-            var x = viewModel.Results.Where(w => w.IsSelected);
-            foreach (var result in x)
+            var selectedResults = viewModel.Results.Where(w => w.IsSelected);
+            foreach (var result in selectedResults)
             {
                 result.Windows = isWindows;
                 result.Linux = !isWindows;

@@ -100,13 +100,13 @@ namespace DpackCollector.Services.Windows.Collectors
         /// </summary>
         private void GoNext(VMAXFileValidationViewModel viewModel)
         {
-            var folderListX = AppRunner.Settings.FolderList;
+            var folderList = AppRunner.Settings.FolderList;
             // Cleared first so files from an earlier pass are not kept.
-            folderListX[0].FilesInFolderDirectory.Clear();
+            folderList[0].FilesInFolderDirectory.Clear();
             var selectedFileType = viewModel.FileResults.Where(w => w.IsSelected).FirstOrDefault();
             foreach (var file in selectedFileType.Files.Where(w => w.IsSelected))
             {
-                folderListX[0].FilesInFolderDirectory.Add(new Models.ViewModels.Collectors.Files { FilePath = file.FilePath });
+                folderList[0].FilesInFolderDirectory.Add(new Models.ViewModels.Collectors.Files { FilePath = file.FilePath });
             }
 
             _vmaxFileValidationController.GoNext(false, null);

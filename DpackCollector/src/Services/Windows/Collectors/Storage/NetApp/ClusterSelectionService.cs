@@ -237,7 +237,7 @@ namespace DpackCollector.Services.Windows.Collectors.Storage.NetApp
         private void ConnectToTarget(string address)
         {
             // Set instance for responding to credentials
-            SingeltonBase<CredentialsHelper>.Instance.SetCurrentConnection((ICredentialsProvider)_controller, false);
+            SingeltonBase<CredentialsHelper>.Instance.SetCurrentConnection(_controller, false);
 
             // Store current session
             SingeltonBase<ConnectionHelper>.Instance.SetCurrentConnection(new ServerConnectionProvider(_controller));
