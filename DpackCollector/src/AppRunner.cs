@@ -304,14 +304,10 @@ namespace DpackCollector
         private static void LogUserInfo ()
         {
             // Get logged in user information
-            var companyName = MetaFileHelper.OwnerFirstName;
-            // The variable names do not match the values they hold. companyName holds
-            // OwnerFirstName, userFirstName holds OwnerLastName, and userLastName holds
-            // OwnerCompanyName. Read together with the log text below, each value still appears
-            // under the label of the property it came from.
-            var userFirstName = MetaFileHelper.OwnerLastName;
-            var userLastName = MetaFileHelper.OwnerCompanyName;
-            LoggerHelper.Log (LogSeverity.Info, $"Owner First Name: {companyName} --- Owner Last Name: {userFirstName} --- Owner Company: {userLastName}");
+            var ownerFirstName = MetaFileHelper.OwnerFirstName;
+            var ownerLastName = MetaFileHelper.OwnerLastName;
+            var ownerCompanyName = MetaFileHelper.OwnerCompanyName;
+            LoggerHelper.Log (LogSeverity.Info, $"Owner First Name: {ownerFirstName} --- Owner Last Name: {ownerLastName} --- Owner Company: {ownerCompanyName}");
 
             // The requester block is logged only when the target manager reports a non-empty
             // requester first name.
@@ -696,9 +692,9 @@ namespace DpackCollector
         {
             MessageBoxPromptResultQuitContinue result = MessageBoxPromptResultQuitContinue.CONTINUE;
             
-            var unhandledExceptionController = new VerifyIgnoreOrQuitController(_targetManager.SelectServersStepController);
+            var verifyIgnoreOrQuitController = new VerifyIgnoreOrQuitController(_targetManager.SelectServersStepController);
 
-            unhandledExceptionController.ShowModal(out result);
+            verifyIgnoreOrQuitController.ShowModal(out result);
         
             if(result == MessageBoxPromptResultQuitContinue.QUIT){
                 ShutdownApplication(ExitCodes.APP_CLOSED);
@@ -1219,14 +1215,12 @@ namespace DpackCollector
         async static Task AwaitCollectorRunCompleted () 
         {
             // Wait on a background thread until the collector run is no longer active
-            Task task = Task.Run(() => {
+            await Task.Run(() => {
                 // Polls once per second. The task never ends if IsCollecting is never cleared.
                 while(IsCollecting) {
                     Thread.Sleep(1000);
                 }
             });
-
-            await task; 
         }
 
         /// <summary>

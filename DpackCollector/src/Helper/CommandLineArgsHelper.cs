@@ -79,9 +79,7 @@ namespace DpackCollector.Helper
 			String commandNamespace = String.Format( "{0}.{1}", typeof( CommandLineArgsHelper ).Namespace, "Commands" );
 			Assembly currentAssembly = Assembly.GetExecutingAssembly();
 
-			var types = currentAssembly.GetTypes().Where( w => w.Namespace == commandNamespace && w.GetCustomAttribute<Utility.Attributes.CommandLineAttribute>( true ) != null ).Select( s => s );
-
-			return types;
+			return currentAssembly.GetTypes().Where( w => w.Namespace == commandNamespace && w.GetCustomAttribute<Utility.Attributes.CommandLineAttribute>( true ) != null ).Select( s => s );
 		}
 
 		private static void ExtraFlags()

@@ -74,7 +74,7 @@ namespace DpackCollector.Utility
                 // keeping the original token order.
                 if (txtToInlinesParser.IsTokenALink(token))
                 {
-                    var h = (Hyperlink)txtToInlinesParser.GetHyperLinkElement(token);
+                    var h = txtToInlinesParser.GetHyperLinkElement(token);
                     // A Hyperlink inside a TextBlock does not navigate on its own, so each link
                     // gets this handler to open the browser.
                     h.RequestNavigate += new RequestNavigateEventHandler(Hyperlink_RequestNavigate);

@@ -36,9 +36,7 @@ namespace DpackCollector.Helper.Base
 
 		private string RemoveCommandPrefix( string arg, string command )
 		{
-			string argValue = arg.Substring( command.Length, arg.Length - command.Length );
-
-			return argValue;
+			return arg.Substring( command.Length, arg.Length - command.Length );
 		}
 	}
 }

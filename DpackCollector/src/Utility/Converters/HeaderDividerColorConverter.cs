@@ -35,15 +35,15 @@ namespace DpackCollector.Utility.Converters
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             // The bound value must be a MainMenuButtonTab; anything else throws on the cast.
-            MainMenuButtonTab converterParam = (MainMenuButtonTab)value;
+            MainMenuButtonTab selectedTab = (MainMenuButtonTab)value;
             string param = (string)parameter;
             // Without a divider name, or with an invalid tab, the divider keeps its unselected
             // look.
             if (!string.IsNullOrEmpty(param))
             {
-                if (MainMenuButtonInstance.IsValid(converterParam))
+                if (MainMenuButtonInstance.IsValid(selectedTab))
                 {
-                    if (IsMatch(param, converterParam))
+                    if (IsMatch(param, selectedTab))
                     {
                         return _selected;
                     }

@@ -41,13 +41,13 @@ namespace DpackCollector.Utility.Converters
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             // The bound value must be a CollectionCategory; the parameter names the divider.
-            CollectionCategory converterParam = (CollectionCategory)value;
+            CollectionCategory selectedCategory = (CollectionCategory)value;
             string param = (string)parameter;
             if (!string.IsNullOrEmpty(param))
             {
-                if (CollectionCategoryInstance.IsValid(converterParam))
+                if (CollectionCategoryInstance.IsValid(selectedCategory))
                 {
-                    return GetStyle(param, converterParam);
+                    return GetStyle(param, selectedCategory);
                 }
             }
             return _notSelected;

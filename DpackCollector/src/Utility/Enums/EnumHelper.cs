@@ -94,8 +94,7 @@ namespace DpackCollector.Utility.Enums
 		public static IList<TEnum> GetValues()
 		{
 			Type type = typeof(TEnum);
-			var lst = Enum.GetValues(type).Cast<TEnum>().ToList();
-			return lst;
+			return Enum.GetValues(type).Cast<TEnum>().ToList();
 		}
 
 		private bool Validate(TEnum value)

@@ -80,10 +80,6 @@ namespace DpackCollector.Utility.Enums
             langDict.Add(Languages.zh.ToString(), Strings.GetString(Strings.StringIndex.Language_Chinese));
             langDict.Add(Languages.ko.ToString(), Strings.GetString(Strings.StringIndex.Language_Korean));
 
-            // The returned dictionary is langDict, in insertion order, not the sorted sequence
-            // built here.
-            IOrderedEnumerable<KeyValuePair<string, string>> returnData = langDict.OrderBy(o => o.Value);
-
             return langDict;
         }
 

@@ -76,14 +76,14 @@ namespace DpackCollector.Utility.Settings
                 case ConnectionType.REMOTE:
                     
                     var ptr = IntPtr.Zero;
-                    var addressed = "";
+                    var address = "";
                     try
                     {
                         // FirstOrDefault is dereferenced directly, so a remote target without an
                         // Address node throws here.
                         ptr = Marshal.SecureStringToGlobalAllocUnicode(
                             _currentTarget.Nodes.Where(w => w.Name == TargetInfoNodes.Address.ToString()).FirstOrDefault().Value);
-                        addressed = Marshal.PtrToStringUni(ptr);
+                        address = Marshal.PtrToStringUni(ptr);
                     }
                     finally
                     {
@@ -93,7 +93,7 @@ namespace DpackCollector.Utility.Settings
                     }
                     
                     var targetProtocol = _currentTarget.Protocol;
-                    _targetManager.AddRemoteTarget(addressed, targetProtocol);
+                    _targetManager.AddRemoteTarget(address, targetProtocol);
                     break;
 
                 case ConnectionType.LOCAL:
@@ -290,9 +290,9 @@ namespace DpackCollector.Utility.Settings
             {
             
                 // Matches Target elements at any depth by local name, ignoring namespaces.
-                var wadootee = xmlDocument.Descendants().Where(w => w.Name.LocalName == _targetNode.Name);
+                var targetElements = xmlDocument.Descendants().Where(w => w.Name.LocalName == _targetNode.Name);
                 var targets = new List<XmlPreConfigTarget>();
-                foreach (var each in wadootee)
+                foreach (var each in targetElements)
                 {
                     var target = new XmlPreConfigTarget();
                     // Each target gets its own attribute and child-node copies from the template
@@ -334,13 +334,13 @@ namespace DpackCollector.Utility.Settings
                             var nodes = each.Descendants().Where(w => w.Name.LocalName == node.Name);
                             if (nodes != null)
                             {
-                                var wa = nodes.FirstOrDefault();
-                                if (wa != null)
+                                var matchingNode = nodes.FirstOrDefault();
+                                if (matchingNode != null)
                                 {
                                     // Copies the text into a SecureString character by character;
                                     // the source string itself stays in memory.
                                     var securedString = new SecureString();
-                                    var value = wa.Value;
+                                    var value = matchingNode.Value;
                                     foreach (var i in value)
                                     {
                                         securedString.AppendChar(i);
@@ -361,13 +361,13 @@ namespace DpackCollector.Utility.Settings
 
                 // Session children are looked up under every Session element; only the first match
                 // per setting is used.
-                var yadayada = xmlDocument.Descendants().Where(w => w.Name.LocalName == _sessionNode.Name);
+                var sessionElements = xmlDocument.Descendants().Where(w => w.Name.LocalName == _sessionNode.Name);
 
                 // Settings are applied in template order, so when several are present the later
                 // one wins: days override hours, and both override the smoke-test 10 minutes.
                 foreach (var node in _sessionNode.Nodes)
                 {
-                    var nodes =yadayada.Descendants().Where(w => w.Name.LocalName == node.Name);
+                    var nodes =sessionElements.Descendants().Where(w => w.Name.LocalName == node.Name);
                     var matchingNode = nodes.FirstOrDefault();
                     if (matchingNode != null)
                     {
@@ -546,8 +546,7 @@ namespace DpackCollector.Utility.Settings
         public static PreConfigSettingNodes Parse(string value)
         {
             // Throws on a name that is not a member of PreConfigSettingNodes.
-            var result = (PreConfigSettingNodes)Enum.Parse(typeof(PreConfigSettingNodes), value, true);
-            return result;
+            return (PreConfigSettingNodes)Enum.Parse(typeof(PreConfigSettingNodes), value, true);
         }
     }
 }

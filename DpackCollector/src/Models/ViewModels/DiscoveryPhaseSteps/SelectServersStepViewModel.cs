@@ -221,8 +221,8 @@ namespace DpackCollector.Models.ViewModels.DiscoveryPhaseSteps
                     }
                 }
 
-                var dirty = dupes.Select(x => x.Value);
-                return new ObservableCollection<DiskViewModel>(dirty);
+                var sharedDisks = dupes.Select(x => x.Value);
+                return new ObservableCollection<DiskViewModel>(sharedDisks);
             }
         }
         /// <summary>
@@ -257,8 +257,8 @@ namespace DpackCollector.Models.ViewModels.DiscoveryPhaseSteps
                         }
                     }
 
-                    var dirty = diskDictionary.Select(x => x.Value);
-                    return new ObservableCollection<DiskViewModel>(dirty);
+                    var localDisks = diskDictionary.Select(x => x.Value);
+                    return new ObservableCollection<DiskViewModel>(localDisks);
                 }
                 else
                 {
