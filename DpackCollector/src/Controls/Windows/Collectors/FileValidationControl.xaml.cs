@@ -29,7 +29,7 @@ namespace DpackCollector.Controls.Windows.Collectors {
             ObservableCollection<FolderAttribs> folderList = AppRunner.Settings.FolderList;
             // Flags are reset first so a file removed from a folder since the last visit no longer
             // counts as found.
-            FVCurrent.IsErrored = false;
+            FVCurrent.IsErrored = true;
             foreach (FileValidationListViewModel file in FVCurrent.RequiredFilesList.Where(w => w.IsFound == true)) {
                 file.IsFound = false;
             }
@@ -61,10 +61,10 @@ namespace DpackCollector.Controls.Windows.Collectors {
                     file.IsFound = (folderList.Count == 1 ? folderList[0].FilesInFolderDirectory.Any(ai => Path.GetFileName(ai.FilePath) == file.FileName) : folderList.Any(a => a.FilesInFolderDirectory.Any(ai => Path.GetFileName(ai.FilePath) == file.FileName)));
             }
 
-            // Set only when every required file is found; with an empty required list it is set
-            // too.
+            // Cleared only when every required file is found; with an empty required list it is
+            // cleared too.
             if (!FVCurrent.RequiredFilesList.Any(a => a.IsFound == false)) {
-                FVCurrent.IsErrored = true;
+                FVCurrent.IsErrored = false;
                 FVCurrent.ParagraphOne = "You may also upload optional files for more insight.";
             }
         }

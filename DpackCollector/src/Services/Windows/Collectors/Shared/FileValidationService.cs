@@ -179,7 +179,7 @@ namespace DpackCollector.Services.Windows.Collectors.Shared
                 // CanExecute and is not affected by IsErrored.
                 if (!_viewModel.RequiredFilesList.Any(a => !a.IsFound))
                 {
-                    _viewModel.IsErrored = true;
+                    _viewModel.IsErrored = false;
                     _viewModel.ParagraphOne = "You may also upload optional files for more insight, or click \"Next\" to continue.";
                 }
             }
