@@ -14,10 +14,6 @@ namespace DpackCollector.Helper.Commands
         {
             // The value after the prefix is stored as given.
             CommandLineArgsHelper.WebServiceUrlOverride = argValue;
-            // Giving an alternate endpoint also sets DPACK_WIN_NO_WEB_SERVICE, the same flag that
-            // /nowebservice sets.
-            CommandLineArgsHelper.Options = CommandLineArgsHelper.Options
-                | CommandLineOptions.DPACK_WIN_NO_WEB_SERVICE;
             return true;
         }
     }
