@@ -120,10 +120,11 @@ namespace DpackCollector.Services.Modals.ImportServerListServices
             {
                 // When a retry with previous credentials failed and errors are not ignored, the
                 // head entry stays queued and is tried again with fresh credentials; the failure
-                // flag is cleared so a second failure moves on.
+                // flag is cleared either way, so a second failure, or the next target, moves on.
                 if (!CredentialsInstsance.UsePreviousCredentials || !_failed || ConnectionInstance.IgnoreErrors)
                 {
                     _viewModel.ValidResults.RemoveAt(0);
+                    _failed = false;
                 }
                 else
                 {
