@@ -590,16 +590,16 @@ namespace DotNetPLog {
         /// not be called on an invalidated object, or a call to it will result in an exception being thrown.</exception>
         public void ScanActiveDirectory(string domain, string activeDirectoryServer, bool promptForCredentials, bool serversOnly)
         {
-            // The native parameter order is server then domain, the reverse of this method's
-            // parameters.
-            PerformActiveDirectorySearch(activeDirectoryServer, domain, promptForCredentials ? 1 : 0, serversOnly ? 1 : 0);
-            // This zeroes the handle of every result collected so far.
-            // StartAutoConnectToActiveDirectorySystems rejects a zero handle, so older result
-            // objects stop working once a new search starts.
+            // This zeroes the handle of every result collected so far, before the new search can
+            // add its own. StartAutoConnectToActiveDirectorySystems rejects a zero handle, so older
+            // result objects stop working once a new search starts.
             foreach (ActiveDirectoryScanResults r in _scanResults)
             {
                 r.Handle = IntPtr.Zero;
             }
+            // The native parameter order is server then domain, the reverse of this method's
+            // parameters.
+            PerformActiveDirectorySearch(activeDirectoryServer, domain, promptForCredentials ? 1 : 0, serversOnly ? 1 : 0);
         }
 
 

@@ -38,12 +38,9 @@ static char *trim(char *s)
 static void searchJob(void *arg)
 {
     Search *s = arg;
-    /* DotNetPLog invalidates the earlier results once PerformActiveDirectorySearch has returned;
-     * a result delivered before that would be invalidated with them. */
-    struct timespec deadline = after(200);
     int prompt = s->prompt, serversOnly = s->serversOnly;
     free(s);
-    if (waitUntil(&deadline, NULL) || (prompt && cb.ADCredPrompt(credUser, credPassword != NULL) != PROMPT_OK))
+    if (prompt && cb.ADCredPrompt(credUser, credPassword != NULL) != PROMPT_OK)
         return;
     const char *path = getenv("PLOG_AD_DIRECTORY");
     FILE *f = path && *path ? fopen(path, "r") : NULL;
