@@ -4,7 +4,7 @@ namespace DpackCollector.Controllers.Modals.Interfaces
 {
     /// <summary>
     /// Receives per-target connection events. A cancellation can be reported by Target or by
-    /// display name alone.
+    /// display name alone. Same connection callbacks as IConnection, without StartConnection.
     /// </summary>
     public interface IConnectionProvider
     {
@@ -20,6 +20,9 @@ namespace DpackCollector.Controllers.Modals.Interfaces
 
         void SetTargetCommunicationError(Target target, string title, string body);
 
+        /// <summary>
+        /// Progress for one target, with the text to display beside it.
+        /// </summary>
         void UpdateTargetConnectionProgress(Target target, string display, int progressPercent);
     }
 }

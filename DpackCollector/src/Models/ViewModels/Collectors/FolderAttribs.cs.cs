@@ -7,8 +7,9 @@ using System.Windows.Input;
 namespace DpackCollector.Models.ViewModels.Collectors
 {
     /// <summary>
-    /// Row model for one chosen folder. Only FileCountString and IsFileTypeOneChecked raise
-    /// PropertyChanged, so later changes to the other properties do not reach an existing binding.
+    /// Row model for one chosen folder, which carries its own remove command. Only
+    /// FileCountString and IsFileTypeOneChecked raise PropertyChanged, so later changes to the
+    /// other properties do not reach an existing binding.
     /// </summary>
     public class FolderAttribs : INotifyPropertyChanged
     {
