@@ -26,7 +26,8 @@ namespace Dpack.Tests
                 Assert.False(new AutomateCommand().RunCommand("/automated"));
                 Assert.False(new MetaFileCommand().RunCommand("/METAFILE=other.bin"));
                 Assert.True(new MetaFileCommand().RunCommand("/metafile=meta.bin"));
-                // An alternate endpoint leaves the web service on (the engine reads DPACK_WIN_NO_WEB_SERVICE).
+                // An alternate endpoint leaves the web service on (the engine reads
+                // DPACK_WIN_NO_WEB_SERVICE).
                 Assert.True(new WebServiceCommand().RunCommand("/webservice=https://dataservices.test/api"));
 
                 // AppRunner.InitializeApplication starts automated mode on DPACK_WIN_AUTOMATE, and

@@ -1,4 +1,3 @@
-using DotNetPLog;
 using DpackCollector.Helper.Base;
 using DpackCollector.Utility.Attributes;
 
